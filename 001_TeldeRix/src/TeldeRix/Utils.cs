@@ -1,0 +1,29 @@
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace TeldeRix
+{
+    static class Utils
+    {
+        /// <summary>
+        /// Both bounds are inclusive.
+        /// </summary>
+        public static bool InRange(int val, int min, int max)
+        {
+            return val >= min && val <= max;
+        }
+
+        public static T DeserializeFromFile<T>(string aXmlFilePath)
+        {
+            using (XmlTextReader setReader = new XmlTextReader(new StreamReader(aXmlFilePath)))
+            {
+                // With no resolver, external DTDs and entities that the settings file references
+                // are never fetched.
+                setReader.XmlResolver = null;
+                XmlSerializer serializer = new XmlSerializer(typeof(T));
+                return (T)serializer.Deserialize(setReader);
+            }
+        }
+    }
+}

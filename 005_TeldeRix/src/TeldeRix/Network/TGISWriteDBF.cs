@@ -1,0 +1,204 @@
+using System;
+using System.IO;
+using System.Text;
+namespace TeldeRix.Network
+{
+	/// <summary>
+	/// Writes the dBase (.DBF) table beside the shapes written by the base class: header in
+	/// StartHeader, one record per object or point, record count patched in Close.
+	/// </summary>
+	public class TGISWriteDBF : TGISWrite
+	{
+		protected uint FNumRec;
+		protected TRWFileStream FOutDBF;
+		protected ushort FTotalWidth;
+		protected void DBF_Attribute(string Attrib)
+		{
+			byte[] buf = new byte[254];
+			FNumRec = checked(FNumRec + 1u);
+			FWrittenRecords = checked(FWrittenRecords + 1);
+			// Every record starts with a single deletion-flag byte; a space marks the record as
+			// live.
+			buf[0] = 32;
+			FOutDBF.WriteByte(32);
+			FSL = __Global.DelimitedSplit(Attrib);
+			int loopto = FNumFields;
+			for (int i = 1; i <= loopto; i = checked(i + 1))
+			{
+				IComparable FieldValue;
+				// Missing trailing attributes are written as empty values, so every record keeps
+				// the full field count.
+				if (i <= FSL.Count)
+				{
+					FieldValue = FSL[checked(i - 1)];
+				}
+				else
+				{
+					FieldValue = "";
+				}
+				switch (FFieldInfo[i].FieldType)
+				{
+					case AttributeDataType.Character:
+					case AttributeDataType.Memo:
+						{
+							string text = (string)FieldValue;
+							// Text longer than the field width is cut to the width; shorter text
+							// is padded with spaces to the right.
+							int NumChars = Math.Min(text != null ? text.Length : 0, FFieldInfo[i].Width);
+							byte[] theString = FEncoding.GetBytes(text);
+							int loopto1 = NumChars;
+							for (int n = 1; n <= loopto1; n = checked(n + 1))
+							{
+								buf[checked(n - 1)] = theString[n - 1];
+							}
+							int n2 = checked(NumChars + 1);
+							int loopto2 = FFieldInfo[i].Width;
+							for (int n3 = n2; n3 <= loopto2; n3 = checked(n3 + 1))
+							{
+								buf[checked(n3 - 1)] = 32;
+							}
+							break;
+						}
+					case AttributeDataType.Integer:
+					case AttributeDataType.Numeric:
+						{
+							string text = FieldValue as string;
+							// Numbers are right-aligned: for width 8 and "123", five spaces come
+							// first, then the three digits.
+							int NumChars = Math.Min(text != null ? text.Length : 0, FFieldInfo[i].Width);
+							int loopto4 = checked(FFieldInfo[i].Width - NumChars);
+							checked
+							{
+								for (int n5 = 1; n5 <= loopto4; n5 = n5 + 1)
+								{
+									buf[n5 - 1] = 32;
+								}
+								int loopto5 = NumChars;
+								for (int n7 = 1; n7 <= loopto5; n7 = n7 + 1)
+								{
+									buf[n7 + (FFieldInfo[i].Width - NumChars) - 1] = (byte)text[n7 - 1];
+								}
+								break;
+							}
+						}
+					case AttributeDataType.Date:
+					case AttributeDataType.Currency:
+					case AttributeDataType.DMCCoord:
+						{
+							string text = FieldValue as string;
+							int Length = text != null ? text.Length : 0;
+							int loopto6 = FFieldInfo[i].Width;
+							checked
+							{
+								// These values are written only when their length exactly matches
+								// the field width; anything else becomes all spaces.
+								if (Length == FFieldInfo[i].Width)
+								{
+									for (int n8 = 1; n8 <= loopto6; n8 = n8 + 1)
+									{
+										buf[n8 - 1] = (byte)text[n8 - 1];
+									}
+								}
+								else
+								{
+									for (int n10 = 1; n10 <= loopto6; n10 = n10 + 1)
+									{
+										buf[n10 - 1] = 32;
+									}
+								}
+								break;
+							}
+						}
+					case AttributeDataType.Double:
+						{
+							double x = __Global.Strtofloat2(FieldValue as string);
+							buf = __Global.DecFormat(FFieldInfo[i].Width, FFieldInfo[i].decimals, x);
+							break;
+						}
+					case AttributeDataType.Logic:
+						{
+							if (__Global.StrToBool((string)FieldValue))
+							{
+								buf[0] = 84;
+							}
+							else
+							{
+								buf[0] = 70;
+							}
+							break;
+						}
+				}
+				// Exactly the field width is written, so record length stays fixed whatever the
+				// field type.
+				FOutDBF.Write(buf, (int)FFieldInfo[i].Width);
+			}
+		}
+		protected override void WriteObject(int NumParts, string Attrib)
+		{
+			base.WriteObject(NumParts, Attrib);
+			DBF_Attribute(Attrib);
+		}
+		public override void AddPoint(double X, double Y, string Attrib)
+		{
+			DBF_Attribute(Attrib);
+		}
+		public override void Close()
+		{
+			base.Close();
+			if (Fopen)
+			{
+				// 26 ends the data; the count at offset 4 is only known here, after all records.
+				byte b = 26;
+				FOutDBF.WriteByte(b);
+				FOutDBF.Seek(4L, SeekOrigin.Begin);
+				FOutDBF.WriteUInt32(FNumRec);
+				if (FOutDBF != null)
+				{
+					FOutDBF.Dispose();
+				}
+			}
+			Fopen = false;
+		}
+		public override void Drop()
+		{
+			base.Drop();
+			__Global.DeleteFile(FileName + ".dbf");
+		}
+		public override void StartHeader(int NumFields, TObjectTypes ObjectTypes)
+		{
+			byte b = default(byte);
+			base.StartHeader(NumFields, ObjectTypes);
+			FOutDBF = new TRWFileStream(FileName + ".DBF", 65535);
+			uint LanguageDriver = 3u;
+			FOutDBF.WriteByte((byte)LanguageDriver);
+			DateTime ToDay = DateTime.Now;
+			checked
+			{
+				// The header stores the year as an offset from 1900, so 2024 is written as 124.
+				ushort Year = (ushort)(ToDay.Year - 1900);
+				ushort Month = (ushort)ToDay.Month;
+				ushort Day = (ushort)ToDay.Day;
+				b = (byte)Year;
+				FOutDBF.WriteByte(b);
+				b = (byte)Month;
+				FOutDBF.WriteByte(b);
+				b = (byte)Day;
+				FOutDBF.WriteByte(b);
+				// Header length is 32 bytes per field descriptor, plus 32 for the main header,
+				// plus one terminator byte.
+				ushort a = (ushort)(32 * (FNumFields + 1) + 1);
+				FOutDBF.Seek(8L, SeekOrigin.Begin);
+				FOutDBF.WriteUInt16(a);
+				uint CodePage = (uint)FEncoding.CodePage;
+				b = __Global.CodePage2LangID((ushort)CodePage);
+				FOutDBF.Seek(29L, SeekOrigin.Begin);
+				FOutDBF.WriteByte(b);
+				b = 13;
+				// 13 terminates the field descriptor array at the end of the header.
+				FOutDBF.Seek((long)(32 * (FNumFields + 1)), SeekOrigin.Begin);
+				FOutDBF.WriteByte(b);
+				FTotalWidth = 1;
+			}
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace TeldeRix.Network
+{
+    /// <summary>
+    /// Segment between two points.
+    /// </summary>
+    public struct TLine
+    {
+      internal TFloatPoint Start;             
+      internal TFloatPoint End;             
+    }
+}

@@ -1,0 +1,103 @@
+namespace TeldeRix.Network
+{
+	using System;
+	using System.IO;
+	using System.Runtime.InteropServices;
+
+	/// <summary>
+	/// Wraps a Stream it may or may not own; the OwnsStream flag decides whether Dispose closes it.
+	/// </summary>
+	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
+	public class TRWNetStream : TRWStream
+	{
+		private BitSetHelpers.MiscHelpers.StreamHolder holder = new BitSetHelpers.MiscHelpers.StreamHolder();
+
+		protected internal override String ReadLine()
+		{
+			String a;
+			do {
+				// One reader is kept across calls because it buffers ahead, and a new reader would
+				// lose that buffered data.
+				if (reader == null)
+					reader = new StreamReader(holder.Stream);
+				a = reader.ReadLine();
+			} while(false);
+			return a;
+		}
+
+		protected internal override void WriteLine(String Value)
+		{
+			TextWriter a = default(TextWriter);
+			do {
+				// A new writer is created on every call; only Flush is called, which leaves the
+				// wrapped stream open.
+				a = new StreamWriter(holder.Stream);
+				a.WriteLine(Value);
+			} while(false);
+			a.Flush();
+		}
+
+		protected override void SetSize(long NewSize)
+		{
+			holder.Stream.SetLength(NewSize);
+		}
+
+		public TRWNetStream(Stream AStream, bool OwnsStream)
+		{
+			TRWNetStream b = this;
+			b.holder.Stream = AStream;
+			// isClosed holds the ownership flag, so only owned streams are closed and disposed in
+			// Dispose.
+			isClosed = OwnsStream;
+		}
+
+		public override int Read(ref byte[] Buffer, int Count)
+		{
+			int a;
+			do {
+				a = holder.Stream.Read(Buffer, 0, Count);
+			} while(false);
+			return a;
+		}
+
+		public override int Write(byte[] Buffer, int Count)
+		{
+			int a;
+			do {
+				a = (int)holder.Stream.Position;
+				holder.Stream.Write(Buffer, 0, Count);
+				// The int casts mean positions past int range overflow, and the checked
+				// subtraction then throws.
+				a = checked((int)holder.Stream.Position - a);
+			} while(false);
+			return a;
+		}
+
+		public override long Seek(long Offset, SeekOrigin Origin)
+		{
+			long a;
+			do {
+				a = holder.Stream.Seek(Offset, Origin);
+			} while(false);
+			return a;
+		}
+
+		public override void Dispose()
+		{
+			if (isClosed && holder.Stream != null)
+			{
+				holder.Stream.Flush();
+				holder.Stream.Close();
+				if (reader != null)
+				{
+					reader.Close();
+				}
+				if (holder.Stream != null)
+					holder.Stream.Dispose();
+			}
+			// Cleared in every case, so this object no longer refers to a stream it does not own.
+			holder.Stream = null;
+			base.Dispose();
+		}
+	}
+}
