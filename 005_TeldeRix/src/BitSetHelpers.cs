@@ -52,6 +52,8 @@ public static partial class BitSetHelpers
 		return ((string)(object)text).Replace (oldChar, newChar);
 	}
 
+	public delegate TOut ValueConverter<TIn, TOut> (TIn value);
+
 	[StructLayout (LayoutKind.Auto, CharSet = CharSet.Auto)]
 	public sealed partial class Set<T> : IEnumerable, IEnumerable<T> where T: struct
 	{
@@ -427,6 +429,30 @@ public static partial class BitSetHelpers
 		}
 
 		#endregion
+
+		private static T IntToEnum (int a) {
+			return (T) Enum.ToObject (typeof (T), a);
+		}
+
+		private static T IntToValueDefault (int a) {
+			return (T) Convert.ChangeType (a, typeof (T));
+		}
+
+		private static T IntToValue4 (int a) {
+			return (T) Convert.ChangeType (a, typeof (T));
+		}
+
+		private static T IntToValue3 (int a) {
+			return (T) Convert.ChangeType (a, typeof (T));
+		}
+
+		private static T IntToValue2 (int a) {
+			return (T) Convert.ChangeType (a, typeof (T));
+		}
+
+		private static T IntToValue1 (int a) {
+			return (T) Convert.ChangeType (a, typeof (T));
+		}
 
 		private static int EnumToInt (T a) {
 			return Convert.ToInt32 ((object) a);

@@ -18,6 +18,15 @@ namespace App.Resources
         Writer = new StreamWriter(a, false, BitSetHelpers.StringLookup.GetUtf8Encoding(9, 111));
     }
 
+    /// <summary>
+    /// Stand-in: the encoded text this decoder would give has no data in this build, so it
+    /// returns an empty string.
+    /// </summary>
+    internal static string DecodeString(int a, string b, int c, long d)
+    {
+        return "";
+    }
+
     public void WriteRecord(string a)
     {
         EReadError.WriteString<string, StreamWriter>(Writer, a, ':', '|');

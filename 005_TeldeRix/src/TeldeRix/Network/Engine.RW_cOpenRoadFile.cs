@@ -269,7 +269,7 @@ namespace TeldeRix.Network
 				j = s.Length - 1;
 				while (i <= j)
 				{
-					if (TGISWriteGML2.DecodeString(10, 2, 7L, 1603585086).IndexOf(s[i]) < 0)
+					if (TGISWriteGML2.DecryptString(10, 2, 7L, 1603585086).IndexOf(s[i]) < 0)
 					{
 						Code = i + 1;
 						break;
@@ -309,7 +309,7 @@ namespace TeldeRix.Network
 				j = s.Length - 1;
 				while (i <= j)
 				{
-					if (TGISWriteGML2.DecodeString(7, 1, 7L, 1603585085).IndexOf(s[i]) < 0)
+					if (TGISWriteGML2.DecryptString(7, 1, 7L, 1603585085).IndexOf(s[i]) < 0)
 					{
 						Code = i + 1;
 						break;

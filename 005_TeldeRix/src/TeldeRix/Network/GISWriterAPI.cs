@@ -141,6 +141,18 @@ namespace TeldeRix.Network
 			}
 		}
 
+		protected TGISWrite()
+		{
+			Pen = __Global.PenDefault;
+			Brush = __Global.BrushDefault;
+			Symbol = __Global.SymbolDefault;
+			CoordSys = __Global.cCoordSys;
+			epsg = __Global.cEPSG;
+			PRJ = __Global.cPRJ;
+			FLine.Pnt = new TFloatPoint[2];
+			FLine.Count = 2;
+		}
+
 		#region abstract methods
 		public abstract void AddPoint(double X, double Y, string Attrib);
 		#endregion //abstract methods
@@ -209,6 +221,74 @@ namespace TeldeRix.Network
 				result = new TGISWriteMIF();
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// Drops repeated consecutive points while OptimizePLinesSections is on.
+		/// </summary>
+		protected void Optimize(ref TFloatPointArrayEx Segments)
+		{
+			if (!OptimizePLinesSections || Segments.Count < 2)
+			{
+				return;
+			}
+			int n = 1;
+			for (int i = 1; i < Segments.Count; i++)
+			{
+				if (Segments.Pnt[i] != Segments.Pnt[n - 1])
+				{
+					Segments.Pnt[n++] = Segments.Pnt[i];
+				}
+			}
+			Segments.Count = n;
+		}
+
+		/// <summary>
+		/// Buffers one part of the pending object; a part that starts where the previous one ends
+		/// is merged into it, which reduces FOptimizedParts.
+		/// </summary>
+		protected void StoreSection(ref TFloatPointArrayEx SegList)
+		{
+			checked
+			{
+				FWrittenParts++;
+				int start = 0;
+				int slot = FFreeIndex - 1;
+				if (FWrittenParts > 1 && slot >= 0 && SegList.Count > 0 && FSegments[slot].Pnt[FSegments[slot].Count - 1] == SegList.Pnt[0])
+				{
+					start = 1;
+					FOptimizedParts--;
+				}
+				else
+				{
+					if (FFreeItems == 0)
+					{
+						__Global.SetLength(ref FSegments, FFreeIndex + 4);
+						FFreeItems = FSegments.Length - FFreeIndex;
+					}
+					slot = FFreeIndex++;
+					FFreeItems--;
+					FSegments[slot].Pnt = new TFloatPoint[0];
+					FSegments[slot].Count = 0;
+				}
+				int count = FSegments[slot].Count;
+				__Global.SetLength(ref FSegments[slot].Pnt, count + SegList.Count - start);
+				Array.Copy(SegList.Pnt, start, FSegments[slot].Pnt, count, SegList.Count - start);
+				FSegments[slot].Count = count + SegList.Count - start;
+			}
+		}
+
+		public virtual void StartHeader(int NumFields, TObjectTypes ObjectTypes)
+		{
+			FNumFields = NumFields;
+			FObjectTypes = ObjectTypes;
+			// One slot more than the fields, since AddField fills from index 1.
+			FFieldInfo = new TFieldInfo[NumFields + 1];
+			FWrittenFields = 0;
+			FWrittenRecords = 0;
+			FNumParts = 0;
+			FWrittenParts = 0;
+			Fopen = true;
 		}
 
 		#endregion //methods
@@ -287,7 +367,7 @@ namespace TeldeRix.Network
 			{
 				// A polygon ring must not repeat its first point as its last; an empty SegList
 				// makes Count - 1 negative and the indexer fails before this check can pass.
-				if (FObjectTypes == TObjectTypes.Polygons && SegList.Pnt[SegList.Count - 1] != SegList.Pnt[0])
+				if (FObjectTypes == TObjectTypes.Polygons && SegList.Pnt[SegList.Count - 1] == SegList.Pnt[0])
 				{
 					throw new Exception("Closed polygon submitted (not allowed.)");
 				}

@@ -3,6 +3,10 @@ namespace TeldeRix.Network
     public struct TFloatPoint {
       public double x;                
       public double y;                
+      public TFloatPoint(double x, double y) {
+        this.x = x;
+        this.y = y;
+      }
 
       /// <summary>
       /// Exact double comparison, so points differing by rounding error count as unequal.

@@ -8,5 +8,11 @@ namespace TeldeRix.Network
       public double ymin;                     
       public double xmax;                     
       public double ymax;                     
+      public TFloatRect(double xmin, double ymin, double xmax, double ymax) {
+        this.xmin = xmin;
+        this.ymin = ymin;
+        this.xmax = xmax;
+        this.ymax = ymax;
+      }
     }
 }

@@ -31,6 +31,61 @@ namespace TeldeRix.Network
 			}
 		}
 
+		public override void StartHeader(int NumFields, TObjectTypes ObjectTypes)
+		{
+			base.StartHeader(NumFields, ObjectTypes);
+			base.TGA.OT = ObjectTypes;
+			base.TGA.Field = new TFieldInfo[NumFields];
+			base.TGA.Rec = new TRec[0];
+			base.TGA.RecCount = 0;
+			base.TGA.MBR = __Global.cFRneg;
+		}
+
+		/// <summary>
+		/// Adds a record with the split attribute values and room for NumParts coordinate parts.
+		/// </summary>
+		private void NewRecord(int NumParts, string Attrib)
+		{
+			checked
+			{
+				__Global.SetLength(ref base.TGA.Rec, base.TGA.RecCount + 1);
+				base.TGA.Rec[base.TGA.RecCount].Attr = __Global.DelimitedSplit(Attrib).ToArray();
+				base.TGA.Rec[base.TGA.RecCount].Coord = new TFloatPoint[NumParts][];
+				base.TGA.RecCount++;
+				FWrittenRecords++;
+				FIndex = 0;
+			}
+		}
+
+		private void StorePart(TFloatPoint[] Points)
+		{
+			base.TGA.Rec[base.TGA.RecCount - 1].Coord[FIndex++] = Points;
+			foreach (TFloatPoint p in Points)
+			{
+				__Global.MBRupdate(ref base.TGA.MBR, p);
+			}
+		}
+
+		public override void AddPoint(double X, double Y, string Attrib)
+		{
+			NewRecord(1, Attrib);
+			StorePart(new TFloatPoint[] { new TFloatPoint(X, Y) });
+		}
+
+		protected override void WriteObject(int NumParts, string Attrib)
+		{
+			base.WriteObject(NumParts, Attrib);
+			NewRecord(NumParts, Attrib);
+		}
+
+		protected override void WriteSection(int Index, ref TFloatPointArrayEx Segments)
+		{
+			base.WriteSection(Index, ref Segments);
+			TFloatPoint[] points = new TFloatPoint[Segments.Count];
+			Array.Copy(Segments.Pnt, points, Segments.Count);
+			StorePart(points);
+		}
+
 		public override void Close()
 		{
 			base.Close();

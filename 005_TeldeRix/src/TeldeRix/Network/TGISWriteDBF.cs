@@ -9,6 +9,13 @@ namespace TeldeRix.Network
 	/// </summary>
 	public class TGISWriteDBF : TGISWrite
 	{
+		/// <summary>First is the .mid writer, Second the .mif writer.</summary>
+		internal struct FieldPair
+		{
+			internal Buffers.EncodedFileWriter First;
+			internal Buffers.EncodedFileWriter Second;
+		}
+
 		protected uint FNumRec;
 		protected TRWFileStream FOutDBF;
 		protected ushort FTotalWidth;
@@ -164,6 +171,57 @@ namespace TeldeRix.Network
 			base.Drop();
 			__Global.DeleteFile(FileName + ".dbf");
 		}
+		/// <summary>
+		/// Writes the field's 32-byte descriptor and the new record length, and leaves the stream
+		/// at the first record.
+		/// </summary>
+		public override void AddField(string FieldName, TGISField Field, byte Width, byte decimals)
+		{
+			if (Width == 0)
+			{
+				switch (Field)
+				{
+					case TGISField.gfChar: Width = __Global.cMaxWidth; break;
+					case TGISField.gfInteger: Width = 11; break;
+					case TGISField.gfSmallInt: Width = 6; break;
+					case TGISField.gfDate: Width = 8; break;
+					case TGISField.gfLogical: Width = 1; break;
+					case TGISField.gfTime: Width = 9; break;
+					case TGISField.gfDateTime: Width = 17; break;
+					case TGISField.gfMemo: Width = 10; break;
+					default: Width = 19; break;
+				}
+			}
+			// Types the record writer has no case for are stored as text or as integers, so
+			// their values still land in the record.
+			if (Field == TGISField.gfDateTime || Field == TGISField.gfTime || Field == TGISField.gfVarchar)
+			{
+				Field = AttributeDataType.Character;
+			}
+			else if (Field == TGISField.gfSmallInt)
+			{
+				Field = AttributeDataType.Integer;
+			}
+			base.AddField(FieldName, Field, Width, decimals);
+			byte[] descriptor = new byte[32];
+			byte[] name = Encoding.ASCII.GetBytes(FieldName);
+			Array.Copy(name, descriptor, Math.Min(name.Length, 10));
+			descriptor[11] = (byte)(Field == AttributeDataType.Character ? 'C' : Field == AttributeDataType.Memo ? 'M'
+				: Field == AttributeDataType.Date ? 'D' : Field == AttributeDataType.Logic ? 'L'
+				: Field == AttributeDataType.Double ? 'F' : Field == AttributeDataType.Currency ? 'Y' : 'N');
+			descriptor[16] = Width;
+			descriptor[17] = decimals;
+			checked
+			{
+				FOutDBF.Seek((long)(32 * FWrittenFields), SeekOrigin.Begin);
+				FOutDBF.WriteBuffer(descriptor, 32);
+				FTotalWidth += Width;
+				FOutDBF.Seek(10L, SeekOrigin.Begin);
+				FOutDBF.WriteUInt16(FTotalWidth);
+				FOutDBF.Seek((long)(32 * (FNumFields + 1) + 1), SeekOrigin.Begin);
+			}
+		}
+
 		public override void StartHeader(int NumFields, TObjectTypes ObjectTypes)
 		{
 			byte b = default(byte);

@@ -22,6 +22,8 @@ namespace TeldeRix.Network
 
         private TGISWriteSHP.Bounds FBounds = new TGISWriteSHP.Bounds();
 	private string FName1;
+	private Buffers.TextLogWriter SourceHandle;
+	private Buffers.TextLogWriter TargetHandle;
 	//
 	public TGISWriteGML2()
 	{

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using TeldeRix.Kernel;
 
 namespace TeldeRix.Network
 {
@@ -16,6 +17,11 @@ namespace TeldeRix.Network
 
 		public TGISWriteKML2()
 		{
+		}
+
+		internal static bool IsEqualStrings<T0, T1>(T0 first, T1 second, int key1, int key2) where T0 : class where T1 : class
+		{
+			return string.Equals((string)(object)first, (string)(object)second);
 		}
 
 		/// <summary>

@@ -12,6 +12,11 @@ namespace TeldeRix.Network
         /// </summary>
         private TGISWriteDBF.FieldPair dbFile;
 
+        internal static string JoinStrings(string[] parts, int key1, int key2)
+        {
+            return string.Concat(parts);
+        }
+
         private void WriteOutPen()
         {
             // A pen equal to the global default writes no Pen clause, so readers fall back to

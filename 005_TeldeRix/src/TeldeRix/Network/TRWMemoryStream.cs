@@ -87,5 +87,22 @@ namespace TeldeRix.Network
 		public TRWMemoryStream()
 		{
 		}
+
+		/// <summary>
+		/// Sets up the resolver once per type; this build has nothing to resolve.
+		/// </summary>
+		internal static void InitializeResolver()
+		{
+		}
+
+		internal static int ClampValue(int first, int second, int check1, int check2)
+		{
+			return Math.Max(first, second);
+		}
+
+		internal static string ConcatStrings<T0, T1, T2>(T0 first, T1 second, T2 third, char check1, int check2) where T0 : class where T1 : class where T2 : class
+		{
+			return string.Concat((string)(object)first, (string)(object)second, (string)(object)third);
+		}
 	}
 }

@@ -12,6 +12,11 @@ namespace TeldeRix.Network
 	{
 		private BitSetHelpers.MiscHelpers.StreamHolder holder = new BitSetHelpers.MiscHelpers.StreamHolder();
 
+		internal static void WriteTextTo<T0, T1>(T1 writer, T0 text, char key1, int key2) where T0 : class where T1 : System.IO.TextWriter
+		{
+			writer.WriteLine((string)(object)text);
+		}
+
 		protected internal override String ReadLine()
 		{
 			String a;

@@ -10,6 +10,12 @@ namespace TeldeRix.Network;
 /// </summary>
 public abstract class TRWStream : IDisposable
 {
+	/// <summary>Holds the text writer that owns an open output file.</summary>
+	internal sealed class StreamState
+	{
+		internal Buffers.TextLogWriter Owner;
+	}
+
 	internal StreamReader reader;
 
 	internal bool isClosed;

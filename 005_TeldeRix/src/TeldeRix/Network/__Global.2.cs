@@ -179,10 +179,9 @@ namespace TeldeRix.Network
       // The buffer is always cMaxWidth bytes, so width must not exceed cMaxWidth. Bytes past width
       // stay zero. Each char is cut to its low byte.
       DecFormat = new byte[cMaxWidth];
-      // The format string is "D<width>.<decimals> ", built at runtime. Only the first width
-      // characters are copied, so the formatted text must be at least width characters long or the
-      // indexing throws.
-      string TempString2 = string.Format(US_culture, string.Concat(new object[] {"D", width, ".", decimals, " "}), value);
+      // The value is right-aligned in width characters with decimals places; only the first width
+      // characters are copied, so a longer text is cut.
+      string TempString2 = string.Format(US_culture, string.Concat(new object[] {"{0,", width, ":F", decimals, "}"}), value);
       for (i = 1; i <= width; i++)
         DecFormat[i-1] = (byte)(TempString2[i + 0 - 1]);
       return DecFormat;

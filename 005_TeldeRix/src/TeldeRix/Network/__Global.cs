@@ -548,5 +548,93 @@ namespace TeldeRix.Network
             a = Source.Substring(StartIndex);
         return a;
     }
+
+    static __Global()
+    {
+        US_culture = new System.Globalization.CultureInfo("en-US");
+        PenDefault.Width = 1;
+        PenDefault.pattern = 2;
+        BrushDefault.pattern = 2;
+        BrushDefault.fg_color = 0xFFFFFF;
+        BrushDefault.bg_color = 0xFFFFFF;
+        SymbolDefault.Shape = 35;
+        SymbolDefault.Size = 12;
+        // dBase language driver byte (the index) to Windows code page.
+        LangId_To_CodePage = new ushort[256];
+        ushort[] pairs = { 0x01, 437, 0x02, 850, 0x03, 1252, 0x04, 10000, 0x08, 865, 0x13, 932, 0x1C, 863,
+            0x1F, 852, 0x24, 860, 0x26, 866, 0x4D, 936, 0x4E, 949, 0x4F, 950, 0x50, 874, 0x67, 861,
+            0x6A, 737, 0x6B, 857, 0x7D, 1255, 0x7E, 1256, 0xC8, 1250, 0xC9, 1251, 0xCA, 1254, 0xCB, 1253, 0xCC, 1257 };
+        for (int i = 0; i < pairs.Length; i += 2)
+            LangId_To_CodePage[pairs[i]] = pairs[i + 1];
+    }
+
+    public static void DeleteFile(string FileName)
+    {
+        if (File.Exists(FileName))
+            File.Delete(FileName);
+    }
+
+    public static bool StrToBool(string S)
+    {
+        bool b;
+        return bool.TryParse(S, out b) && b;
+    }
+
+    public static bool InRange(double Value, double Min, double Max)
+    {
+        return Value >= Min && Value <= Max;
+    }
+
+    /// <summary>
+    /// Course from P1 to P2 in degrees.
+    /// </summary>
+    public static double Bearing(TFloatPoint P1, TFloatPoint P2)
+    {
+        return RadToDeg(CourseEarthRad(P1, P2));
+    }
+
+    public static bool IsMITABLoaded()
+    {
+        return TGISWrite.MITAB_supported();
+    }
+
+    /// <summary>
+    /// The dBase language driver byte for a code page; 0 where none is known.
+    /// </summary>
+    public static byte CodePage2LangID(ushort CodePage)
+    {
+        int i = Array.IndexOf(LangId_To_CodePage, CodePage, 1);
+        return (byte)(i < 0 ? 0 : i);
+    }
+
+    /// <summary>
+    /// The reverse of MIFCharsetToCodepage; "" where no charset name is known.
+    /// </summary>
+    public static string CodepageToMIFCharset(ushort CodePage)
+    {
+        switch (CodePage)
+        {
+            case 437: return "IBM GR";
+            case 850: return "CP850";
+            case 852: return "KAMENICKY";
+            case 855: return "IBM CYR";
+            case 864: return "IBM ARB";
+            case 932: return "JAPANESE";
+            case 936: return "CHRSIMPLIFIED";
+            case 949: return "HANGUL";
+            case 950: return "CHRTRADITIONAL";
+            case 1250: return "WE LATIN 2/EE 8-BIT";
+            case 1251: return "CYRILLIC";
+            case 1252: return "NEUTRAL";
+            case 1253: return "GREEK";
+            case 1255: return "HEBREW";
+            case 1256: return "ARABIC";
+            case 28592: return "LATIN 2/EE 8-BIT";
+            case 857: case 860: case 861: case 863: case 865: case 869: case 1254: case 28591: case 28593:
+            case 28594: case 28595: case 28596: case 28597: case 28598: case 28599: case 51932:
+                return "CP" + CodePage;
+            default: return "";
+        }
+    }
     }
 }
