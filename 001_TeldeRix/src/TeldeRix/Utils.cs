@@ -25,5 +25,24 @@ namespace TeldeRix
                 return (T)serializer.Deserialize(setReader);
             }
         }
+
+        /// <summary>
+        /// The string twin of DeserializeFromFile.
+        /// </summary>
+        public static T DeserializeFromString<T>(string aXml)
+        {
+            using (XmlTextReader setReader = new XmlTextReader(new StringReader(aXml)))
+            {
+                setReader.XmlResolver = null;
+                XmlSerializer serializer = new XmlSerializer(typeof(T));
+                return (T)serializer.Deserialize(setReader);
+            }
+        }
+
+        /// <summary>
+        /// Numbers in GIS attributes: '.' as decimal separator and no grouping, whatever the
+        /// machine's culture.
+        /// </summary>
+        public static readonly System.Globalization.NumberFormatInfo GISNumberFormatInfo = new System.Globalization.NumberFormatInfo { NumberDecimalSeparator = ".", NumberGroupSeparator = "" };
     }
 }

@@ -75,7 +75,7 @@ namespace FeXml2Gis
                 _writer.AddField(fd.Name, fd.Type, fd.Width, fd.Decimals);
         }
 
-        internal void AddField(string Name, TGISField Type, byte Width, byte Decimals)
+        internal void AddField(string Name, TGISField Type, byte Width = 0, byte Decimals = 0)
         {
             _fieldDescriptors.Add(Name, Type, Width, Decimals);
         }

@@ -462,7 +462,7 @@ namespace FeXml2Gis
 
 			// Cumulative segment lengths across all records, continuing from the previous record's
 			// last value. For two records with segment lengths [3,1] and [2], this gives
-			// [[0,3,4],[4,6]]; the seed 0 is the first inner list.
+			// [[3,4],[6]]: one value per segment, where that segment ends.
 			var foldedCumDists = dists.FoldList(
 				 (r_acc, r) => r.FoldList(new Func<double, double, double>((acc, i) => i + acc), r_acc.Last()).ToList(),
 				 new List<double> { 0 }).ToList();
@@ -504,9 +504,9 @@ namespace FeXml2Gis
 				var y = indices.Second;
 
 
-				var x1 = 0.0;
-				var x2 = 1.0;
-				// At y == 0 the default values stand: base 0 and span 1.
+				// A record's first segment starts where the previous record ends.
+				var x1 = x > 0 ? cumDistsN[x - 1].Last() : 0.0;
+				var x2 = cumDistsN[x][0] - x1;
 				if (y > 0)
 				{
 					// x1 is the normalized distance at the segment start and x2 is the segment's

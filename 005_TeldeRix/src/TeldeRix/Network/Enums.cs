@@ -12,11 +12,12 @@ namespace TeldeRix.Network
         gfChar, gfInteger, gfSmallInt, gfDecimal, gfFloat, gfDate, gfLogical, gfTime, gfDateTime,
         gfMemo, gfCurrency, gfVarchar, DMCCoord,
         TGFString = gfChar, ftString = gfChar, gisfString = gfChar,
-        TGFInteger = gfInteger, ftSigned = gfInteger,
+        TGFInteger = gfInteger, ftSigned = gfInteger, gisfNumber = gfInteger,
         TGFSmallInt = gfSmallInt,
-        gfDouble = gfFloat, TGFFloat = gfFloat, ftDouble = gfFloat, gisfNumber = gfFloat,
+        // The routes layer's gisfLogical fields (distances, times, loads) hold real numbers.
+        gfDouble = gfFloat, TGFFloat = gfFloat, ftDouble = gfFloat, gisfLogical = gfFloat,
         TGFDate = gfDate,
-        gfBoolean = gfLogical, TGFBoolean = gfLogical, ftBool = gfLogical, gisfLogical = gfLogical,
+        gfBoolean = gfLogical, TGFBoolean = gfLogical, ftBool = gfLogical,
         TGFDateTime = gfDateTime, ftDateTime = gfDateTime, gisfDate = gfDateTime,
         TGFMemo = gfMemo, TGFVarchar = gfVarchar
     }

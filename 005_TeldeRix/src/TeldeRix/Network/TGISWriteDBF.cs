@@ -169,7 +169,7 @@ namespace TeldeRix.Network
 		public override void Drop()
 		{
 			base.Drop();
-			__Global.DeleteFile(FileName + ".dbf");
+			__Global.DeleteFile(FileName + ".DBF");
 		}
 		/// <summary>
 		/// Writes the field's 32-byte descriptor and the new record length, and leaves the stream
@@ -177,6 +177,11 @@ namespace TeldeRix.Network
 		/// </summary>
 		public override void AddField(string FieldName, TGISField Field, byte Width, byte decimals)
 		{
+			// The record buffer holds at most cMaxWidth bytes a field.
+			if (Width > __Global.cMaxWidth)
+			{
+				Width = __Global.cMaxWidth;
+			}
 			if (Width == 0)
 			{
 				switch (Field)
@@ -190,6 +195,10 @@ namespace TeldeRix.Network
 					case TGISField.gfDateTime: Width = 17; break;
 					case TGISField.gfMemo: Width = 10; break;
 					default: Width = 19; break;
+				}
+				if (Field == AttributeDataType.Double && decimals == 0)
+				{
+					decimals = 11;
 				}
 			}
 			// Types the record writer has no case for are stored as text or as integers, so
