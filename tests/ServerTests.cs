@@ -19,14 +19,18 @@ namespace Tests
 
         public static IRWFleetEngine Client()
         {
-            var binding = new BasicHttpBinding { MaxReceivedMessageSize = 10485760 };
+            // No kept-alive connections, so no request goes to a host that an earlier test closed.
+            var binding = new System.ServiceModel.Channels.CustomBinding(new BasicHttpBinding { MaxReceivedMessageSize = 10485760 });
+            binding.Elements.Find<System.ServiceModel.Channels.HttpTransportBindingElement>().KeepAliveEnabled = false;
             return new ChannelFactory<IRWFleetEngine>(binding, new EndpointAddress(Address)).CreateChannel();
         }
 
         /// <summary>Runs the service's OnStart and OnStop as the service host does.</summary>
-        static void Service(WindowsService service, string call) =>
+        internal static void Service(WindowsService service, string call)
+        {
             typeof(WindowsService).GetMethod(call, BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(service, call == "OnStart" ? new object[] { new string[0] } : null);
+        }
 
         [Fact]
         public void ServiceRunsTasksFromStartToResult()

@@ -16,7 +16,7 @@ namespace FleetEngineServer
 
         public static Settings Load()
         {
-            return TeldeRix.Utils.DeserializeFromFile<Settings>(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Settings.xml"));
+            return TeldeRix.Utils.DeserializeFromFile<Settings>(Path.Combine(Path.GetDirectoryName(typeof(Settings).Assembly.Location), "Settings.xml"));
         }
     }
 
@@ -35,10 +35,10 @@ namespace FleetEngineServer
         /// </summary>
         public static bool Start(bool aService, Func<bool> aLoadNetworks)
         {
-            Settings aSettings = Settings.Load();
             string aErrorMessage;
             if (!TaskManager.InitLog(aService, FleetEngine.VersionInfo.sWindowsServiceApplicationName, out aErrorMessage))
                 throw new Exception("Cannot open the log. " + aErrorMessage);
+            Settings aSettings = Settings.Load();
             if (!TaskManager.InitializeTaskManager(aSettings.MaxNumberOfTasks, aSettings.MaxIdleTime, aSettings.AffinityMask, out aErrorMessage))
                 throw new Exception("Cannot initialize the task manager. " + aErrorMessage);
             if (!aLoadNetworks())

@@ -5,9 +5,11 @@ namespace FleetEngineServer
 {
     /// <summary>
     /// The web service over TaskManager. An engine error becomes a fault that carries its text.
+    /// Calls run on the host's own threads, not on the window's thread that opened it.
     /// </summary>
     [ServiceBehavior(Name = Constants.sWebServiceName, Namespace = Constants.sNamespace,
-        InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple)]
+        InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple,
+        UseSynchronizationContext = false)]
     public class RWFleetEngine : IRWFleetEngine
     {
         public string OptimizeStart(string aInputXml)
