@@ -19,6 +19,8 @@ namespace Tests
 
         public MonitorTests()
         {
+            // The server and its client share this process and its thread pool.
+            ThreadPool.SetMinThreads(32, 32);
             ServerTests.Service(service, "OnStart");
             monitor.Show();
         }
