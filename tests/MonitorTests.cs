@@ -15,12 +15,14 @@ namespace Tests
     public class MonitorTests : IDisposable
     {
         readonly WindowsService service = new WindowsService();
-        readonly frmMonitor monitor = new frmMonitor();
+        readonly frmMonitor monitor;
 
         public MonitorTests()
         {
-            // The server and its client share this process and its thread pool.
-            ThreadPool.SetMinThreads(32, 32);
+            // As the Monitor's Program.Main sets it.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            SynchronizationContext.SetSynchronizationContext(null);
+            monitor = new frmMonitor();
             ServerTests.Service(service, "OnStart");
             monitor.Show();
         }

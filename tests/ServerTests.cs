@@ -32,8 +32,20 @@ namespace Tests
                 .Invoke(service, call == "OnStart" ? new object[] { new string[0] } : null);
         }
 
+        /// <summary>
+        /// Runs client calls on a pool thread: under Mono a WCF call from a thread with the Windows
+        /// Forms synchronization context now and then never completes.
+        /// </summary>
+        static T OffWindowThread<T>(Func<T> call) => System.Threading.Tasks.Task.Run(call).GetAwaiter().GetResult();
+
         [Fact]
-        public void ServiceRunsTasksFromStartToResult()
+        public void ServiceRunsTasksFromStartToResult() => OffWindowThread(() =>
+        {
+            ServiceRuns();
+            return 0;
+        });
+
+        static void ServiceRuns()
         {
             var service = new WindowsService();
             Service(service, "OnStart");
@@ -101,14 +113,14 @@ namespace Tests
             for (until = DateTime.Now.AddSeconds(1.5); DateTime.Now < until; )
                 Application.DoEvents();
             int before = int.Parse(count.Text);
-            Client().GetStatusAll();
-            Client().GetStatusAll();
+            OffWindowThread(() => Client().GetStatusAll());
+            OffWindowThread(() => Client().GetStatusAll());
             until = DateTime.Now.AddSeconds(5);
             while (int.Parse(count.Text) < before + 2 && DateTime.Now < until)
                 Application.DoEvents();
             Assert.Equal(before + 2, int.Parse(count.Text));
             form.Close();
-            Assert.Throws<EndpointNotFoundException>(() => Client().GetStatusAll());
+            Assert.Throws<EndpointNotFoundException>(() => OffWindowThread(() => Client().GetStatusAll()));
         }
     }
 }

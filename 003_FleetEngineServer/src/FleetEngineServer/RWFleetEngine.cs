@@ -5,11 +5,9 @@ namespace FleetEngineServer
 {
     /// <summary>
     /// The web service over TaskManager. An engine error becomes a fault that carries its text.
-    /// Calls run on the host's own threads, not on the window's thread that opened it.
     /// </summary>
     [ServiceBehavior(Name = Constants.sWebServiceName, Namespace = Constants.sNamespace,
-        InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple,
-        UseSynchronizationContext = false)]
+        InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class RWFleetEngine : IRWFleetEngine
     {
         public string OptimizeStart(string aInputXml)
