@@ -39,11 +39,7 @@ namespace Tests
         static T OffWindowThread<T>(Func<T> call) => System.Threading.Tasks.Task.Run(call).GetAwaiter().GetResult();
 
         [Fact]
-        public void ServiceRunsTasksFromStartToResult() => OffWindowThread(() =>
-        {
-            ServiceRuns();
-            return 0;
-        });
+        public void ServiceRunsTasksFromStartToResult() => System.Threading.Tasks.Task.Run(ServiceRuns).GetAwaiter().GetResult();
 
         static void ServiceRuns()
         {
