@@ -94,6 +94,17 @@ namespace Tests
         }
 
         [Fact]
+        public void RouteEndingWithoutLocationAndStopDepotLeavesTheOtherRoutes()
+        {
+            string dir = GisFiles.TempDir(), output = File.ReadAllText(Data("plan-output.xml"));
+            string depot = output.Substring(output.IndexOf("<StartDepot"), output.IndexOf("<Jobs>") - output.IndexOf("<StartDepot"));
+            File.WriteAllText(Path.Combine(dir, "out.xml"), output.Replace("</ResourcePeriods>", "<ResourcePeriod Id=\"RP2\" ResourceId=\"R2\">" + depot +
+                "<Jobs><Job Id=\"J1\" JobType=\"Delivery\"><StartTime>2024-03-02T08:05:00</StartTime></Job><Break Id=\"B2\" Ind=\"0\"><StartTime>2024-03-02T08:05:00</StartTime><ServiceTime>15</ServiceTime></Break></Jobs></ResourcePeriod></ResourcePeriods>"));
+            new FeXmlConverter().CreateGIS(true, true, Data("plan-input.xml"), Path.Combine(dir, "out.xml"), dir, TGISFormat.gfSHP, "", "");
+            Assert.Equal(new[] { "R1", "R1", "R1", "R1", "R1", "R1", "R2" }, Column(GisFiles.ReadDbf(Path.Combine(dir, "Routes.DBF")), "ResourceID"));
+        }
+
+        [Fact]
         public void BadArgumentsAndPlansAreRefused()
         {
             var converter = new FeXmlConverter();

@@ -96,6 +96,11 @@ namespace Tests
             ClickWithFile("btnStartSpecific", "openFileDialog1", ConverterTests.Data("plan-output.xml"));
             WaitFor(() => Log.Contains("There is an error in XML document"));
             Assert.Empty(ServerTests.Client().GetStatusAll());
+            // Settings.xml allows four running tasks; the server refuses a fifth with its typed fault.
+            for (int i = 0; i < 4; i++)
+                ServerTests.Client().OptimizeStart(File.ReadAllText(ConverterTests.Data("plan-input.xml")));
+            ClickWithFile("btnStartSpecific", "openFileDialog1", ConverterTests.Data("plan-input.xml"));
+            WaitFor(() => Log.Contains("FleetEngine error: Error while executing StartTask. the maximum number of tasks (4) is running"));
 
             string asked = null;
             Click("btnGetResult", dialog => { asked = dialog.Text; dialog.Close(); });

@@ -11,6 +11,7 @@ namespace FleetEngineSOAPClient.FEService
     public interface IRWFleetEngine
     {
         [OperationContract]
+        [FaultContract(typeof(FleetEngineFault))]
         string OptimizeStart(string aInputXml);
 
         [OperationContract]
@@ -56,6 +57,12 @@ namespace FleetEngineSOAPClient.FEService
         [DataMember] public int NumberOfRoutes;
         [DataMember] public double TotalDist;
         [DataMember] public double TotalTime;
+    }
+
+    [DataContract(Name = "FleetEngineFault", Namespace = "http://fleetvendor.example/fleetengine/")]
+    public class FleetEngineFault
+    {
+        [DataMember] public string Message { get; set; }
     }
 
     public class RWFleetEngineClient : ClientBase<IRWFleetEngine>, IRWFleetEngine

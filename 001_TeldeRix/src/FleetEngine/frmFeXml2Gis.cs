@@ -51,6 +51,7 @@ namespace FleetEngine
             }
             finally
             {
+                if (lblStatus.Text != "Done") lblStatus.Text = "";
                 Cursor = Cursors.Default;
             }
         }

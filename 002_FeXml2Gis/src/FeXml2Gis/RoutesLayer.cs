@@ -309,8 +309,10 @@ namespace FeXml2Gis
 						ref timeStamp,
 						ref totalTime);
 
-					// If no located node follows, nextIndex is -1, which sets i to -1. The loop
-					// then restarts from node 0 with the totals already accumulated.
+					// If no located node follows, nextIndex is -1: the trailing run gave no items
+					// and the walk of this resource period ends.
+					if (nextIndex == -1)
+						break;
 					i = nextIndex;
 					continue;
 				}
