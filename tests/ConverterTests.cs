@@ -105,6 +105,16 @@ namespace Tests
         }
 
         [Fact]
+        public void PlanWithoutRoutesWritesItsUnroutedPoints()
+        {
+            string dir = GisFiles.TempDir(), output = File.ReadAllText(Data("plan-output.xml"));
+            string unrouted = output.Substring(0, output.IndexOf("<ResourcePeriods>")) + "<ResourcePeriods /><UnassignedJobs><Job Id=\"J1\" /><Job Id=\"J2\" /></UnassignedJobs></FleetEngineOutput>";
+            File.WriteAllText(Path.Combine(dir, "out.xml"), unrouted);
+            new FeXmlConverter().CreateGIS(true, false, Data("plan-input.xml"), Path.Combine(dir, "out.xml"), dir, TGISFormat.gfDBF, "", "");
+            Assert.Equal(new[] { "D1", "D2", "J1", "J2", "J1", "J2" }, Column(GisFiles.ReadDbf(Path.Combine(dir, "Jobs.DBF")), "ID"));
+        }
+
+        [Fact]
         public void BadArgumentsAndPlansAreRefused()
         {
             var converter = new FeXmlConverter();

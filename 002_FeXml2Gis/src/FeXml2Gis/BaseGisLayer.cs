@@ -25,13 +25,13 @@ namespace FeXml2Gis
         }
 
         /// <summary>
-        /// Adds a comma only when the accumulated text is non-empty. An empty first value therefore
-        /// leaves no leading separator, and the next value then takes its column.
+        /// Adds a comma before every value but the first, which is marked by a null accumulated
+        /// text, so an empty first value still keeps its column.
         /// </summary>
         protected static string AddWithComma(string aString, string aSubstring)
         {
             string result = aString;
-            if (result != string.Empty)
+            if (result != null)
             {
                 result += ",";
             }
@@ -41,7 +41,7 @@ namespace FeXml2Gis
 
         protected static string Quoted(string aString)
         {
-            return "\"" + aString + "\"";
+            return "\"" + aString.Replace("\"", "\"\"") + "\"";
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace FeXml2Gis
         /// </summary>
         protected static string MakeAttributes(List<object> aAttributes)
         {
-            string lResult = "";
+            string lResult = null;
             foreach (var attr in aAttributes.ToArray())
             {
                 if (attr == null)
@@ -126,7 +126,7 @@ namespace FeXml2Gis
 
                 lResult = AddWithComma(lResult, attr.ToString());
             }
-            return lResult;
+            return lResult ?? "";
         }
     }
 }

@@ -154,9 +154,9 @@ namespace FeXml2Gis
                 
                 var rpDestPoints1 = depotPoints.Concat(rpDestPoints).Concat(breakNodeInRPDestPoint);
                 // Unrouted points have no route node, so they sort by this latest start time and
-                // come after the routed points of the same route. Max throws if no point has a
-                // route node.
-                var maxStartTime = rpDestPoints1.Where(i => i.RouteNode != null).Max(i => i.RouteNode.StartTime);
+                // come after the routed points of the same route. With no routed point at all it
+                // is the default date, which every point then shares.
+                var maxStartTime = rpDestPoints1.Where(i => i.RouteNode != null).Select(i => i.RouteNode.StartTime).DefaultIfEmpty().Max();
                 // Unassigned jobs and unused depots carry an empty ResourcePeriodId, so they sort
                 // ahead of every named route.
                 var depotPointsInRouteStartNodeOrder = rpDestPoints1.OrderBy(i => i.ResourcePeriodId).ThenBy(i => i.RouteNode != null ? i.RouteNode.StartTime : maxStartTime);

@@ -787,8 +787,8 @@ namespace FeXml2Gis
 			{
 				if (explorer)
 				{
-					this.gisWriter.AddField("Dir_In", TGISField.gisfNumber);
 					this.gisWriter.AddField("Dir_Out", TGISField.gisfNumber);
+					this.gisWriter.AddField("Dir_In", TGISField.gisfNumber);
 				}
 				else
 				{
