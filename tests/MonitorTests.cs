@@ -75,9 +75,12 @@ namespace Tests
             ClickWithFile("btnStartSpecific", "openFileDialog1", ConverterTests.Data("plan-input.xml"));
             string taskId = ServerTests.Client().GetStatusAll().Single().Id;
 
+            bool offWindowThread = false;
+            ((BindingSource)Grid.DataSource).ListChanged += (s, e) => offWindowThread |= monitor.InvokeRequired;
             FormTests.Find<CheckBox>(monitor, "cbMonitor").Checked = true;
             WaitFor(() => Grid.Rows.Count == 1 && (string)Grid.Rows[0].Cells["clmnTaskId"].Value == taskId);
             WaitFor(() => (int)Grid.Rows[0].Cells["clmnProgress"].Value == 100);
+            Assert.False(offWindowThread);                      // polls change the bound grid on its own thread only
             Assert.Equal("3", Grid.Rows[0].Cells["clmnBankCost"].Value.ToString());
             Grid.CurrentCell = Grid.Rows[0].Cells[1];
 

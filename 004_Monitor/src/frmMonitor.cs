@@ -264,7 +264,7 @@ namespace Monitor
 		{
 		    try
 		    {
-		        FEService.RWFleetEngineClient myClient = GetNewFEServerClient();
+		        FEService.RWFleetEngineClient myClient = (FEService.RWFleetEngineClient)Invoke(new Func<FEService.RWFleetEngineClient>(GetNewFEServerClient));
 		        // Polls every 3 seconds until StopMonitoringTrigger is set; a stop takes effect
 		        // after the current GetStatusAll call and at most one wait.
 		        do
@@ -294,12 +294,15 @@ namespace Monitor
 
 		            // Rows are numbered from 1 in the list as it stands before this poll's
 		            // deletions and insertions, so rows added below get their number on the next
-		            // poll.
-		            int i = 1;
-		            foreach (ServerTaskInfo t in _ServerTasksList)
+		            // poll. They are set on the UI thread, since each change refreshes the bound grid.
+		            Invoke((MethodInvoker)(() =>
 		            {
-		                t.Index = i++;
-		            }
+		                int i = 1;
+		                foreach (ServerTaskInfo t in _ServerTasksList)
+		                {
+		                    t.Index = i++;
+		                }
+		            }));
                     Invoke(new Action<List<string>, List<ModifiedTaskItem>, List<FEService.StatusInfo>>(UpdateTaskGrid),
                            serverDeletedTaskIdList, modificatedTasks, insertedTasks);
 		        } while (!StopMonitoringTrigger.WaitOne(3000));
@@ -483,6 +486,7 @@ namespace Monitor
                                                                            {
                                                                                FEService.RWFleetEngineClient myClient = GetNewFEServerClient();
                                                                                taskId = myClient.OptimizeStart(inputXml);
+                                                                               myClient.Close();
                                                                            }));
                         }
                     catch (Exception ex)
@@ -496,7 +500,8 @@ namespace Monitor
 	    private void StopWaiter(Object aParameters)
         {
             ThreadStartParameters parms = (ThreadStartParameters)aParameters;
-            StopWaiter(parms.Client, parms.TaskId);
+            RunWithExceptionHandling(new Action<FEService.RWFleetEngineClient, String>(StopWaiter), parms.Client, parms.TaskId);
+            parms.Client.Abort();
 		}
 
 		/// <summary>
@@ -536,6 +541,10 @@ namespace Monitor
 			    ThreadStartParameters parameters = new ThreadStartParameters{Client = myClient, TaskId = aTaskId};
                 waiterThread.Start(parameters);
 			}
+			else
+			{
+				myClient.Close();
+			}
 		}
 
         private void btnStopSpecific_Click(object sender, EventArgs e)
@@ -564,6 +573,7 @@ namespace Monitor
 			}
             FEService.RWFleetEngineClient myClient = GetNewFEServerClient();
             string outXml = myClient.GetResult(ti.StatusInfo.Id);
+            myClient.Close();
 
             saveFileDialog1.Title = "Please select path for output XML file";
             
