@@ -104,6 +104,8 @@ namespace Tests
             WriteLayers(format, dir);
             string text = File.ReadAllText(Path.Combine(dir, "points" + ext));
             Assert.Contains(expected, text);
+            if (format == TGISFormat.gfMIF)
+                Assert.Matches(@"(?s)Columns 3.*Data.*Point 12\.5 55\.25", text);
             Assert.Contains(format == TGISFormat.gfMIF ? "6 1" : format == TGISFormat.CSV ? "R2" : "6,1", File.ReadAllText(Path.Combine(dir, "lines" + ext)));
         }
     }

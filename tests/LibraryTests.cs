@@ -28,6 +28,9 @@ namespace Tests
             Assert.Equal(65000, loaded.ReadUInt16());
             // A read past the end is short and raises EReadError.
             Assert.Throws<EReadError>(() => loaded.ReadInt32());
+            // A wrapped stream without a position still takes writes.
+            var deflate = new System.IO.Compression.DeflateStream(new MemoryStream(), System.IO.Compression.CompressionMode.Compress);
+            Assert.Equal(4, new TRWNetStream(deflate, true).Write(new byte[4], 4));
         }
 
         [Fact]
@@ -39,6 +42,7 @@ namespace Tests
                 ini.WriteString("Server", "Host", "localhost");
                 ini.WriteInteger("Server", "Port", 1024);
                 ini.WriteBool("Server", "Log", true);
+                ini.WriteString("Server", "Site", "Malmö");
             }
             using (var ini = new TINIFile(path))
             {
@@ -46,6 +50,8 @@ namespace Tests
                 Assert.Equal(1024, ini.ReadInteger("Server", "Port", 0));
                 Assert.True(ini.ReadBool("Server", "Log", false));
                 Assert.Equal("none", ini.ReadString("Other", "Host", "none"));
+                Assert.Equal(80, ini.ReadInteger("Other", "Port", 80));
+                Assert.Equal("Malmö", ini.ReadString("Server", "Site", ""));
             }
         }
 
@@ -71,7 +77,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SetsOfEnumsAndBytes()
+        public void SetsAndArrays()
         {
             var a = BitSetHelpers.Set<TGISFormat>.FromData(TGISFormat.gfDBF, TGISFormat.gfKML2);
             var b = BitSetHelpers.Set<TGISFormat>.FromData(TGISFormat.gfKML2, TGISFormat.gfMIF);
@@ -79,8 +85,16 @@ namespace Tests
             Assert.Equal(new[] { TGISFormat.gfMIF, TGISFormat.gfDBF, TGISFormat.gfKML2 }, ((TGISFormat[])(a + b)));
             Assert.Equal(new[] { TGISFormat.gfDBF }, ((TGISFormat[])(a - b)));
             Assert.True(BitSetHelpers.Set<TGISFormat>.op_In(TGISFormat.gfDBF, a));
+            Assert.True(a + b >= a && a <= a + b && !(a >= a + b));
+            // gfDBF and dxf (8) take two bytes; the intersection keeps none of the second.
+            var wide = BitSetHelpers.Set<TGISFormat>.FromData(TGISFormat.gfDBF, TGISFormat.dxf);
+            Assert.Equal(new[] { TGISFormat.gfDBF, TGISFormat.dxf }, (TGISFormat[])wide);
+            Assert.Equal(new[] { TGISFormat.gfDBF }, (TGISFormat[])(wide * a));
             var bytes = new BitSetHelpers.Set<byte>().SetRange(3, 20);
             Assert.True(bytes.Get(20) && !bytes.Get(21) && !bytes.Clear(20).Get(20));
+            var grid = new[,] { { 1, 2 }, { 3, 4 } };
+            __Global.SetLength(ref grid, 3);
+            Assert.Equal(new[,] { { 1, 2 }, { 3, 4 }, { 0, 0 } }, grid);
         }
 
         [Fact]

@@ -225,9 +225,9 @@ public static partial class BitSetHelpers
 			int highest = -1;
 			for (int i = 0; i < count; i++)
 				highest = TRWMemoryStream.ClampValue (highest, RealToInt.Invoke (aData [i]), 494, 461);
-			// The array is first scanned so that the set can be sized once before any bits are
-			// set.
-			Set<T> result = new Set<T> (highest);
+			// The array is first scanned so that the set can be sized once, with room for the
+			// highest bit, before any bits are set.
+			Set<T> result = new Set<T> (highest + 1);
 			for (int i = 0; i < count; i++)
 				result.SetBit (RealToInt.Invoke (aData [i]), true);
 			return result;
@@ -284,9 +284,9 @@ public static partial class BitSetHelpers
 			Set<T> c = new Set <T> (new byte [TRWMemoryStream.ClampValue (a.mSet.Length, b.mSet.Length, 416, 387)]);
 			for (int i = 0; i < a.mSet.Length; i++)
 				c.mSet [i] = a.mSet [i];
-			// Intersection: b's bytes are ANDed over a copy of a.
-			for (int i = 0; i < b.mSet.Length; i++)
-				c.mSet [i] &= b.mSet [i];
+			// Intersection: b's bytes are ANDed over a copy of a; past b's end they count as zero.
+			for (int i = 0; i < c.mSet.Length; i++)
+				c.mSet [i] &= i < b.mSet.Length ? b.mSet [i] : (byte) 0;
 			return c;
 		}
 		public static bool operator <= (Set <T> a, Set <T> b) {
@@ -305,9 +305,10 @@ public static partial class BitSetHelpers
 				a = new Set <T> ();
 			if ((object) b == null)
 				b = new Set <T> ();
-			for (int i = 0; i < a.mSet.Length; i++) {
-				int left = a.mSet [i];
-				int right = i < b.mSet.Length ? b.mSet [i] : 0;
+			// a is a superset of b when every bit of b is also in a.
+			for (int i = 0; i < b.mSet.Length; i++) {
+				int left = b.mSet [i];
+				int right = i < a.mSet.Length ? a.mSet [i] : 0;
 				if ((left & right) != left)
 					return false;
 			}
@@ -488,7 +489,7 @@ public static partial class BitSetHelpers
 		/// </summary>
 		private void SetBit (int index, bool value = true) {
 
-			if (index < 0 || index / 8 > (mSet != null ? mSet.Length : 0))
+			if (index < 0 || index / 8 >= (mSet != null ? mSet.Length : 0))
 				return;
 			if (value)
 				mSet [index / 8] = (byte) (mSet [index / 8] | (1 << index % 8));

@@ -225,6 +225,8 @@ namespace TeldeRix.Network
 			// Parsing uses invariant culture, so the decimal separator is always a period.
 			if (!double.TryParse(S, NumberStyles.Any, NumberFormatInfo.InvariantInfo, out V))
 			{
+				// An empty string fails at its first position.
+				Code = 1;
 				i = 0;
 				j = S.Length - 1;
 				while (i <= j)
@@ -265,6 +267,7 @@ namespace TeldeRix.Network
 
 			if (!int.TryParse(s, NumberStyles.Any, NumberFormatInfo.InvariantInfo, out V))
 			{
+				Code = 1;
 				i = 0;
 				j = s.Length - 1;
 				while (i <= j)
@@ -305,6 +308,7 @@ namespace TeldeRix.Network
 
 			if (!long.TryParse(s, NumberStyles.Any, NumberFormatInfo.InvariantInfo, out V))
 			{
+				Code = 1;
 				i = 0;
 				j = s.Length - 1;
 				while (i <= j)

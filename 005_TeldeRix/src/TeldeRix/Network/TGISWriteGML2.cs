@@ -137,7 +137,7 @@ namespace TeldeRix.Network
 				} else {
 					// FPoints is false only before the first non-polyline section ever written, so
 					// this extra opening is emitted once per export and never again.
-					if (FPoints) {
+					if (!FPoints) {
 						SourceHandle.WriteRecord(DecryptString(Index, 7, 9L, 1603585577));
 						SourceHandle.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(2, 510638597, typeof(telderix.mitab.mitab_c_get_text_bgcolor_delegate)));
 					}

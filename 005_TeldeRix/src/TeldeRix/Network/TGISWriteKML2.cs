@@ -141,13 +141,11 @@ namespace TeldeRix.Network
         protected override void WriteObject(int NumParts, string Attrib)
         {
 			base.WriteObject(NumParts, Attrib);
-			// The placemark name is the running row number; it is only correct because
-			// WriteHeaderAttrib raised the counter for the previous row, so the first placemark
-			// shows the count before this row is added.
+			// The placemark name is the number of this row, which WriteHeaderAttrib counts below.
 			FOutput.Owner.WriteEncoded("<Placemark>");
 
 			// text header
-			FOutput.Owner.WriteEncoded("<name>" + __Global.IntToStr(FWrittenRecords) + "</name>");
+			FOutput.Owner.WriteEncoded("<name>" + __Global.IntToStr(FWrittenRecords + 1) + "</name>");
 
 			// set line properties
 			if (FObjectTypes == TObjectTypes.otPline)
@@ -285,9 +283,8 @@ namespace TeldeRix.Network
 			if (this.FObjectTypes == TObjectTypes.otPoint)
 			{
 				FOutput.Owner.WriteEncoded("<Placemark>");
-				// Unlike WriteObject, the number is read before WriteHeaderAttrib raises the
-				// counter, so point names lag the row by one as well.
-				FOutput.Owner.WriteEncoded("<name>" + __Global.IntToStr(FWrittenRecords) + "</name>");
+				// As in WriteObject, the name is this row's number, counted by WriteHeaderAttrib.
+				FOutput.Owner.WriteEncoded("<name>" + __Global.IntToStr(FWrittenRecords + 1) + "</name>");
 
 				this.WriteHeaderAttrib(ref Attrib);
 				FOutput.Owner.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(5, 510638874, typeof(telderix.mitab.Justification)));

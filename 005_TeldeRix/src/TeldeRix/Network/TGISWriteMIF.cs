@@ -149,10 +149,10 @@ namespace TeldeRix.Network
                     dbFile.Second.WriteViaEncoder(TGISWriteSHP.DecodeString(2, 4, null, 944530288) + FieldName + BitSetHelpers.StringLookup.ResolveCachedString(4, 510638518, typeof(TGISField)));
                     break;
             }
-            // The coordinate system line is written right after the last column definition.
+            // The data section starts right after the last column definition.
             if (FWrittenFields == FNumFields)
             {
-                dbFile.Second.WriteEncoded("CoordSys Earth Projection 1,104");
+                dbFile.Second.WriteEncoded("Data");
             }
         }
 
@@ -272,7 +272,7 @@ namespace TeldeRix.Network
                 dbFile.Second.WriteEncoded(CoordSys);
             }
             // The number of Columns must equal the AddField calls that follow. Once FWrittenFields
-            // reaches FNumFields, the trailing CoordSys line is written.
+            // reaches FNumFields, the Data line is written.
             dbFile.Second.WriteEncoded("Columns " + __Global.IntToStr(FNumFields));
         }
     }

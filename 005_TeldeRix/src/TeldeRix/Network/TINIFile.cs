@@ -108,9 +108,8 @@ namespace TeldeRix.Network
 
         public virtual int ReadInteger(string ASection, string AName, int ADefaultValue)
         {
-            // A missing key reads as "0", which parses, so ReadInteger returns 0 rather than
-            // ADefaultValue when the key is absent.
-            string value = this.ReadString(ASection, AName, "0");
+            // A missing key reads as "", which does not parse, so ADefaultValue is returned.
+            string value = this.ReadString(ASection, AName, "");
             int result;
             if (int.TryParse(value, out result))
                 return result;
@@ -124,9 +123,9 @@ namespace TeldeRix.Network
 
         public void Dispose()
         {
-            // Rewrites the whole file as ASCII, so any non-ASCII character in a key or value is
-            // not preserved. Comment lines and blank lines from the original file are lost.
-            StreamWriter file = new StreamWriter(this.FFileName, false, Encoding.ASCII);
+            // Rewrites the whole file as UTF-8 without a byte order mark, which the constructor
+            // reads back. Comment lines and blank lines from the original file are lost.
+            StreamWriter file = new StreamWriter(this.FFileName, false, new UTF8Encoding(false));
             try
             {
                 foreach (string key in this.FContents.Keys)

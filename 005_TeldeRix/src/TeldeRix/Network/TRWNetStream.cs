@@ -69,11 +69,12 @@ namespace TeldeRix.Network
 		{
 			int a;
 			do {
-				a = (int)holder.Stream.Position;
+				a = holder.Stream.CanSeek ? (int)holder.Stream.Position : 0;
 				holder.Stream.Write(Buffer, 0, Count);
-				// The int casts mean positions past int range overflow, and the checked
+				// A stream without a position, such as a network stream, writes all Count bytes or
+				// throws. The int casts mean positions past int range overflow, and the checked
 				// subtraction then throws.
-				a = checked((int)holder.Stream.Position - a);
+				a = holder.Stream.CanSeek ? checked((int)holder.Stream.Position - a) : Count;
 			} while(false);
 			return a;
 		}

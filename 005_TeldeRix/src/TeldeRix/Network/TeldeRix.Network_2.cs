@@ -30,12 +30,13 @@ namespace TeldeRix.Network {
 		}
 
 		/// <summary>
-		/// A new StreamReader is made on each call. It reads ahead in blocks, so the stream
-		/// position may move past the end of the returned line.
+		/// One StreamReader is kept across calls, since it reads ahead in blocks and a new reader
+		/// would lose the lines it had buffered.
 		/// </summary>
 		protected internal override string ReadLine() {
-			System.IO.StreamReader Reader = new System.IO.StreamReader(FStream);
-			object Line = TGISWriteMITAB.ReadLineFrom<System.IO.StreamReader>(Reader, 'c', 95);
+			if (reader == null)
+				reader = new System.IO.StreamReader(FStream);
+			object Line = TGISWriteMITAB.ReadLineFrom<System.IO.StreamReader>(reader, 'c', 95);
 			return Line as string;
 		}
 

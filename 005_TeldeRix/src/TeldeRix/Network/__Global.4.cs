@@ -271,7 +271,7 @@ namespace TeldeRix.Network
             py = list.Points[0].y;
             px = list.Points[0].x;
 
-            for (i = 1; i <= list.PointCount; i++)
+            for (i = 1; i < list.PointCount; i++)
             {
                 if (list.Points[i].y < py || (list.Points[i].y == py && list.Points[i].x > px))
                 {

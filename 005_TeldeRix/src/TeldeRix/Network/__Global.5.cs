@@ -58,11 +58,10 @@ namespace TeldeRix.Network
                 ratio2 = (a * @s - iPOINT_SIZE_ERROR * c) / d;
                 result.x = ratio2 * b + Ln2.End.x;
                 result.y = ratio2 * n + Ln2.End.y;
-                // A zero ratio1 is set when the crossing x equals Ln1.Start.x; Ln1.End.x is not
-                // compared.
-                if (result.x == Ln1.Start.x)
+                // A vertical Ln1 has no x extent, so its fraction is measured by y.
+                if (Ln1.End.x == Ln1.Start.x)
                 {
-                    ratio1 = 0;
+                    ratio1 = (result.y - Ln1.Start.y) / (Ln1.End.y - Ln1.Start.y);
                 }
                 else
                 {

@@ -472,14 +472,18 @@ namespace TeldeRix.Network
         S = b as T[];
     }
 
+    /// <summary>
+    /// Gives a rows, each as long as the rows of S (none when S is null). Rows that already exist
+    /// keep their elements.
+    /// </summary>
     public static  void SetLength<T>( ref T[,] S,  int a)
     {
-        System.Collections.IList b = Array.CreateInstance(typeof(T[,]), a);
+        System.Collections.IList b = Array.CreateInstance(typeof(T), a, S != null ? S.GetLength(1) : 0);
         int c;
         if (S != null)
         {
-            if (S.Length <= a) c = S.Length;
-            else c = a;
+            if (S.Length <= b.Count) c = S.Length;
+            else c = b.Count;
             Array.Copy(S, b as Array, c);
         }
         S = b as T[,];
