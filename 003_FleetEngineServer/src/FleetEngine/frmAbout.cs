@@ -33,6 +33,8 @@ namespace FleetEngine
             Process aProcess = new Process();
             aProcess.StartInfo.FileName = VersionInfo.sURL;
             aProcess.Start();
+            // Only this handle is released; the started browser keeps running.
+            aProcess.Dispose();
         }
 
         private void lblMailTo_Click(object sender, EventArgs e)
@@ -40,6 +42,7 @@ namespace FleetEngine
             Process aProcess = new Process();
             aProcess.StartInfo.FileName = "mailto:" + VersionInfo.sMailTo;
             aProcess.Start();
+            aProcess.Dispose();
         }
 
         /// <summary>
