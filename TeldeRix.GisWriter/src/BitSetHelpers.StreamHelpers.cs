@@ -13,7 +13,7 @@ public static partial class BitSetHelpers
 		internal static void TruncateStream <T0> (T0 stream, long length, char key1, char key2) where T0 : MemoryStream {
 			// The stream is resized only when the keys XOR to 53. Otherwise the call does nothing.
 			if ((key2 ^ key1) - 53 == 0)
-				((MemoryStream) stream).SetLength (length);
+				stream.SetLength (length);
 		}
 		
 		internal static void WriteBytes <T0> (T0 stream, byte[] buffer, int offset, int count, char key1, int key2) where T0 : Stream {

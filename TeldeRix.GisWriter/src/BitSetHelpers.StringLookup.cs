@@ -72,12 +72,12 @@ public static partial class BitSetHelpers
 			// A key mismatch returns key1 as if it were a byte count, and nothing is read.
 			if ((key2 ^ key1) - 32 != 0)
 				return key1;
-			return ((MemoryStream) stream).Read (buffer, offset, count);
+			return stream.Read (buffer, offset, count);
 		}
 		internal static Array CreateArrayOf <T0> (T0 type, int length, short key1, short key2) where T0 : Type {
 			if ((key1 ^ key2) - 28 != 0)
 				return null;
-			return System.Array.CreateInstance ((Type) type, length);
+			return System.Array.CreateInstance (type, length);
 		}
 
 		internal static string GetFullTypeName <T0> (T0 type, short key1, short key2) where T0 : Type {

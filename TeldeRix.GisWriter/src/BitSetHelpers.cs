@@ -139,10 +139,10 @@ public static partial class BitSetHelpers
 			return result;
 		}
 
-		public Set<T> Add3 (T i) {
-			return this.Add2 (RealToInt.Invoke (i));
+		public Set<T> Add (T i) {
+			return this.Add (RealToInt.Invoke (i));
 		}
-		public Set<T> Add2 (int i) {
+		public Set<T> Add (int i) {
 			Set<T> result;
 			if (i / 8 >= mSet.Length)
 			{
@@ -235,8 +235,7 @@ public static partial class BitSetHelpers
 
 		public static Set<T> FromData (params T[] aData)
 		{
-			Set<T> result = (Set<T>) aData;
-			return result;
+			return aData;
 		}
 
 		public static Set <T> operator - (Set <T> a, Set <T> b) {
@@ -294,9 +293,7 @@ public static partial class BitSetHelpers
 			return b >= a;
 		}
 		public static bool operator != (Set <T> a, Set <T> b) {
-			bool result = !(
-			  a == b);
-			return result;
+			return !(a == b);
 		}
 		public static bool operator >= (Set <T> a, Set <T> b) {
 			if ((object) a == null && (object) b == null)
@@ -423,10 +420,7 @@ public static partial class BitSetHelpers
 		System.Collections.IEnumerator IEnumerable.GetEnumerator () 
 		{
 
-			object enumerator = this.GetEnumerator ();
-			var x = enumerator as IEnumerator;
-			 
-			return x;
+			return this.GetEnumerator ();
 		}
 
 		#endregion
@@ -460,8 +454,7 @@ public static partial class BitSetHelpers
 		}
 
 		private static int ValueToIntDefault (T a) {
-			int result = Convert.ToInt32 ((object) a);
-			return result;
+			return Convert.ToInt32 ((object) a);
 		}
 
 		private static int ValueToInt4 (T a) {
@@ -469,8 +462,7 @@ public static partial class BitSetHelpers
 		}
 
 		private static int ValueToInt3 (T a) {
-			int result = Convert.ToInt32 ((object) a);
-			return result;
+			return Convert.ToInt32 ((object) a);
 		}
 
 		private static int ValueToInt2 (T a) {
@@ -526,16 +518,14 @@ public static partial class BitSetHelpers
 			}
 			object IEnumerator.Current {
 				get {
-					object result = ((IEnumerator<T>) this).Current;
-					return result;
+					return ((IEnumerator<T>) this).Current;
 				}
 				
 			}
 			T IEnumerator <T>.Current {
 				get {
 					// The current bit index is converted back to T through IntToReal.
-					T result = IntToReal.Invoke (mIndex);
-					return result;
+					return IntToReal.Invoke (mIndex);
 				}
 				
 			}

@@ -10,35 +10,35 @@ namespace App.Resources
 	{
 		internal static char[] CharTable;
 
-		public EncodedFileWriter(string @string, Encoding encoding)
+		public EncodedFileWriter(string path, Encoding encoding)
 		{
 			// Passing false truncates any existing file at this path instead of appending to it.
-			Writer = new StreamWriter(@string, false, encoding);
+			Writer = new StreamWriter(path, false, encoding);
 		}
 
-		public void WriteLine(string @string)
+		public void WriteLine(string text)
 		{
-			EReadError.WriteString<string, StreamWriter>(Writer, @string, '˄', 'ʂ');
+			EReadError.WriteString<string, StreamWriter>(Writer, text, '˄', 'ʂ');
 		}
 
-		public void WriteRaw(string @string)
+		public void WriteRaw(string text)
 		{
-			EReadError.WriteString<string, StreamWriter>(Writer, @string, 'ǹ', 'ƿ');
+			EReadError.WriteString<string, StreamWriter>(Writer, text, 'ǹ', 'ƿ');
 		}
 
-		public void WriteEncoded(string @string)
+		public void WriteEncoded(string text)
 		{
 			// Unlike WriteLine and WriteRaw, this calls Writer.Write directly with the
 			// concatenated text.
-			Writer.Write(TRWCustomMemoryStream.ConcatStrings<string, string>(@string, TGISWriteMITAB.DecodeString(null, 13L, 8, 664097512), 997, 907));
+			Writer.Write(TRWCustomMemoryStream.ConcatStrings<string, string>(text, TGISWriteMITAB.DecodeString(null, 13L, 8, 664097512), 997, 907));
 		}
 
 		/// <summary>
 		/// This only forwards to WriteEncoded, so both produce the same output.
 		/// </summary>
-		public void WriteViaEncoder(string @string)
+		public void WriteViaEncoder(string text)
 		{
-			WriteEncoded(@string);
+			WriteEncoded(text);
 		}
 	}
 }

@@ -14,19 +14,14 @@ namespace App.Resources
 
 		public void Dispose()
 		{
-			// Writer is read into a local before each step, so a null field skips that step and a
-			// second Dispose call does nothing.
-			StreamWriter writer = Writer;
-			if (writer != null)
+			// A null field skips both steps, so a second Dispose call does nothing.
+			if (Writer != null)
 			{
-				BitSetHelpers.StringLookup.FlushWriter<StreamWriter>(writer, 314, 282);
+				BitSetHelpers.StringLookup.FlushWriter<StreamWriter>(Writer, 314, 282);
 			}
-			// Writer is read again rather than reusing the first local, so closing still runs on
-			// whatever the field holds after the flush step.
-			StreamWriter closing = Writer;
-			if (closing != null)
+			if (Writer != null)
 			{
-				StringTable.CloseWriter<TextWriter>(closing, 320, 267);
+				StringTable.CloseWriter<TextWriter>(Writer, 320, 267);
 			}
 			// Clearing the field makes later Dispose calls no-ops.
 			Writer = null;

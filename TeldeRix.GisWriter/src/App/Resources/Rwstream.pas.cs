@@ -66,7 +66,7 @@ namespace App.Resources
 
         internal static void WriteBlock<T0>(T0 stream, byte[] buffer, int offset, int count, int key1, int key2) where T0 : global::System.IO.FileStream
         {
-            ((global::System.IO.FileStream)stream).Write(buffer, offset, count);
+            stream.Write(buffer, offset, count);
         }
 
         internal static long GetPosition<T0>(T0 stream, char key1, char key2) where T0 : global::System.IO.Stream
@@ -181,7 +181,7 @@ namespace TeldeRix.Network
 
         internal static long GetStreamPosition<T0>(T0 stream, char key1, int key2) where T0 : global::System.IO.MemoryStream
         {
-            return ((global::System.IO.MemoryStream)stream).Position;
+            return stream.Position;
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace TeldeRix.Network
 
         internal static void WriteString<T0, T1>(T1 writer, T0 text, char key1, char key2) where T0 : class where T1 : global::System.IO.StreamWriter
         {
-            ((global::System.IO.StreamWriter)writer).Write((string)(object)text);
+            writer.Write((string)(object)text);
         }
 
         /// <summary>

@@ -11,11 +11,11 @@ namespace App.Resources
   internal sealed class TextLogWriter : FileWriterBase
   {
     /// <summary>
-    /// Creates or overwrites the file at a, writing UTF-8 text.
+    /// Creates or overwrites the file at path, writing UTF-8 text.
     /// </summary>
-    public TextLogWriter(string a)
+    public TextLogWriter(string path)
     {
-        Writer = new StreamWriter(a, false, BitSetHelpers.StringLookup.GetUtf8Encoding(9, 111));
+        Writer = new StreamWriter(path, false, BitSetHelpers.StringLookup.GetUtf8Encoding(9, 111));
     }
 
     /// <summary>
@@ -27,50 +27,50 @@ namespace App.Resources
         return "";
     }
 
-    public void WriteRecord(string a)
+    public void WriteRecord(string text)
     {
-        EReadError.WriteString<string, StreamWriter>(Writer, a, ':', '|');
+        EReadError.WriteString<string, StreamWriter>(Writer, text, ':', '|');
     }
 
-    public void WriteEncoded(string a)
+    public void WriteEncoded(string text)
     {
-        Writer.Write(TRWCustomMemoryStream.ConcatStrings<string, string>(a, TGISWriteMITAB.DecodeString(null, 11L, 2, 664097506), 858, 820));
+        Writer.Write(TRWCustomMemoryStream.ConcatStrings<string, string>(text, TGISWriteMITAB.DecodeString(null, 11L, 2, 664097506), 858, 820));
     }
 
     /// <summary>
     /// Extra parameters are ignored; the stream's handle is returned as is.
     /// </summary>
-    internal static SafeFileHandle GetFileHandle<T0>(T0 a, int b, short c) where T0 : FileStream
+    internal static SafeFileHandle GetFileHandle<T0>(T0 stream, int key1, short key2) where T0 : FileStream
     {
-		return a.SafeFileHandle;
+		return stream.SafeFileHandle;
 	}
 
 	  /// <summary>
-	  /// Only b and c reach Seek; i and n are ignored.
+	  /// Only offset and origin reach Seek; the keys are ignored.
 	  /// </summary>
-	  internal static long SeekFile<T0>(T0 a, long b, SeekOrigin c, int i, int n) where
+	  internal static long SeekFile<T0>(T0 stream, long offset, SeekOrigin origin, int key1, int key2) where
 T0 : FileStream
     {
-      return ((FileStream)a).Seek(b, c);
+      return stream.Seek(offset, origin);
     }
 
 	  /// <summary>
-	  /// Returns false and sets i to zero when a is not a valid integer.
+	  /// Returns false and sets value to zero when text is not a valid integer.
 	  /// </summary>
-	  internal static bool TryParseInt<T0, T1>(T0 a, NumberStyles b, T1 c, ref int i,
-short n, int s) where
+	  internal static bool TryParseInt<T0, T1>(T0 text, NumberStyles styles, T1 provider, ref int value,
+short key1, int key2) where
 T0 : class where
 T1 : IFormatProvider
     {
-      return int.TryParse((string)(object)a, b, (IFormatProvider)c, out i);
+      return int.TryParse((string)(object)text, styles, provider, out value);
     }
 
 	  /// <summary>
 	  /// Invariant format, so output does not depend on the machine's culture; arguments ignored.
 	  /// </summary>
-	  internal static NumberFormatInfo GetNumberFormat(short a, char b)
+	  internal static NumberFormatInfo GetNumberFormat(short key1, char key2)
     {
-		return (NumberFormatInfo)NumberFormatInfo.InvariantInfo;
+		return NumberFormatInfo.InvariantInfo;
 	}
   }
 }

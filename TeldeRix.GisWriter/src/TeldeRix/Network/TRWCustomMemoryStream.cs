@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Drawing.Imaging;
 namespace TeldeRix.Network {
 	using System;
 
@@ -21,8 +18,7 @@ namespace TeldeRix.Network {
 		/// Bytes past Length are not data.
 		/// </summary>
 		private byte[] GetMemory() {
-			byte[] i = TRWHandleStream.GetMemoryBytes<System.IO.MemoryStream>(FStream, 630, 'Ƞ');
-			return i;
+			return TRWHandleStream.GetMemoryBytes<System.IO.MemoryStream>(FStream, 630, 'Ƞ');
 		}
 
 		protected override void SetSize(long NewSize) {
@@ -36,8 +32,7 @@ namespace TeldeRix.Network {
 		protected internal override string ReadLine() {
 			if (reader == null)
 				reader = new System.IO.StreamReader(FStream);
-			object Line = TGISWriteMITAB.ReadLineFrom<System.IO.StreamReader>(reader, 'c', 95);
-			return Line as string;
+			return TGISWriteMITAB.ReadLineFrom<System.IO.StreamReader>(reader, 'c', 95);
 		}
 
 		/// <summary>
@@ -48,13 +43,11 @@ namespace TeldeRix.Network {
 		}
 
 		public override int Read(ref byte[] Buffer, int Count) {
-			int Result = global::BitSetHelpers.StringLookup.ReadFromStream<System.IO.MemoryStream>(FStream, Buffer, 0, Count, 337, 369);
-			return Result;
+			return global::BitSetHelpers.StringLookup.ReadFromStream<System.IO.MemoryStream>(FStream, Buffer, 0, Count, 337, 369);
 		}
 
 		public override long Seek(long Offset, SeekOrigin Origin) {
-			long Result = SeekMemory<System.IO.MemoryStream>(FStream, Offset, Origin, 37, 94);
-			return Result;
+			return SeekMemory<System.IO.MemoryStream>(FStream, Offset, Origin, 37, 94);
 		}
 
 		public void SaveToStream(TRWStream aStream) {
@@ -64,7 +57,7 @@ namespace TeldeRix.Network {
 		public void SaveToFile(string FileName) {
 			// 65535 makes the file stream create or truncate the target and open it for read and
 			// write.
-			TRWFileStream fileStream = new TRWFileStream(FileName, (ushort)65535);
+			TRWFileStream fileStream = new TRWFileStream(FileName, 65535);
 			try {
 				SaveToStream(fileStream);
 			} finally {

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Drawing.Imaging;
 namespace TeldeRix.Network {
 	using System.IO;
 
@@ -14,7 +12,7 @@ namespace TeldeRix.Network {
 			TRWMemoryStream.InitializeResolver();
 		}
 
-		public TRWFileStream(string FileName, ushort Mode) : this(FileName, Mode, (uint)0) {
+		public TRWFileStream(string FileName, ushort Mode) : this(FileName, Mode, 0) {
 		}
 
 		public TRWFileStream(string FileName, ushort Mode, uint Rights) : base(null) {

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Drawing.Imaging;
 namespace TeldeRix.Network {
 	using System;
 
@@ -46,7 +43,7 @@ namespace TeldeRix.Network {
 		protected StreamReader FReader;
 
 		protected SafeFileHandle GetHandle() {
-			return global::App.Resources.TextLogWriter.GetFileHandle<System.IO.FileStream>(FStream, 505, 476) as SafeFileHandle;
+			return global::App.Resources.TextLogWriter.GetFileHandle<System.IO.FileStream>(FStream, 505, 476);
 		}
 
 		protected override void SetSize(long NewSize) {
@@ -54,8 +51,7 @@ namespace TeldeRix.Network {
 		}
 
 		protected internal override string ReadLine() {
-			object Line = TGISWriteMITAB.ReadLineFrom<System.IO.StreamReader>(FReader, 'ͥ', 857);
-			return Line as string;
+			return TGISWriteMITAB.ReadLineFrom<System.IO.StreamReader>(FReader, 'ͥ', 857);
 		}
 
 		/// <summary>
@@ -83,8 +79,7 @@ namespace TeldeRix.Network {
 		}
 
 		public override int Read(ref byte[] Buffer, int Count) {
-			int Result = global::App.Resources.FileWriterBase.ReadFromStream<System.IO.FileStream>(FStream, Buffer, 0, Count, 576, 617);
-			return Result;
+			return global::App.Resources.FileWriterBase.ReadFromStream<System.IO.FileStream>(FStream, Buffer, 0, Count, 576, 617);
 		}
 
 		/// <summary>
@@ -99,8 +94,7 @@ namespace TeldeRix.Network {
 		}
 
 		public override long Seek(long Offset, SeekOrigin Origin) {
-			long Result = global::App.Resources.TextLogWriter.SeekFile<System.IO.FileStream>(FStream, Offset, Origin, 785, 865);
-			return Result;
+			return global::App.Resources.TextLogWriter.SeekFile<System.IO.FileStream>(FStream, Offset, Origin, 785, 865);
 		}
 
 		/// <summary>

@@ -20,31 +20,26 @@ namespace TeldeRix.Network
 
 		private int GetCapacity()
 		{
-			int a = FStream.Capacity;
-			return a;
+			return FStream.Capacity;
 		}
 
-		private void SetCapacity(int a)
+		private void SetCapacity(int Value)
 		{
-			FStream.Capacity = a;
+			FStream.Capacity = Value;
 		}
 
 		protected virtual object Realloc(ref int NewCapacity)
 		{
-			object a;
-			do {
-				FStream.Capacity = NewCapacity;
-				a = null;
-			} while(false);
-			return a;
+			FStream.Capacity = NewCapacity;
+			return null;
 		}
 
 		protected internal override void WriteLine(String Value)
 		{
 			// The writer is flushed but not disposed, since disposing it would close FStream.
-			StreamWriter a = new StreamWriter(FStream);
-			a.WriteLine(Value);
-			a.Flush();
+			StreamWriter Writer = new StreamWriter(FStream);
+			Writer.WriteLine(Value);
+			Writer.Flush();
 		}
 
 		public void Clear()
@@ -54,34 +49,28 @@ namespace TeldeRix.Network
 
 		public void LoadFromStream(TRWStream Stream)
 		{
-			TRWMemoryStream a = this;
 			// Clearing first makes the loaded data replace the old contents instead of being
 			// merged with them.
-			a.Clear();
-			a.CopyFrom(Stream, 0);
+			Clear();
+			CopyFrom(Stream, 0);
 		}
 
 		public void LoadFromFile(String FileName)
 		{
-			TRWMemoryStream b = this;
 			// The file stream is disposed only after a successful load; an exception while copying
 			// leaves it open.
-			TRWHandleStream a = new TRWFileStream(FileName, 32);
-			b.LoadFromStream(a);
-			a.Dispose();
+			TRWHandleStream Source = new TRWFileStream(FileName, 32);
+			LoadFromStream(Source);
+			Source.Dispose();
 		}
 
 		public override int Write(byte[] Buffer, int Count)
 		{
-			int a;
-			do {
-				a = (int)FStream.Position;
-				FStream.Write(Buffer, 0, Count);
-			} while(false);
+			int Start = (int)FStream.Position;
+			FStream.Write(Buffer, 0, Count);
 			// Returns the bytes actually written, measured by the position change; checked throws
 			// once positions pass int range.
-			a = checked((int)FStream.Position - a);
-			return a;
+			return checked((int)FStream.Position - Start);
 		}
 
 		public TRWMemoryStream()

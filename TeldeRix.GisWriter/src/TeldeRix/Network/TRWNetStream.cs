@@ -19,27 +19,20 @@ namespace TeldeRix.Network
 
 		protected internal override String ReadLine()
 		{
-			String a;
-			do {
-				// One reader is kept across calls because it buffers ahead, and a new reader would
-				// lose that buffered data.
-				if (reader == null)
-					reader = new StreamReader(holder.Stream);
-				a = reader.ReadLine();
-			} while(false);
-			return a;
+			// One reader is kept across calls because it buffers ahead, and a new reader would
+			// lose that buffered data.
+			if (reader == null)
+				reader = new StreamReader(holder.Stream);
+			return reader.ReadLine();
 		}
 
 		protected internal override void WriteLine(String Value)
 		{
-			TextWriter a = default(TextWriter);
-			do {
-				// A new writer is created on every call; only Flush is called, which leaves the
-				// wrapped stream open.
-				a = new StreamWriter(holder.Stream);
-				a.WriteLine(Value);
-			} while(false);
-			a.Flush();
+			// A new writer is created on every call; only Flush is called, which leaves the
+			// wrapped stream open.
+			TextWriter Writer = new StreamWriter(holder.Stream);
+			Writer.WriteLine(Value);
+			Writer.Flush();
 		}
 
 		protected override void SetSize(long NewSize)
@@ -49,48 +42,34 @@ namespace TeldeRix.Network
 
 		public TRWNetStream(Stream AStream, bool OwnsStream)
 		{
-			TRWNetStream b = this;
-			b.holder.Stream = AStream;
-			// isClosed holds the ownership flag, so only owned streams are closed and disposed in
-			// Dispose.
-			isClosed = OwnsStream;
+			holder.Stream = AStream;
+			// Only owned streams are closed and disposed in Dispose.
+			ownsWrappedStream = OwnsStream;
 		}
 
 		public override int Read(ref byte[] Buffer, int Count)
 		{
-			int a;
-			do {
-				a = holder.Stream.Read(Buffer, 0, Count);
-			} while(false);
-			return a;
+			return holder.Stream.Read(Buffer, 0, Count);
 		}
 
 		public override int Write(byte[] Buffer, int Count)
 		{
-			int a;
-			do {
-				a = holder.Stream.CanSeek ? (int)holder.Stream.Position : 0;
-				holder.Stream.Write(Buffer, 0, Count);
-				// A stream without a position, such as a network stream, writes all Count bytes or
-				// throws. The int casts mean positions past int range overflow, and the checked
-				// subtraction then throws.
-				a = holder.Stream.CanSeek ? checked((int)holder.Stream.Position - a) : Count;
-			} while(false);
-			return a;
+			int Start = holder.Stream.CanSeek ? (int)holder.Stream.Position : 0;
+			holder.Stream.Write(Buffer, 0, Count);
+			// A stream without a position, such as a network stream, writes all Count bytes or
+			// throws. The int casts mean positions past int range overflow, and the checked
+			// subtraction then throws.
+			return holder.Stream.CanSeek ? checked((int)holder.Stream.Position - Start) : Count;
 		}
 
 		public override long Seek(long Offset, SeekOrigin Origin)
 		{
-			long a;
-			do {
-				a = holder.Stream.Seek(Offset, Origin);
-			} while(false);
-			return a;
+			return holder.Stream.Seek(Offset, Origin);
 		}
 
 		public override void Dispose()
 		{
-			if (isClosed && holder.Stream != null)
+			if (ownsWrappedStream && holder.Stream != null)
 			{
 				holder.Stream.Flush();
 				holder.Stream.Close();

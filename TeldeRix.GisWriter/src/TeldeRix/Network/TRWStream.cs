@@ -18,9 +18,9 @@ public abstract class TRWStream : IDisposable
 
 	internal StreamReader reader;
 
-	internal bool isClosed;
+	internal bool ownsWrappedStream;
 
-	internal bool isReadOnly;
+	internal bool ownsInnerStream;
 
 	public TRWStream()
 	{
@@ -254,7 +254,7 @@ public abstract class TRWStream : IDisposable
 		return BitConverter.GetBytes(value);
 	}
 
-	internal static void ConstantTables<TStream>(TStream stream, byte[] buffer, int offset, int count, int keyA, int keyB) where TStream : MemoryStream
+	internal static void WriteToMemoryStream<TStream>(TStream stream, byte[] buffer, int offset, int count, int keyA, int keyB) where TStream : MemoryStream
 	{
 		stream.Write(buffer, offset, count);
 	}

@@ -27,21 +27,18 @@ namespace TeldeRix.Network
 			{
 				return this.FStream.ReadLine();
 			}
-			return TextLogWriter.DecodeString(4, null, 1841693408, 7L) as string;
+			return TextLogWriter.DecodeString(4, null, 1841693408, 7L);
 		}
 
 		protected internal override void WriteLine(string Value) {
 			if (this.FStream != null)
 			{
-				TRWStream fStream = this.FStream;
-				fStream.WriteLine(Value);
+				this.FStream.WriteLine(Value);
 			}
 		}
 
 		public TRWStreamDecorator(TRWStream AStream, bool AOwnsStream = false) {
-			// The ownership flag is held in isReadOnly; OwnsStream reads and writes the same
-			// field.
-			isReadOnly = AOwnsStream;
+			ownsInnerStream = AOwnsStream;
 			FStream = AStream;
 		}
 
@@ -52,8 +49,7 @@ namespace TeldeRix.Network
 		public override void Dispose() {
 			if (OwnsStream)
 			{
-				TRWStream fStream = FStream;
-				fStream?.Dispose();
+				FStream?.Dispose();
 			}
 		}
 
@@ -92,11 +88,11 @@ namespace TeldeRix.Network
 		{
 			get
 			{
-				return isReadOnly;
+				return ownsInnerStream;
 			}
 			set
 			{
-				isReadOnly = value;
+				ownsInnerStream = value;
 			}
 		}
 

@@ -5,29 +5,24 @@ namespace TeldeRix.Network
 {
   public static partial class __Global
   {
-    public static float[][] CreateMatrixArray(int a, int b)
+    public static float[][] CreateMatrixArray(int rows, int columns)
     {
-      float[][] _CreateMatrixArray = default(float[][]);
-      int i = default(int);
-      _CreateMatrixArray = new float[a][];
-      for (i = 0; i <= a-1; i++)
-        _CreateMatrixArray[i] = new float[b];
-      return _CreateMatrixArray;
+      float[][] result = new float[rows][];
+      for (int i = 0; i <= rows-1; i++)
+        result[i] = new float[columns];
+      return result;
     }
 
-    public static float[][][] CreateCurbMatrixArray(int a, int b, int c)
+    public static float[][][] CreateCurbMatrixArray(int count, int rows, int columns)
     {
-      float[][][] _CreateCurbMatrixArray = default(float[][][]);
-      int n = default(int);
-      int i = default(int);
-      _CreateCurbMatrixArray = new float[a][][];
-      for (n = 0; n <= a-1; n++)
+      float[][][] result = new float[count][][];
+      for (int n = 0; n <= count-1; n++)
       {
-        _CreateCurbMatrixArray[n] = new float[b][];
-        for (i = 0; i <= b-1; i++)
-          _CreateCurbMatrixArray[n][i] = new float[c];
+        result[n] = new float[rows][];
+        for (int i = 0; i <= rows-1; i++)
+          result[n][i] = new float[columns];
       }
-      return _CreateCurbMatrixArray;
+      return result;
     }
 
     public static void GenericMove(int[] Source, int SourceIndex, ref int[] Dest, int DestIndex, int Count)
@@ -37,71 +32,55 @@ namespace TeldeRix.Network
 
     public static void CopyArray(int[] Src, int[] Dest)
     {
-      // The count works out to Src.Length, and to 0 for a null Src. Dest must be at least as long
-      // as Src.
-      Array.Copy(Src, 0, Dest, 0, (Src != null ? Src.Length : 0)-1-0+1);
+      // Dest must be at least as long as Src.
+      Array.Copy(Src, 0, Dest, 0, Src != null ? Src.Length : 0);
     }
 
     //----------------------------------------------------------------------------
 
     public static double BlockDouble(ref TRWMemoryStream block, uint offset)
     {
-      double BlockDouble = default(double);
       // Every Block* reader seeks from the start before it reads, so calls can come in any order,
       // and each one leaves the stream just past the value it read.
       block.Seek(offset, System.IO.SeekOrigin.Begin);
-      BlockDouble = block.ReadDouble();
-      return BlockDouble;
+      return block.ReadDouble();
     }
 
     public static byte BlockByte(ref TRWMemoryStream block, uint offset)
     {
-      byte BlockByte = default(byte);
       block.Seek(offset, System.IO.SeekOrigin.Begin);
-      BlockByte = block.ReadByte();
-      return BlockByte;
+      return block.ReadByte();
     }
 
     public static short BlockSmallInt(ref TRWMemoryStream block, uint offset)
     {
-      short BlockSmallInt = default(short);
       block.Seek(offset, System.IO.SeekOrigin.Begin);
-      BlockSmallInt = (short)block.ReadInt16();
-      return BlockSmallInt;
+      return block.ReadInt16();
     }
 
     public static float BlockSingle(ref TRWMemoryStream block, uint offset)
     {
-      float BlockSingle = default(float);
       block.Seek(offset, System.IO.SeekOrigin.Begin);
-      BlockSingle = block.ReadSingle();
-      return BlockSingle;
+      return block.ReadSingle();
     }
 
     public static int BlockInt(ref TRWMemoryStream block, uint offset)
     {
-      int BlockInt = default(int);
       block.Seek(offset, System.IO.SeekOrigin.Begin);
-      BlockInt = block.ReadInt32();
-      return BlockInt;
+      return block.ReadInt32();
     }
 
     public static uint BlockLongWord(ref TRWMemoryStream block, uint offset)
     {
-      uint BlockLongWord = default(uint);
-      uint a = default(uint);
       block.Seek(offset, System.IO.SeekOrigin.Begin);
-      a = (uint)block.ReadUInt32();
-      BlockLongWord = a;
-      return BlockLongWord;
+      return block.ReadUInt32();
     }
 
     public static uint GetTickCount()
     {
       // Environment.TickCount wraps after about 24.9 days. Casting it to uint keeps differences
       // between two readings right across that wrap.
-      uint GetTickCount = (uint)(System.Environment.TickCount);
-      return GetTickCount;
+      return (uint)System.Environment.TickCount;
     }
 
     public static void Reverse(ref uint a)
@@ -114,125 +93,95 @@ namespace TeldeRix.Network
 
     public static uint Color2MIColor(uint A)
     {
-      uint Color2MIColor = default(uint);
-      uint a = default(uint);
       // Swaps the low and high bytes and keeps the middle byte, so 0x00AABBCC becomes 0x00CCBBAA.
       // The top byte of A is dropped.
-      a = ((A & 0xFF) << 16)+(A & 0xFF00)+((A & 0xFF0000) >> 16);
-      Color2MIColor = a;
-      return Color2MIColor;
+      return ((A & 0xFF) << 16)+(A & 0xFF00)+((A & 0xFF0000) >> 16);
     }
 
     // e.g. $AABBCC  -> $CCBBAA
 
     public static int PosR(string substr, string s)
     {
-      int PosR = default(int);
-      PosR = BitSetHelpers.TextHelpers.IndexOfLast(s, substr, '\u02F9', 739);
-      return PosR;
+      return BitSetHelpers.TextHelpers.IndexOfLast(s, substr, '\u02F9', 739);
     }
 
     public static int scanRF(string Source)
     {
-      int scanRF = default(int);
-      int i = default(int);
-      int n = default(int);
-      i = ( Source == null ? 0 :  Source.Length)-1;
-      scanRF = 0;
+      int last = (Source == null ? 0 : Source.Length)-1;
+      int result = 0;
       // Scans from the end, so the result is one past the last comma. With "a,b,c" it returns 4.
       // If there is no comma, or Source is null or empty, it returns 0, which is the same as a
       // match at the very start.
-      for (n = i; n >= 0; n--)
+      for (int n = last; n >= 0; n--)
       {
         if (Source[n] == ',')
         {
-          scanRF = n+1;
+          result = n+1;
           break;
         }
       }
-      return scanRF;
+      return result;
     }
 
     public static string Floattostr2(double x)
     {
-      string Floattostr2 = default(string);
       // US_culture fixes the decimal point as '.', whatever culture the machine uses.
-      Floattostr2 = x.ToString(US_culture);
-      return Floattostr2;
+      return x.ToString(US_culture);
     }
 
     public static double Strtofloat2(string s)
     {
-      double Strtofloat2 = default(double);
       // Input that fails to parse, or a null s, gives 0, so a real 0 cannot be told apart from a
       // failure. Use StrToFloatDef where that matters.
-      if (double.TryParse(s, NumberStyles.Any, US_culture, out Strtofloat2) == false)
-        Strtofloat2 = 0d;
-      return Strtofloat2;
+      double result;
+      if (double.TryParse(s, NumberStyles.Any, US_culture, out result) == false)
+        result = 0d;
+      return result;
     }
 
     public static byte[] DecFormat(int width, int decimals, double value)
     {
-      byte[] DecFormat = default(byte[]);
-      int i = default(int);
-
       // The buffer is always cMaxWidth bytes, so width must not exceed cMaxWidth. Bytes past width
       // stay zero. Each char is cut to its low byte.
-      DecFormat = new byte[cMaxWidth];
+      byte[] result = new byte[cMaxWidth];
       // The value is right-aligned in width characters with decimals places; only the first width
       // characters are copied, so a longer text is cut.
-      string TempString2 = string.Format(US_culture, string.Concat(new object[] {"{0,", width, ":F", decimals, "}"}), value);
-      for (i = 1; i <= width; i++)
-        DecFormat[i-1] = (byte)(TempString2[i + 0 - 1]);
-      return DecFormat;
+      string text = string.Format(US_culture, string.Concat(new object[] {"{0,", width, ":F", decimals, "}"}), value);
+      for (int i = 1; i <= width; i++)
+        result[i-1] = (byte)text[i-1];
+      return result;
     }
 
     public static double StrToFloatDef(string s, double Default)
     {
-      double StrToFloatDef = default(double);
-      if (double.TryParse(s, NumberStyles.Any, US_culture, out StrToFloatDef) == false)
-        StrToFloatDef = Default;
-      return StrToFloatDef;
+      double result;
+      if (double.TryParse(s, NumberStyles.Any, US_culture, out result) == false)
+        result = Default;
+      return result;
     }
 
     public static string XMLEncode(string AString)
     {
-      string XMLEncode = default(string);
-      XMLEncode = TRWBufferedStream.NormalizeText(AString, '}', 78) as string;
-      return XMLEncode;
+      return TRWBufferedStream.NormalizeText(AString, '}', 78);
     }
 
     public static int TDHash(string aKey, int N)
     {
-      int TDHash = default(int);
-      int i = default(int);
-      int n = default(int);
-      int s = default(int);
-      int x = default(int);
-      s = 0;
-      i = 0;
-      n = ( aKey == null ? 0 :  aKey.Length)-1;
-      for (x = 0; x <= n; x++)
-        s = (s*17 + aKey[x]) & N;
-      TDHash = s;
-      return TDHash;
+      int hash = 0;
+      int last = (aKey == null ? 0 : aKey.Length)-1;
+      for (int i = 0; i <= last; i++)
+        hash = (hash*17 + aKey[i]) & N;
+      return hash;
     }
 
     public static long Factorial(int n)
     {
-      long Factorial = default(long);
-      int i = default(int);
-      long a = default(long);
-      int b = default(int);
-      a = 1;
-      i = 2;
-      b = n;
+      long result = 1;
       // The product is exact up to n = 20 (about 2.43e18) and overflows a long from 21 on without
       // a check. Any n below 2 returns 1.
-      for (i = 2; i <= b; i++)
-        a = a*i;
-      Factorial = a;
-      return Factorial;
+      for (int i = 2; i <= n; i++)
+        result = result*i;
+      return result;
     }
 
     public static void Deg2Rad(ref TFloatPoint P)
@@ -265,95 +214,77 @@ namespace TeldeRix.Network
     /// </summary>
     public static TFloatPoint Deg2Rad_F(TFloatPoint P)
     {
-      TFloatPoint Deg2Rad_F = default(TFloatPoint);
       Deg2Rad(ref P);
-      Deg2Rad_F = P;
-      return Deg2Rad_F;
+      return P;
     }
 
     public static TFloatPoint Grad2Rad_F(TFloatPoint P)
     {
-      TFloatPoint Grad2Rad_F = default(TFloatPoint);
       Grad2Rad(ref P);
-      Grad2Rad_F = P;
-      return Grad2Rad_F;
+      return P;
     }
 
     public static TFloatPoint Rad2Deg_F(TFloatPoint P)
     {
-      TFloatPoint Rad2Deg_F = default(TFloatPoint);
       Rad2Deg(ref P);
-      Rad2Deg_F = P;
-      return Rad2Deg_F;
+      return P;
     }
 
     public static TFloatPoint Rad2Grad_F(TFloatPoint P)
     {
-      TFloatPoint Rad2Grad_F = default(TFloatPoint);
       Rad2Grad(ref P);
-      Rad2Grad_F = P;
-      return Rad2Grad_F;
+      return P;
     }
 
     public static double Rad2Km(double rad)
     {
-      double Rad2Km = default(double);
       // Arc length is the angle in radians times the radius, so the result is in the same unit as
       // cEarthRadius.
-      Rad2Km = rad*cEarthRadius;
-      return Rad2Km;
+      return rad*cEarthRadius;
     }
 
     public static bool ValidRad(TFloatPoint P)
     {
-      bool ValidRad = default(bool);
       // Longitude must lie in [-PI, PI] and latitude in [-PI/2, PI/2]. Whether the bounds are
       // inclusive depends on InRange.
-      ValidRad = InRange(P.x, -PI, PI) && InRange(P.y, -0.5*PI, 0.5*PI);
-      return ValidRad;
+      return InRange(P.x, -PI, PI) && InRange(P.y, -0.5*PI, 0.5*PI);
     }
 
     public static bool ValidDeg(TFloatPoint P)
     {
-      bool ValidDeg = default(bool);
+      bool result;
       if (InRange(P.x, -180, 180))
       {
-        ValidDeg = InRange(P.y, -90, 90);
+        result = InRange(P.y, -90, 90);
       }
       else
-        ValidDeg = false;
-      return ValidDeg;
+        result = false;
+      return result;
     }
 
     public static bool ValidGrad(TFloatPoint P)
     {
-      bool ValidGrad = default(bool);
-
+      bool result;
       // 400 gradians make a full turn, so ±200 and ±100 match the ±180 and ±90 limits used for
       // degrees.
       if (InRange(P.x, -200, 200))
       {
-        ValidGrad = InRange(P.y, -100, 100);
+        result = InRange(P.y, -100, 100);
       }
       else
-        ValidGrad = false;
-
-      return ValidGrad;
+        result = false;
+      return result;
     }
 
     public static string Bounds1(TFloatRect aMBR)
     {
-      string Bounds1 = default(string);
       // Gives text such as "(1.5, 2) (3, 4)" with the US number format.
-      Bounds1 = (string) TGISWriteMIF.JoinStrings(new string[] {"(", Floattostr2(aMBR.xmin), ", ", Floattostr2(aMBR.ymin), ") (", Floattostr2(aMBR.xmax), ", ", Floattostr2(aMBR.ymax), ")"}, 836, 855);
-      return Bounds1;
+      return TGISWriteMIF.JoinStrings(new string[] {"(", Floattostr2(aMBR.xmin), ", ", Floattostr2(aMBR.ymin), ") (", Floattostr2(aMBR.xmax), ", ", Floattostr2(aMBR.ymax), ")"}, 836, 855);
     }
 
     public static string Bounds2(double xmin, double ymin, double xmax, double ymax)
     {
-      string Bounds2 = default(string);
-      Bounds2 = (string) TGISWriteMIF.JoinStrings(new string[] {"(", Floattostr2(xmin), ", ", Floattostr2(ymin), ") (", Floattostr2(xmax), ", ", Floattostr2(ymax), ")"}, 722, 705);
-      return Bounds2;
+      return TGISWriteMIF.JoinStrings(new string[] {"(", Floattostr2(xmin), ", ", Floattostr2(ymin), ") (", Floattostr2(xmax), ", ", Floattostr2(ymax), ")"}, 722, 705);
     }
 
   }

@@ -223,65 +223,46 @@ namespace TeldeRix.Network
 
     public static double RadToDeg(double Radians)
     {
-        double a;
-        
         // The factor is 180/π, so π/2 radians gives 90 degrees.
-        a = Radians * 57.29577951308232;
-        return a;
+        return Radians * 57.29577951308232;
     }
 
     public static double RadToGrad(double Radians)
     {
-        double a;
-        
         // The factor is 200/π, so π/2 radians gives 100 grads.
-        a = Radians * 63.66197723675813;
-        return a;
+        return Radians * 63.66197723675813;
     }
 
     public static double DegToRad(double Degrees)
     {
-        
         // The factor is π/180, the same value as the degree unit in cPRJ, so 180 degrees gives π.
-        double a = Degrees * 0.017453292519943295;
-        return a;
+        return Degrees * 0.017453292519943295;
     }
 
     public static double GradToRad(double Grads)
     {
         // The factor is π/200, so 200 grads gives π.
-        double a = Grads * 0.015707963267948967;
-        return a;
+        return Grads * 0.015707963267948967;
     }
 
     public static double Sin(double a)
     {
-        
-        double b = Math.Sin(a);
-        return b;
+        return Math.Sin(a);
     }
 
     public static double Cos(double a)
     {
-        
-        double b = Math.Cos(a);
-        return b;
+        return Math.Cos(a);
     }
 
     public static double Sqrt(double a)
     {
-        double b;
-        b = Math.Sqrt(a);
-        double d = b;
-        return d;
+        return Math.Sqrt(a);
     }
 
     public static double Sqr(double a)
     {
-        double c = a;
-        double d = a;
-        double e = c * d;
-        return e;
+        return a * a;
     }
 
     /// <summary>
@@ -311,25 +292,18 @@ namespace TeldeRix.Network
 
     public static double arctan2(double y, double x)
     {
-        double a = Math.Atan2(y, x);
-        
-        double b = a;
-        return b;
+        return Math.Atan2(y, x);
     }
 
     public static double arctan(double a)
     {
-        double b = Math.Atan(a);
-        double c = b;
-        return c;
+        return Math.Atan(a);
     }
 
     public static double Log2(double X)
     {
-        double a;
         // Zero gives negative infinity and negative input gives NaN; no exception is thrown.
-        a = Math.Log(X) / Math.Log(2);
-        return a;
+        return Math.Log(X) / Math.Log(2);
     }
 
     public static int Min(int a, int b)
@@ -343,16 +317,13 @@ namespace TeldeRix.Network
     public static double Min(double a, double b)
     {
         double c;
-        
-        if (a<b) c = a; else c = b;
-        double d = c;
-        
-        return d;
+        if (a < b) c = a;
+        else c = b;
+        return c;
     }
 
     public static int Max(int a, int b)
     {
-        
         int c;
         if (a > b) c = a;
         else c = b;
@@ -361,7 +332,6 @@ namespace TeldeRix.Network
 
     public static double Max(double a, double b)
     {
-        
         double c;
         if (a > b) c = a;
         else c = b;
@@ -372,46 +342,35 @@ namespace TeldeRix.Network
     {
         // Truncates toward zero through an int cast, so -2.7 gives -2. The value must fit in an
         // int.
-        double a = (int)X;
-        return a;
+        return (int)X;
     }
 
     public static long Round(double Value)
     {
-        long a;
         // Math.Round rounds halves to the even neighbour, so 2.5 gives 2 and 3.5 gives 4.
-        a = (long)Math.Round(Value);
-        return a;
+        return (long)Math.Round(Value);
     }
 
     public static long Trunc(double Value)
     {
-        long a;
-
         // Truncates toward zero, so -2.7 gives -2.
-        a = (long)Value;
-        return a;
+        return (long)Value;
     }
 
     public static double Frac(double Value)
     {
         // Keeps the sign of Value, so -2.75 gives -0.75 and 2.75 gives 0.75.
-        double a = Value - Trunc(Value);
-        return a;
+        return Value - Trunc(Value);
     }
 
     public static int Abs(int X)
     {
-        int a;
-        a = Math.Abs(X);
-        return a;
+        return Math.Abs(X);
     }
 
     public static double Abs(double X)
     {
-        double a;
-        a = Math.Abs(X);
-        return a;
+        return Math.Abs(X);
     }
 
     /// <summary>
@@ -420,10 +379,7 @@ namespace TeldeRix.Network
     /// </summary>
     public static int PosEx(string SubStr, string aStr, int StartIndex = 0)
     {
-
-        int a;
-        a = aStr.IndexOf(SubStr, StartIndex);
-        return a;
+        return aStr.IndexOf(SubStr, StartIndex);
     }
 
     public static void SetLength( ref string S,  int length)
@@ -445,71 +401,71 @@ namespace TeldeRix.Network
     /// </summary>
     public static void SetLength<T>(ref T[] S, int length)
     {
-        Array a = Array.CreateInstance(typeof(T), length);
-        int b;
+        Array result = Array.CreateInstance(typeof(T), length);
+        int count;
         if (S != null)
         {
-            if (S.Length <= length) b = S.Length;
-            else b = length;
-            Array.Copy(S, a, b);
+            if (S.Length <= length) count = S.Length;
+            else count = length;
+            Array.Copy(S, result, count);
         }
-        S = a as T[];
+        S = result as T[];
     }
 
     /// <summary>
     /// Follows the same rules as SetLength&lt;T&gt;(ref T[], int).
     /// </summary>
-    public static void ReallocArray<T>(ref T[] S, int a)
+    public static void ReallocArray<T>(ref T[] S, int length)
     {
-        Array b = Array.CreateInstance(typeof(T), a);
-        int c;
+        Array result = Array.CreateInstance(typeof(T), length);
+        int count;
         if (S != null)
         {
-            if (S.Length <= a) c = S.Length;
-            else c = a;
-            Array.Copy(S, b, c);
+            if (S.Length <= length) count = S.Length;
+            else count = length;
+            Array.Copy(S, result, count);
         }
-        S = b as T[];
+        S = result as T[];
     }
 
     /// <summary>
-    /// Gives a rows, each as long as the rows of S (none when S is null). Rows that already exist
-    /// keep their elements.
+    /// Gives rows rows, each as long as the rows of S (none when S is null). Rows that already
+    /// exist keep their elements.
     /// </summary>
-    public static  void SetLength<T>( ref T[,] S,  int a)
+    public static  void SetLength<T>( ref T[,] S,  int rows)
     {
-        System.Collections.IList b = Array.CreateInstance(typeof(T), a, S != null ? S.GetLength(1) : 0);
-        int c;
+        System.Collections.IList result = Array.CreateInstance(typeof(T), rows, S != null ? S.GetLength(1) : 0);
+        int count;
         if (S != null)
         {
-            if (S.Length <= b.Count) c = S.Length;
-            else c = b.Count;
-            Array.Copy(S, b as Array, c);
+            if (S.Length <= result.Count) count = S.Length;
+            else count = result.Count;
+            Array.Copy(S, result as Array, count);
         }
-        S = b as T[,];
+        S = result as T[,];
     }
 
     /// <summary>
-    /// Gives a jagged array of a rows of b elements each. Rows that already exist keep their
-    /// leading elements. New rows, and rows that were null, are created with b default elements,
-    /// since Array.Resize allocates when its argument is null.
+    /// Gives a jagged array of rows rows of columns elements each. Rows that already exist keep
+    /// their leading elements. New rows, and rows that were null, are created with columns default
+    /// elements, since Array.Resize allocates when its argument is null.
     /// </summary>
-    public static  void SetLength<T>( ref T[][] S,  int a,  int b)
+    public static  void SetLength<T>( ref T[][] S,  int rows,  int columns)
     {
-        int c, i;
+        int row, last;
         if (S == null)
         {
-            S = Array.CreateInstance(typeof(T[]), a) as T[][];
-            i = a - 1;
-            for (c = 0; c <= i; c++)
-                S[c] = Array.CreateInstance(typeof(T), b) as T[];
+            S = Array.CreateInstance(typeof(T[]), rows) as T[][];
+            last = rows - 1;
+            for (row = 0; row <= last; row++)
+                S[row] = Array.CreateInstance(typeof(T), columns) as T[];
         }
         else
         {
-            Array.Resize<T[]>( ref S,  a);
-            i = a - 1;
-            for (c = 0; c <= i; c++)
-                Array.Resize<T>( ref S[c],  b);
+            Array.Resize<T[]>( ref S,  rows);
+            last = rows - 1;
+            for (row = 0; row <= last; row++)
+                Array.Resize<T>( ref S[row],  columns);
         }
     }
 
@@ -533,10 +489,8 @@ namespace TeldeRix.Network
 
     public static  int Pos( string SubStr,  string aStr)
     {
-        
         // Zero-based, with -1 when SubStr is not found. aStr must not be null.
-        int a = aStr.IndexOf(SubStr);
-        return a;
+        return aStr.IndexOf(SubStr);
     }
 
     public static string Copy(string Source, int StartIndex, int length)
