@@ -204,9 +204,9 @@ namespace FeXml2Gis
 				{
 					var drivingDirectionsMaxLength_ = gisRecordsJob.Max(i => i.Directions.Text.Length);
 					var roadNameMaxLength_ = gisRecordsJob.Max(i => i.Directions.RoadName.Length);
-					// Capped at 254 so the width fits a byte field size.
-					this.drivingDirectionsMaxLength = (byte)Math.Min(drivingDirectionsMaxLength_, 254);
-					this.roadNameMaxLength = (byte)Math.Min(roadNameMaxLength_, 254);
+					// Capped at cMaxWidth so the width fits a byte field size.
+					this.drivingDirectionsMaxLength = (byte)Math.Min(drivingDirectionsMaxLength_, __Global.cMaxWidth);
+					this.roadNameMaxLength = (byte)Math.Min(roadNameMaxLength_, __Global.cMaxWidth);
 				}
 
 				var resourceLayerItems = new List<ResourceLayerItem>();

@@ -65,7 +65,7 @@ namespace TeldeRix.Network
 			int I;
 
 			// Only the first RecCount entries are released; Rec itself is dropped afterwards.
-			for (I = 0; I <= (int) RecCount - 1; I++)
+			for (I = 0; I <= RecCount - 1; I++)
 			{
 				this.Rec[I].Attr = null;
 				this.Rec[I].Coord = null;
@@ -126,7 +126,7 @@ namespace TeldeRix.Network
 				// The static constructor runs once per process, before the first member of
 				// TGISWrite is used; any other library version is recorded as -4 so
 				// MITAB_supported reports false.
-				if (MiApi.mitab_c_getlibversion() != 1007000)
+				if (MiApi.mitab_c_getlibversion() != __Global.Libversion)
 				{
 					__Global.MITAB_LoadErr = -4;
 				}
@@ -162,7 +162,7 @@ namespace TeldeRix.Network
 		{
 			FNumParts = NumParts;
 			FOptimizedParts = NumParts;
-			FAttrib = (string) Attrib;
+			FAttrib = Attrib;
 			FWrittenParts = 0;
 		}
 
@@ -429,8 +429,7 @@ namespace TeldeRix.Network
 
 		public static bool MITAB_supported()
 		{
-			bool result = __Global.MITAB_LoadErr == 0;
-			return result;
+			return __Global.MITAB_LoadErr == 0;
 		}
 		#endregion //public methods
 

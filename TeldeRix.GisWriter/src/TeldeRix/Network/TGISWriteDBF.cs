@@ -9,11 +9,11 @@ namespace TeldeRix.Network
 	/// </summary>
 	public class TGISWriteDBF : TGISWrite
 	{
-		/// <summary>First is the .mid writer, Second the .mif writer.</summary>
+		/// <summary>The .mid and .mif writers of a MIF file set.</summary>
 		internal struct FieldPair
 		{
-			internal Buffers.EncodedFileWriter First;
-			internal Buffers.EncodedFileWriter Second;
+			internal Buffers.EncodedFileWriter Mid;
+			internal Buffers.EncodedFileWriter Mif;
 		}
 
 		protected uint FNumRec;
@@ -21,7 +21,7 @@ namespace TeldeRix.Network
 		protected ushort FTotalWidth;
 		protected void DBF_Attribute(string Attrib)
 		{
-			byte[] buf = new byte[254];
+			byte[] buf = new byte[__Global.cMaxWidth];
 			FNumRec = checked(FNumRec + 1u);
 			FWrittenRecords = checked(FWrittenRecords + 1);
 			// Every record starts with a single deletion-flag byte; a space marks the record as
@@ -29,8 +29,7 @@ namespace TeldeRix.Network
 			buf[0] = 32;
 			FOutDBF.WriteByte(32);
 			FSL = __Global.DelimitedSplit(Attrib);
-			int loopto = FNumFields;
-			for (int i = 1; i <= loopto; i = checked(i + 1))
+			for (int i = 1; i <= FNumFields; i = checked(i + 1))
 			{
 				IComparable FieldValue;
 				// Missing trailing attributes are written as empty values, so every record keeps
@@ -53,16 +52,13 @@ namespace TeldeRix.Network
 							// is padded with spaces to the right.
 							int NumChars = Math.Min(text != null ? text.Length : 0, FFieldInfo[i].Width);
 							byte[] theString = FEncoding.GetBytes(text);
-							int loopto1 = NumChars;
-							for (int n = 1; n <= loopto1; n = checked(n + 1))
+							for (int n = 1; n <= NumChars; n = checked(n + 1))
 							{
 								buf[checked(n - 1)] = theString[n - 1];
 							}
-							int n2 = checked(NumChars + 1);
-							int loopto2 = FFieldInfo[i].Width;
-							for (int n3 = n2; n3 <= loopto2; n3 = checked(n3 + 1))
+							for (int n = checked(NumChars + 1); n <= FFieldInfo[i].Width; n = checked(n + 1))
 							{
-								buf[checked(n3 - 1)] = 32;
+								buf[checked(n - 1)] = 32;
 							}
 							break;
 						}
@@ -73,17 +69,16 @@ namespace TeldeRix.Network
 							// Numbers are right-aligned: for width 8 and "123", five spaces come
 							// first, then the three digits.
 							int NumChars = Math.Min(text != null ? text.Length : 0, FFieldInfo[i].Width);
-							int loopto4 = checked(FFieldInfo[i].Width - NumChars);
+							int padding = checked(FFieldInfo[i].Width - NumChars);
 							checked
 							{
-								for (int n5 = 1; n5 <= loopto4; n5 = n5 + 1)
+								for (int n = 1; n <= padding; n = n + 1)
 								{
-									buf[n5 - 1] = 32;
+									buf[n - 1] = 32;
 								}
-								int loopto5 = NumChars;
-								for (int n7 = 1; n7 <= loopto5; n7 = n7 + 1)
+								for (int n = 1; n <= NumChars; n = n + 1)
 								{
-									buf[n7 + (FFieldInfo[i].Width - NumChars) - 1] = (byte)text[n7 - 1];
+									buf[n + (FFieldInfo[i].Width - NumChars) - 1] = (byte)text[n - 1];
 								}
 								break;
 							}
@@ -94,23 +89,22 @@ namespace TeldeRix.Network
 						{
 							string text = FieldValue as string;
 							int Length = text != null ? text.Length : 0;
-							int loopto6 = FFieldInfo[i].Width;
 							checked
 							{
 								// These values are written only when their length exactly matches
 								// the field width; anything else becomes all spaces.
 								if (Length == FFieldInfo[i].Width)
 								{
-									for (int n8 = 1; n8 <= loopto6; n8 = n8 + 1)
+									for (int n = 1; n <= FFieldInfo[i].Width; n = n + 1)
 									{
-										buf[n8 - 1] = (byte)text[n8 - 1];
+										buf[n - 1] = (byte)text[n - 1];
 									}
 								}
 								else
 								{
-									for (int n10 = 1; n10 <= loopto6; n10 = n10 + 1)
+									for (int n = 1; n <= FFieldInfo[i].Width; n = n + 1)
 									{
-										buf[n10 - 1] = 32;
+										buf[n - 1] = 32;
 									}
 								}
 								break;
@@ -137,7 +131,7 @@ namespace TeldeRix.Network
 				}
 				// Exactly the field width is written, so record length stays fixed whatever the
 				// field type.
-				FOutDBF.Write(buf, (int)FFieldInfo[i].Width);
+				FOutDBF.Write(buf, FFieldInfo[i].Width);
 			}
 		}
 		protected override void WriteObject(int NumParts, string Attrib)
@@ -155,8 +149,7 @@ namespace TeldeRix.Network
 			if (Fopen)
 			{
 				// 26 ends the data; the count at offset 4 is only known here, after all records.
-				byte b = 26;
-				FOutDBF.WriteByte(b);
+				FOutDBF.WriteByte(26);
 				FOutDBF.Seek(4L, SeekOrigin.Begin);
 				FOutDBF.WriteUInt32(FNumRec);
 				if (FOutDBF != null)
@@ -222,18 +215,17 @@ namespace TeldeRix.Network
 			descriptor[17] = decimals;
 			checked
 			{
-				FOutDBF.Seek((long)(32 * FWrittenFields), SeekOrigin.Begin);
+				FOutDBF.Seek(32 * FWrittenFields, SeekOrigin.Begin);
 				FOutDBF.WriteBuffer(descriptor, 32);
 				FTotalWidth += Width;
 				FOutDBF.Seek(10L, SeekOrigin.Begin);
 				FOutDBF.WriteUInt16(FTotalWidth);
-				FOutDBF.Seek((long)(32 * (FNumFields + 1) + 1), SeekOrigin.Begin);
+				FOutDBF.Seek(32 * (FNumFields + 1) + 1, SeekOrigin.Begin);
 			}
 		}
 
 		public override void StartHeader(int NumFields, TObjectTypes ObjectTypes)
 		{
-			byte b = default(byte);
 			base.StartHeader(NumFields, ObjectTypes);
 			FOutDBF = new TRWFileStream(FileName + ".DBF", 65535);
 			uint LanguageDriver = 3u;
@@ -245,25 +237,19 @@ namespace TeldeRix.Network
 				ushort Year = (ushort)(ToDay.Year - 1900);
 				ushort Month = (ushort)ToDay.Month;
 				ushort Day = (ushort)ToDay.Day;
-				b = (byte)Year;
-				FOutDBF.WriteByte(b);
-				b = (byte)Month;
-				FOutDBF.WriteByte(b);
-				b = (byte)Day;
-				FOutDBF.WriteByte(b);
+				FOutDBF.WriteByte((byte)Year);
+				FOutDBF.WriteByte((byte)Month);
+				FOutDBF.WriteByte((byte)Day);
 				// Header length is 32 bytes per field descriptor, plus 32 for the main header,
 				// plus one terminator byte.
-				ushort a = (ushort)(32 * (FNumFields + 1) + 1);
+				ushort HeaderLength = (ushort)(32 * (FNumFields + 1) + 1);
 				FOutDBF.Seek(8L, SeekOrigin.Begin);
-				FOutDBF.WriteUInt16(a);
-				uint CodePage = (uint)FEncoding.CodePage;
-				b = __Global.CodePage2LangID((ushort)CodePage);
+				FOutDBF.WriteUInt16(HeaderLength);
 				FOutDBF.Seek(29L, SeekOrigin.Begin);
-				FOutDBF.WriteByte(b);
-				b = 13;
+				FOutDBF.WriteByte(__Global.CodePage2LangID((ushort)FEncoding.CodePage));
 				// 13 terminates the field descriptor array at the end of the header.
-				FOutDBF.Seek((long)(32 * (FNumFields + 1)), SeekOrigin.Begin);
-				FOutDBF.WriteByte(b);
+				FOutDBF.Seek(32 * (FNumFields + 1), SeekOrigin.Begin);
+				FOutDBF.WriteByte(13);
 				FTotalWidth = 1;
 			}
 		}

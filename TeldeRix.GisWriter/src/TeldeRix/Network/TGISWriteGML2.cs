@@ -47,7 +47,7 @@ namespace TeldeRix.Network
 					obj = TGISWriteMITAB.DecodeString(null, 14L, 6, 664096861);
 				}
 				// get field name
-				string FieldName = (string)(FFieldInfo[f].Name);
+				string FieldName = FFieldInfo[f].Name;
 				TGISField FieldType = FFieldInfo[f].FieldType;
 				string Value = obj as string;
 				switch (FieldType) {

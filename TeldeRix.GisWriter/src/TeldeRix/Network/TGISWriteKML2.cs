@@ -348,7 +348,7 @@ namespace TeldeRix.Network
 			// StartHeader have no stream.
 			FOutput.Owner = new Buffers.TextLogWriter(this.FileName + ".kml");
 
-			DocName = BitSetHelpers.TextHelpers.GetFileNameOf(FileName, '\u02FD', '\u02A8') as string;
+			DocName = BitSetHelpers.TextHelpers.GetFileNameOf(FileName, '\u02FD', '\u02A8');
 			FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 7, 2024578385, 2L));
 			FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(0, 6, 10L, 1603585867));
 			FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(7, null, 1841692952, 6L));

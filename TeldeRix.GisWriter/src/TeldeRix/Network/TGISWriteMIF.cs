@@ -7,10 +7,10 @@ namespace TeldeRix.Network
     public class TGISWriteMIF : TGISWrite
     {
         /// <summary>
-        /// Second is the .mif stream for geometry and header, and First is the .mid stream for
-        /// attribute rows. Both are created in StartHeader.
+        /// Mif is the stream for geometry and header, and Mid the stream for attribute rows. Both
+        /// are created in StartHeader.
         /// </summary>
-        private TGISWriteDBF.FieldPair dbFile;
+        private TGISWriteDBF.FieldPair files;
 
         internal static string JoinStrings(string[] parts, int key1, int key2)
         {
@@ -32,7 +32,7 @@ namespace TeldeRix.Network
             {
                 return;
             }
-            dbFile.Second.WriteEncoded("Pen " + __Global.IntToStr(Pen.Width) + "," + __Global.IntToStr(Pen.pattern) + "," + __Global.IntToStr((int)__Global.Color2MIColor((uint)Pen.Color)) + " ");
+            files.Mif.WriteEncoded("Pen " + __Global.IntToStr(Pen.Width) + "," + __Global.IntToStr(Pen.pattern) + "," + __Global.IntToStr((int)__Global.Color2MIColor((uint)Pen.Color)) + " ");
         }
 
         private void WriteOutBrush()
@@ -41,7 +41,7 @@ namespace TeldeRix.Network
             {
                 return;
             }
-            dbFile.Second.WriteEncoded("Brush (1," + __Global.IntToStr(Brush.pattern) + "," + __Global.IntToStr((int)__Global.Color2MIColor((uint)Brush.fg_color)) + "," + __Global.IntToStr((int)__Global.Color2MIColor((uint)Brush.bg_color)) + ") ");
+            files.Mif.WriteEncoded("Brush (1," + __Global.IntToStr(Brush.pattern) + "," + __Global.IntToStr((int)__Global.Color2MIColor((uint)Brush.fg_color)) + "," + __Global.IntToStr((int)__Global.Color2MIColor((uint)Brush.bg_color)) + ") ");
         }
 
         protected override void WriteObject(int NumParts, string Attrib)
@@ -51,15 +51,14 @@ namespace TeldeRix.Network
             // still gets an attribute row below.
             if (NumParts == 0 || FObjectTypes == TObjectTypes.ObImage)
             {
-                dbFile.Second.WriteEncoded(";");
+                files.Mif.WriteEncoded(";");
             }
             // Every object writes exactly one row to the .mid file and increments FWrittenRecords,
             // which keeps the rows aligned with the objects in the .mif file.
-            dbFile.First.WriteViaEncoder(Attrib);
-            ref int fWrittenRecords = ref FWrittenRecords;
+            files.Mid.WriteViaEncoder(Attrib);
             checked
             {
-                fWrittenRecords++;
+                FWrittenRecords++;
             }
         }
 
@@ -70,7 +69,7 @@ namespace TeldeRix.Network
             // holding both coordinate pairs, with no point count or point list.
             if (FWrittenParts == 1 && FNumParts == 1 && FObjectTypes == TObjectTypes.ObPolyLine && Segments.Count == 2)
             {
-                dbFile.Second.WriteEncoded(TRWBufferedStream.DecodeString(null, 7, 2024578187, 2L) + __Global.Floattostr2(Segments.Pnt[0].x) + TGISWriteMITAB.DecodeString(null, 1L, 4, 664096863) + __Global.Floattostr2(Segments.Pnt[0].y) + TGISWriteMITAB.DecodeString(null, 0L, 4, 664096863) + __Global.Floattostr2(Segments.Pnt[1].x) + TGISWriteMITAB.DecodeString(null, 6L, 7, 664096860) + __Global.Floattostr2(Segments.Pnt[1].y));
+                files.Mif.WriteEncoded(TRWBufferedStream.DecodeString(null, 7, 2024578187, 2L) + __Global.Floattostr2(Segments.Pnt[0].x) + TGISWriteMITAB.DecodeString(null, 1L, 4, 664096863) + __Global.Floattostr2(Segments.Pnt[0].y) + TGISWriteMITAB.DecodeString(null, 0L, 4, 664096863) + __Global.Floattostr2(Segments.Pnt[1].x) + TGISWriteMITAB.DecodeString(null, 6L, 7, 664096860) + __Global.Floattostr2(Segments.Pnt[1].y));
             }
             else
             {
@@ -80,23 +79,23 @@ namespace TeldeRix.Network
                 {
                     if (FNumParts > 1 && FObjectTypes == TObjectTypes.ObPolyLine)
                     {
-                        dbFile.Second.WriteEncoded(TGISWriteGML2.DecryptString(4, 8, 12L, 1603585423) + __Global.IntToStr(FNumParts));
+                        files.Mif.WriteEncoded(TGISWriteGML2.DecryptString(4, 8, 12L, 1603585423) + __Global.IntToStr(FNumParts));
                     }
                     else if (FNumParts == 1 && FObjectTypes == TObjectTypes.ObPolyLine)
                     {
-                        dbFile.Second.WriteLine(TGISWriteSHP.DecodeString(Index, 1, null, 944530300));
+                        files.Mif.WriteLine(TGISWriteSHP.DecodeString(Index, 1, null, 944530300));
                     }
                     else if (FObjectTypes == TObjectTypes.ObPolygon)
                     {
-                        dbFile.Second.WriteEncoded(Buffers.TextLogWriter.DecodeString(6, null, 1841692851, 7L) + __Global.IntToStr(FNumParts));
+                        files.Mif.WriteEncoded(Buffers.TextLogWriter.DecodeString(6, null, 1841692851, 7L) + __Global.IntToStr(FNumParts));
                     }
                 }
                 // Each part is a point count followed by one "x y" pair per write call, so a part
                 // with 3 points takes 4 calls.
-                dbFile.Second.WriteEncoded(__Global.IntToStr(Segments.Count));
-                for (int record = 0; record < Segments.Count; record++)
+                files.Mif.WriteEncoded(__Global.IntToStr(Segments.Count));
+                for (int i = 0; i < Segments.Count; i++)
                 {
-                    dbFile.Second.WriteEncoded(__Global.Floattostr2(Segments.Pnt[record].x) + " " + __Global.Floattostr2(Segments.Pnt[record].y));
+                    files.Mif.WriteEncoded(__Global.Floattostr2(Segments.Pnt[i].x) + " " + __Global.Floattostr2(Segments.Pnt[i].y));
                 }
             }
             // Styles are written once per object, after its last part has been written, and are
@@ -113,46 +112,46 @@ namespace TeldeRix.Network
 
         public override void AddField(string FieldName, TGISField Field, byte Width, byte decimals)
         {
-            // Width is a byte, so only 255 reaches this cap. It is written as 254.
-            if (Width > 254)
+            // Width is a byte, so only 255 reaches this cap. It is written as cMaxWidth.
+            if (Width > __Global.cMaxWidth)
             {
-                Width = 254;
+                Width = __Global.cMaxWidth;
             }
             base.AddField(FieldName, Field, Width, decimals);
             switch (Field)
             {
                 case TGISField.TGFString:
-                    dbFile.Second.WriteViaEncoder(TGISWriteSHP.DecodeString(5, 4, FieldName, 944530288) + FieldName + Buffers.TextLogWriter.DecodeString(2, null, 1841692801, 14L) + __Global.IntToStr(Width) + BitSetHelpers.StringLookup.ResolveCachedString(3, 510638086, typeof(TRWCustomMemoryStream)));
+                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(5, 4, FieldName, 944530288) + FieldName + Buffers.TextLogWriter.DecodeString(2, null, 1841692801, 14L) + __Global.IntToStr(Width) + BitSetHelpers.StringLookup.ResolveCachedString(3, 510638086, typeof(TRWCustomMemoryStream)));
                     break;
                 case TGISField.TGFInteger:
-                    dbFile.Second.WriteViaEncoder(TGISWriteSHP.DecodeString(13, 7, FieldName, 944530291) + FieldName + TGISWriteMITAB.DecodeString(null, 8L, 3, 664096860));
+                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(13, 7, FieldName, 944530291) + FieldName + TGISWriteMITAB.DecodeString(null, 8L, 3, 664096860));
                     break;
                 case TGISField.TGFSmallInt:
-                    dbFile.Second.WriteViaEncoder(TGISWriteSHP.DecodeString(7, 2, null, 944530294) + FieldName + TGISWriteGML2.DecryptString(10, 3, 15L, 1603585430));
+                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(7, 2, null, 944530294) + FieldName + TGISWriteGML2.DecryptString(10, 3, 15L, 1603585430));
                     break;
                 case TGISField.TGFFloat:
-                    dbFile.Second.WriteViaEncoder(TGISWriteSHP.DecodeString(6, 3, null, 944530295) + FieldName + Buffers.TextLogWriter.DecodeString(3, null, 1841692860, 3L) + __Global.IntToStr(Width) + TRWBufferedStream.DecodeString(null, 4, 2024578231, 2L) + __Global.IntToStr(decimals) + BitSetHelpers.StringLookup.ResolveCachedString(0, 510638085, typeof(telderix.mitab.mitab_c_get_text_bgcolor_delegate)));
+                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(6, 3, null, 944530295) + FieldName + Buffers.TextLogWriter.DecodeString(3, null, 1841692860, 3L) + __Global.IntToStr(Width) + TRWBufferedStream.DecodeString(null, 4, 2024578231, 2L) + __Global.IntToStr(decimals) + BitSetHelpers.StringLookup.ResolveCachedString(0, 510638085, typeof(telderix.mitab.mitab_c_get_text_bgcolor_delegate)));
                     break;
                 case TGISField.TGFBoolean:
-                    dbFile.Second.WriteViaEncoder(TGISWriteSHP.DecodeString(11, 4, FieldName, 944530288) + FieldName + StringTable.DecodeString(null, 2, 1670735180));
+                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(11, 4, FieldName, 944530288) + FieldName + StringTable.DecodeString(null, 2, 1670735180));
                     break;
                 case TGISField.TGFDate:
-                    dbFile.Second.WriteViaEncoder(TGISWriteSHP.DecodeString(7, 6, null, 944530290) + FieldName + TGISWriteMITAB.DecodeString(null, 6L, 8, 664096800));
+                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(7, 6, null, 944530290) + FieldName + TGISWriteMITAB.DecodeString(null, 6L, 8, 664096800));
                     break;
                 case TGISField.TGFVarchar:
-                    dbFile.Second.WriteViaEncoder(TGISWriteSHP.DecodeString(0, 2, null, 944530294) + FieldName + BitSetHelpers.StringLookup.ResolveCachedString(6, 510638527, typeof(TMIPen)));
+                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(0, 2, null, 944530294) + FieldName + BitSetHelpers.StringLookup.ResolveCachedString(6, 510638527, typeof(TMIPen)));
                     break;
                 case TGISField.TGFMemo:
-                    dbFile.Second.WriteViaEncoder(TGISWriteSHP.DecodeString(12, 0, null, 944530292) + FieldName + StringTable.DecodeString(null, 3, 1670735168));
+                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(12, 0, null, 944530292) + FieldName + StringTable.DecodeString(null, 3, 1670735168));
                     break;
                 case TGISField.TGFDateTime:
-                    dbFile.Second.WriteViaEncoder(TGISWriteSHP.DecodeString(2, 4, null, 944530288) + FieldName + BitSetHelpers.StringLookup.ResolveCachedString(4, 510638518, typeof(TGISField)));
+                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(2, 4, null, 944530288) + FieldName + BitSetHelpers.StringLookup.ResolveCachedString(4, 510638518, typeof(TGISField)));
                     break;
             }
             // The data section starts right after the last column definition.
             if (FWrittenFields == FNumFields)
             {
-                dbFile.Second.WriteEncoded("Data");
+                files.Mif.WriteEncoded("Data");
             }
         }
 
@@ -164,16 +163,15 @@ namespace TeldeRix.Network
         {
             if (FObjectTypes == TObjectTypes.ObPolyLine)
             {
-                dbFile.Second.WriteEncoded("Line " + __Global.Floattostr2(X1) + " " + __Global.Floattostr2(Y1) + " " + __Global.Floattostr2(X2) + " " + __Global.Floattostr2(Y2));
+                files.Mif.WriteEncoded("Line " + __Global.Floattostr2(X1) + " " + __Global.Floattostr2(Y1) + " " + __Global.Floattostr2(X2) + " " + __Global.Floattostr2(Y2));
                 if (!CompactMIF)
                 {
                     WriteOutPen();
                 }
-                dbFile.First.WriteViaEncoder(Attrib);
+                files.Mid.WriteViaEncoder(Attrib);
                 checked
                 {
-                    ref int fWrittenRecords = ref FWrittenRecords;
-                    fWrittenRecords++;
+                    FWrittenRecords++;
                 }
             }
         }
@@ -185,16 +183,15 @@ namespace TeldeRix.Network
         {
             if (FObjectTypes == TObjectTypes.ObPolyLine)
             {
-                dbFile.Second.WriteEncoded("Line " + __Global.Floattostr2(P1.x) + " " + __Global.Floattostr2(P1.y) + " " + __Global.Floattostr2(P2.x) + " " + __Global.Floattostr2(P2.y));
+                files.Mif.WriteEncoded("Line " + __Global.Floattostr2(P1.x) + " " + __Global.Floattostr2(P1.y) + " " + __Global.Floattostr2(P2.x) + " " + __Global.Floattostr2(P2.y));
                 if (!CompactMIF)
                 {
                     WriteOutPen();
                 }
-                dbFile.First.WriteViaEncoder(Attrib);
+                files.Mid.WriteViaEncoder(Attrib);
                 checked
                 {
-                    ref int fWrittenRecords = ref FWrittenRecords;
-                    fWrittenRecords++;
+                    FWrittenRecords++;
                 }
             }
         }
@@ -206,18 +203,17 @@ namespace TeldeRix.Network
         {
             if (FObjectTypes == TObjectTypes.ObPoint)
             {
-                dbFile.Second.WriteEncoded("Point" + " " + __Global.Floattostr2(X) + " " + __Global.Floattostr2(Y));
+                files.Mif.WriteEncoded("Point" + " " + __Global.Floattostr2(X) + " " + __Global.Floattostr2(Y));
                 if (!CompactMIF)
                 {
                     // Symbol values are written as stored, without the Color2MIColor conversion
                     // used for pen and brush colors.
-                    dbFile.Second.WriteEncoded("Symbol " + __Global.IntToStr(Symbol.Shape) + "," + __Global.IntToStr(Symbol.Color) + "," + __Global.IntToStr(Symbol.Size) + " ");
+                    files.Mif.WriteEncoded("Symbol " + __Global.IntToStr(Symbol.Shape) + "," + __Global.IntToStr(Symbol.Color) + "," + __Global.IntToStr(Symbol.Size) + " ");
                 }
-                dbFile.First.WriteViaEncoder(Attrib);
+                files.Mid.WriteViaEncoder(Attrib);
                 checked
                 {
-                    ref int fWrittenRecords = ref FWrittenRecords;
-                    fWrittenRecords++;
+                    FWrittenRecords++;
                 }
             }
         }
@@ -229,13 +225,13 @@ namespace TeldeRix.Network
             // be null if StartHeader never ran.
             if (Fopen)
             {
-                if (dbFile.Second != null)
+                if (files.Mif != null)
                 {
-                    dbFile.Second.Dispose();
+                    files.Mif.Dispose();
                 }
-                if (dbFile.First != null)
+                if (files.Mid != null)
                 {
-                    dbFile.First.Dispose();
+                    files.Mid.Dispose();
                 }
                 Fopen = false;
             }
@@ -254,26 +250,26 @@ namespace TeldeRix.Network
             base.StartHeader(NumFields, ObjectTypes);
             // Both files are opened with the same codepage, so the header and the attribute rows
             // use one encoding.
-            dbFile.Second = new Buffers.EncodedFileWriter(FileName + ".mif", Codepage);
-            dbFile.First = new Buffers.EncodedFileWriter(FileName + ".mid", Codepage);
-            dbFile.Second.WriteEncoded("Version 300 ");
+            files.Mif = new Buffers.EncodedFileWriter(FileName + ".mif", Codepage);
+            files.Mid = new Buffers.EncodedFileWriter(FileName + ".mid", Codepage);
+            files.Mif.WriteEncoded("Version 300 ");
             // A Charset line is written only when the codepage maps to a charset name. Otherwise
             // it is left out.
             string text = __Global.CodepageToMIFCharset((ushort)FEncoding.CodePage);
             if (text != "")
             {
-                dbFile.Second.WriteEncoded("Charset " + "\"" + text + "\"");
+                files.Mif.WriteEncoded("Charset " + "\"" + text + "\"");
             }
-            dbFile.Second.WriteEncoded("Delimiter " + "\"" + "," + "\"");
+            files.Mif.WriteEncoded("Delimiter " + "\"" + "," + "\"");
             // An empty CoordSys, or an image object type, leaves out the header coordinate system
             // line.
             if (CoordSys != "" && FObjectTypes != TObjectTypes.ObImage)
             {
-                dbFile.Second.WriteEncoded(CoordSys);
+                files.Mif.WriteEncoded(CoordSys);
             }
             // The number of Columns must equal the AddField calls that follow. Once FWrittenFields
             // reaches FNumFields, the Data line is written.
-            dbFile.Second.WriteEncoded("Columns " + __Global.IntToStr(FNumFields));
+            files.Mif.WriteEncoded("Columns " + __Global.IntToStr(FNumFields));
         }
     }
 }

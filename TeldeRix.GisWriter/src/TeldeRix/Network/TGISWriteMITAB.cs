@@ -84,7 +84,7 @@ namespace TeldeRix.Network
 			// Character fields need a width; the compact date-time text has 17 digits.
 			if (Width == 0 && type == MiApi.TABFT_Char)
 			{
-				Width = Field == TGISField.gfDateTime ? (byte)17 : (byte)254;
+				Width = Field == TGISField.gfDateTime ? (byte)17 : (byte)__Global.cMaxWidth;
 			}
 			MiApi.mitab_c_add_field(NativeHandle, FieldName, type, Width, decimals, 0, 0);
 		}

@@ -1,5 +1,4 @@
 using System;
-using Exception = System.Exception;
 
 namespace TeldeRix.Network
 {
@@ -11,66 +10,66 @@ namespace TeldeRix.Network
         /// </summary>
         public static TCoordinateUnit UnitString2CoordinateUnit(string c)
         {
-            TCoordinateUnit a = default;
+            TCoordinateUnit result = default;
             c = LowerCase(c);
             if (c == "mm")
             {
-                a = TCoordinateUnit.cuMm;
+                result = TCoordinateUnit.cuMm;
             }
             else if (c == "cm")
             {
-                a = TCoordinateUnit.cuCm;
+                result = TCoordinateUnit.cuCm;
             }
             else if (c == "m")
             {
-                a = TCoordinateUnit.cuM;
+                result = TCoordinateUnit.cuM;
             }
             else if (c == "km")
             {
-                a = TCoordinateUnit.cuKm;
+                result = TCoordinateUnit.cuKm;
             }
             else if (c == "mi")
             {
-                a = TCoordinateUnit.cuMiles;
+                result = TCoordinateUnit.cuMiles;
             }
             else if (c == "in")
             {
-                a = TCoordinateUnit.cuInch;
+                result = TCoordinateUnit.cuInch;
             }
             else if (c == "ft")
             {
-                a = TCoordinateUnit.cuFt;
+                result = TCoordinateUnit.cuFt;
             }
             else if (c == "yard")
             {
-                a = TCoordinateUnit.cuYard;
+                result = TCoordinateUnit.cuYard;
             }
             else if (c == "survey_ft")
             {
-                a = TCoordinateUnit.cuSurveyft;
+                result = TCoordinateUnit.cuSurveyft;
             }
             else if (c == "nmi")
             {
-                a = TCoordinateUnit.cuNmi;
+                result = TCoordinateUnit.cuNmi;
             }
             else if (c == "link")
             {
-                a = TCoordinateUnit.cuLink;
+                result = TCoordinateUnit.cuLink;
             }
             else if (c == "chain")
             {
-                a = TCoordinateUnit.cuChain;
+                result = TCoordinateUnit.cuChain;
             }
             else if (c == "rod")
             {
-                a = TCoordinateUnit.cuRod;
+                result = TCoordinateUnit.cuRod;
             }
             else
             {
-                a = TCoordinateUnit.cuM;
+                result = TCoordinateUnit.cuM;
             }
 
-            return a;
+            return result;
         }
 
         public static double AsinF(double x)
@@ -211,16 +210,14 @@ namespace TeldeRix.Network
         {
             Deg2Rad(ref A);
             Deg2Rad(ref B);
-            double v = CourseEarthRad(A, B);
-            return v;
+            return CourseEarthRad(A, B);
         }
 
         public static double CourseEarthGrad(TFloatPoint A, TFloatPoint B)
         {
             Grad2Rad(ref A);
             Grad2Rad(ref B);
-            double v = CourseEarthRad(A, B);
-            return v;
+            return CourseEarthRad(A, B);
         }
 
         /// <summary>
@@ -391,16 +388,14 @@ namespace TeldeRix.Network
         {
             Deg2Rad(ref A);
             Deg2Rad(ref B);
-            double ret = Earthdist1Rad(A, B);
-            return ret;
+            return Earthdist1Rad(A, B);
         }
 
         public static double Earthdist1Grad(TFloatPoint A, TFloatPoint B)
         {
             Grad2Rad(ref A);
             Grad2Rad(ref B);
-            var ret = Earthdist1Rad(A, B);
-            return ret;
+            return Earthdist1Rad(A, B);
         }
 
         /// <summary>

@@ -42,22 +42,22 @@ namespace TeldeRix.Network
         public static TFloatPoint IntersectionPoint1(TLine Ln1, TLine Ln2, ref double ratio1, ref double ratio2)
         {
             TFloatPoint result = default(TFloatPoint);
-            double a = Ln1.Start.x - Ln1.End.x;
-            double b = Ln2.Start.x - Ln2.End.x;
-            double c = Ln2.End.x - Ln1.End.x;
-            double iPOINT_SIZE_ERROR = Ln1.Start.y - Ln1.End.y;
-            double n = Ln2.Start.y - Ln2.End.y;
-            double @s = Ln2.End.y - Ln1.End.y;
+            double dx1 = Ln1.Start.x - Ln1.End.x;
+            double dx2 = Ln2.Start.x - Ln2.End.x;
+            double dxEnds = Ln2.End.x - Ln1.End.x;
+            double dy1 = Ln1.Start.y - Ln1.End.y;
+            double dy2 = Ln2.Start.y - Ln2.End.y;
+            double dyEnds = Ln2.End.y - Ln1.End.y;
             // Zero determinant means parallel lines; below 1E-10 they are treated as parallel and
             // no crossing point is computed.
-            double d = b * iPOINT_SIZE_ERROR - n * a;
-            if (!(Math.Abs(d) < 1E-10))
+            double determinant = dx2 * dy1 - dy2 * dx1;
+            if (!(Math.Abs(determinant) < 1E-10))
             {
                 // ratio2 is measured from Ln2.End here and flipped to run from Ln2.Start further
                 // down, so the order of these steps matters.
-                ratio2 = (a * @s - iPOINT_SIZE_ERROR * c) / d;
-                result.x = ratio2 * b + Ln2.End.x;
-                result.y = ratio2 * n + Ln2.End.y;
+                ratio2 = (dx1 * dyEnds - dy1 * dxEnds) / determinant;
+                result.x = ratio2 * dx2 + Ln2.End.x;
+                result.y = ratio2 * dy2 + Ln2.End.y;
                 // A vertical Ln1 has no x extent, so its fraction is measured by y.
                 if (Ln1.End.x == Ln1.Start.x)
                 {
@@ -75,7 +75,7 @@ namespace TeldeRix.Network
             {
                 // Parallel and collinear: Ln2.Start is returned with both ratios zero; parallel
                 // but apart leaves the result at its default and the ratios unchanged.
-                if (Math.Abs(b * s - n * c) < 1E-10)
+                if (Math.Abs(dx2 * dyEnds - dy2 * dxEnds) < 1E-10)
                 {/* intervals are overlapping */
                     ratio1 = 0.0;
                     ratio2 = 0.0;
@@ -89,23 +89,23 @@ namespace TeldeRix.Network
         public static TFloatPoint IntersectionPoint2(TLine Ln1, TLine Ln2)
         {
             TFloatPoint result = default(TFloatPoint);
-            double a = Ln1.Start.x - Ln1.End.x;
-            double b = Ln2.Start.x - Ln2.End.x;
-            double c = Ln2.End.x - Ln1.End.x;
-            double iPOINT_SIZE_ERROR = Ln1.Start.y - Ln1.End.y;
-            double n = Ln2.Start.y - Ln2.End.y;
-            double s = Ln2.End.y - Ln1.End.y;
-            double d = b * iPOINT_SIZE_ERROR - n * a;
+            double dx1 = Ln1.Start.x - Ln1.End.x;
+            double dx2 = Ln2.Start.x - Ln2.End.x;
+            double dxEnds = Ln2.End.x - Ln1.End.x;
+            double dy1 = Ln1.Start.y - Ln1.End.y;
+            double dy2 = Ln2.Start.y - Ln2.End.y;
+            double dyEnds = Ln2.End.y - Ln1.End.y;
+            double determinant = dx2 * dy1 - dy2 * dx1;
             // Same solution as IntersectionPoint1 without the ratios; parallel lines that are not
             // collinear return the default point.
-            if (!(Math.Abs(d) < 1E-10))
+            if (!(Math.Abs(determinant) < 1E-10))
             {
-                double iPOINT_SIZE_ERROR2 = (a * s - iPOINT_SIZE_ERROR * c) / d;
-                result.x = iPOINT_SIZE_ERROR2 * b + Ln2.End.x;
-                result.y = iPOINT_SIZE_ERROR2 * n + Ln2.End.y;
+                double ratio = (dx1 * dyEnds - dy1 * dxEnds) / determinant;
+                result.x = ratio * dx2 + Ln2.End.x;
+                result.y = ratio * dy2 + Ln2.End.y;
                 return result;
             }
-            if (Math.Abs(b * s - n * c) < 1E-10)
+            if (Math.Abs(dx2 * dyEnds - dy2 * dxEnds) < 1E-10)
             {
                 result.x = Ln2.Start.x;
                 result.y = Ln2.Start.y;
@@ -172,14 +172,12 @@ namespace TeldeRix.Network
 
         public static double NonEarthdist1(TFloatPoint A, TFloatPoint B)
         {
-            double result = hypot(B.x - A.x, B.y - A.y);
-            return result;
+            return hypot(B.x - A.x, B.y - A.y);
         }
 
         public static double NonEarthdist2(double Ax, double Ay, double Bx, double By)
         {
-            double result = hypot(Bx - Ax, By - Ay);
-            return result;
+            return hypot(Bx - Ax, By - Ay);
         }
 
         public static bool Overlap(TFloatRect a, TFloatRect b)
@@ -289,8 +287,7 @@ namespace TeldeRix.Network
             Deg2Rad(ref P1);
             Deg2Rad(ref P2);
             Deg2Rad(ref P3);
-            int result = TurnAngle1Rad(P1, P2, P3);
-            return result;
+            return TurnAngle1Rad(P1, P2, P3);
         }
     }
 }

@@ -76,57 +76,55 @@ namespace TeldeRix.Network
 		}
 		public static List<string> DelimitedSplit(string Value)
 		{
-			object V;
-			V = __Global.DelimitedSplit(Value, ',');
-			return V as List<string>;
+			return DelimitedSplit(Value, ',');
 		}
 		public static List<string> DelimitedSplit(string Value, char Delimiter)
 		{
-			int i1;
-			char V1;
+			int Pos;
+			char Quote;
 			string text;
 			StringBuilder sb;
 			List<string> result;
-			int S;
-			i1 = 0;
-			V1 = '"';
+			int Start;
+			Pos = 0;
+			Quote = '"';
 			result = new List<string>();
 			sb = new StringBuilder();
 			// Leading spaces and control characters are skipped before the first field.
-			while (i1 < Value.Length && Value[i1] <= ' ')
+			while (Pos < Value.Length && Value[Pos] <= ' ')
 			{
-				++i1;
+				++Pos;
 			}
 			// Each pass yields one field; a quoted field ends at its closing quote or at the first
 			// control character, whichever comes first.
-			while (i1 < Value.Length)
+			while (Pos < Value.Length)
 			{
-				if (Value[i1] == V1)
+				if (Value[Pos] == Quote)
 				{
-					++i1;
+					++Pos;
 					sb.Length = 0;
-					while (i1 < Value.Length && Value[i1] >= ' ')
+					while (Pos < Value.Length && Value[Pos] >= ' ')
 					{
-						if (Value[i1] == V1)
+						if (Value[Pos] == Quote)
 						{
 							// Two quotes in a row inside a quoted field stand for one literal
 							// quote, so "a""b" yields a"b.
-							if (i1 < Value.Length - 1 && Value[i1 + 1] == V1)
+							if (Pos < Value.Length - 1 && Value[Pos + 1] == Quote)
 							{
-								sb.Append(V1);
-								++i1;
+								sb.Append(Quote);
+								++Pos;
 							}
 							else
 							{
-								++i1;
+								++Pos;
 								break;
 							}
 						}
 						else
 						{
-							sb.Append(Value[i1]);
+							sb.Append(Value[Pos]);
 						}
-						++i1;
+						++Pos;
 					}
 					text = sb.ToString();
 				}
@@ -134,31 +132,31 @@ namespace TeldeRix.Network
 				{
 					// An unquoted field stops at the delimiter or at any character up to space, so
 					// inner spaces end it early.
-					S = i1;
-					while (i1 < Value.Length && Value[i1] > ' ' && Value[i1] != Delimiter)
+					Start = Pos;
+					while (Pos < Value.Length && Value[Pos] > ' ' && Value[Pos] != Delimiter)
 					{
-						++i1;
+						++Pos;
 					}
-					text = Value.Substring(S, i1 - S);
+					text = Value.Substring(Start, Pos - Start);
 				}
 				result.Add(text);
-				while (i1 < Value.Length && Value[i1] <= ' ')
+				while (Pos < Value.Length && Value[Pos] <= ' ')
 				{
-					++i1;
+					++Pos;
 				}
-				if (i1 < Value.Length && Value[i1] == Delimiter)
+				if (Pos < Value.Length && Value[Pos] == Delimiter)
 				{
 					// A delimiter as the very last character means one more, trailing field
 					// follows it, so "a," gives two entries.
-					if (i1 == Value.Length - 1)
+					if (Pos == Value.Length - 1)
 					{
 						result.Add(Buffers.TextLogWriter.DecodeString(4, null, 1841693408, 0L));
 					}
 					do
 					{
-						++i1;
+						++Pos;
 					}
-					while (i1 < Value.Length && Value[i1] <= ' ');
+					while (Pos < Value.Length && Value[Pos] <= ' ');
 				}
 			}
 			return result;
@@ -204,11 +202,7 @@ namespace TeldeRix.Network
 		/// </summary>
 		public static string IntToHex(int Value, int Digits)
 		{
-			object Result;
-			int PadWidth = Digits;
-			Result = Convert.ToString(Value, 16).PadLeft(PadWidth, '0');
-
-			return (Result as string).ToUpper();
+			return Convert.ToString(Value, 16).PadLeft(Digits, '0').ToUpper();
 		}
 		/// <summary>
 		/// Code is 0 on success; otherwise it is the 1-based position of the first character not in
@@ -343,7 +337,6 @@ namespace TeldeRix.Network
 		/// </summary>
 		public static string FloatToStrF(double Value, TFloatFormat Format, int Precision, int Digits)
 		{
-			object Result;
 			char FormatChar = ' ';
 			switch (Format)
 			{
@@ -365,9 +358,7 @@ namespace TeldeRix.Network
 				default:
 					break;
 			}
-			Result = string.Format(("{0:" + Precision.ToString() + TGISWriteMITAB.DecodeString(null, 8L, 5, 664097458) + FormatChar.ToString() + Digits.ToString() + "}"), Value);
-
-			return (Result as string);
+			return string.Format(("{0:" + Precision.ToString() + TGISWriteMITAB.DecodeString(null, 8L, 5, 664097458) + FormatChar.ToString() + Digits.ToString() + "}"), Value);
 		}
 		public static DateTime encodedate(int Year, int Month, int Day)
 		{
@@ -377,18 +368,14 @@ namespace TeldeRix.Network
 		}
 		public static DateTime EncodeDateTime(int Year, int Month, int Day, int HH, int MM, int SS, int sss)
 		{
-			DateTime result;
-			result = new DateTime(Year, Month, Day, HH, MM, SS, sss);
-			return result;
+			return new DateTime(Year, Month, Day, HH, MM, SS, sss);
 		}
 		/// <summary>
 		/// Only the time part matters; the date is fixed at 1 January 1900.
 		/// </summary>
 		public static DateTime EncodeTime(int HH, int MM, int SS, int sss)
 		{
-			DateTime result;
-			result = new DateTime(1900, 1, 1, HH, MM, SS, sss);
-			return result;
+			return new DateTime(1900, 1, 1, HH, MM, SS, sss);
 		}
 		public static string ExtractFileExt(string AFileName)
 		{
@@ -400,8 +387,7 @@ namespace TeldeRix.Network
 		}
 		public static bool CharInSet(char C, BitSetHelpers.Set<char> CharSet)
 		{
-			bool result = BitSetHelpers.Set<char>.op_In(C, CharSet);
-			return result;
+			return BitSetHelpers.Set<char>.op_In(C, CharSet);
 		}
 		public static void FreeAndNil(ref object Obj)
 		{
