@@ -117,7 +117,7 @@ namespace TeldeRix.Network
 		public TGISArray TGA;
 
 		internal IntPtr NativeHandle;
-		internal bool IsBusy;
+		internal bool IsPolygonOpen;
 
 		static TGISWrite()
 		{

@@ -21,9 +21,9 @@ namespace TeldeRix.Network
         private static readonly string[] StringCache;
 
         private TGISWriteSHP.Bounds FBounds = new TGISWriteSHP.Bounds();
-	private string FName1;
-	private Buffers.TextLogWriter SourceHandle;
-	private Buffers.TextLogWriter TargetHandle;
+	private string FLayerName;
+	private Buffers.TextLogWriter DataWriter;
+	private Buffers.TextLogWriter SchemaWriter;
 	//
 	public TGISWriteGML2()
 	{
@@ -56,34 +56,34 @@ namespace TeldeRix.Network
 						// characters, taken as 4, 2 and 2. Any other length, or a null value,
 						// writes the alternative record instead.
 						if ((Value != null ? TRWBufferedStream.MeasureLength<string>(Value, 879, 801) : 0) == 8) {
-							SourceHandle.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(13, 1, null, 944530218), FieldName, StringTable.DecodeString(null, 1, 1670735210), __Global.Copy(Value, 0, 4), StringTable.DecodeString(null, 3, 1670735204), __Global.Copy(Value, 4, 2), StringTable.DecodeString(null, 8, 1670735215), __Global.Copy(Value, 6, 2), TRWBufferedStream.DecodeString(null, 2, 2024578160, 13L), FieldName, StringTable.DecodeString(null, 2, 1670735209) }, 817, 802));
+							DataWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(13, 1, null, 944530218), FieldName, StringTable.DecodeString(null, 1, 1670735210), __Global.Copy(Value, 0, 4), StringTable.DecodeString(null, 3, 1670735204), __Global.Copy(Value, 4, 2), StringTable.DecodeString(null, 8, 1670735215), __Global.Copy(Value, 6, 2), TRWBufferedStream.DecodeString(null, 2, 2024578160, 13L), FieldName, StringTable.DecodeString(null, 2, 1670735209) }, 817, 802));
 						} else {
-							SourceHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TGISWriteSHP.DecodeString(13, 7, null, 944530220), FieldName, TRWBufferedStream.DecodeString(null, 0, 2024578158, 14L), 'Ϫ', 960));
+							DataWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TGISWriteSHP.DecodeString(13, 7, null, 944530220), FieldName, TRWBufferedStream.DecodeString(null, 0, 2024578158, 14L), 'Ϫ', 960));
 						}
 						break;
 					case TGISField.gfBoolean:
 						if (__Global.StrToBool(Value)) {
-							SourceHandle.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(1, 7, null, 944530220), FieldName, TGISWriteMITAB.DecodeString(null, 14L, 6, 664096778), FieldName, StringTable.DecodeString(null, 0, 1670735211) }, 968, 987));
+							DataWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(1, 7, null, 944530220), FieldName, TGISWriteMITAB.DecodeString(null, 14L, 6, 664096778), FieldName, StringTable.DecodeString(null, 0, 1670735211) }, 968, 987));
 						} else {
-							SourceHandle.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(6, 1, null, 944530218), FieldName, TRWBufferedStream.DecodeString(null, 6, 2024578159, 8L), FieldName, StringTable.DecodeString(null, 5, 1670735214) }, 600, 587));
+							DataWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(6, 1, null, 944530218), FieldName, TRWBufferedStream.DecodeString(null, 6, 2024578159, 8L), FieldName, StringTable.DecodeString(null, 5, 1670735214) }, 600, 587));
 						}
 						break;
 					case TGISField.gfTime:
 						// A time needs exactly 9 characters, split into 2, 2, 2 and 3; any other
 						// length goes to the alternative record.
 						if ((Value != null ? TRWBufferedStream.MeasureLength<string>(Value, 142, 192) : 0) == 9) {
-							SourceHandle.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(7, 0, null, 944530219), FieldName, StringTable.DecodeString(null, 3, 1670735208), __Global.Copy(Value, 0, 2), TGISWriteMITAB.DecodeString(null, 7L, 2, 664097461), __Global.Copy(Value, 2, 2), TGISWriteMITAB.DecodeString(null, 2L, 8, 664097471), __Global.Copy(Value, 4, 2), TGISWriteMITAB.DecodeString(null, 6L, 3, 664096981), __Global.Copy(Value, 6, 3), TRWBufferedStream.DecodeString(null, 1, 2024578163, 8L), FieldName, StringTable.DecodeString(null, 3, 1670735208) }, 621, 638));
+							DataWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(7, 0, null, 944530219), FieldName, StringTable.DecodeString(null, 3, 1670735208), __Global.Copy(Value, 0, 2), TGISWriteMITAB.DecodeString(null, 7L, 2, 664097461), __Global.Copy(Value, 2, 2), TGISWriteMITAB.DecodeString(null, 2L, 8, 664097471), __Global.Copy(Value, 4, 2), TGISWriteMITAB.DecodeString(null, 6L, 3, 664096981), __Global.Copy(Value, 6, 3), TRWBufferedStream.DecodeString(null, 1, 2024578163, 8L), FieldName, StringTable.DecodeString(null, 3, 1670735208) }, 621, 638));
 						} else {
-							SourceHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TGISWriteSHP.DecodeString(3, 0, null, 944530219), FieldName, TRWBufferedStream.DecodeString(null, 2, 2024578156, 13L), 'î', 196));
+							DataWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TGISWriteSHP.DecodeString(3, 0, null, 944530219), FieldName, TRWBufferedStream.DecodeString(null, 2, 2024578156, 13L), 'î', 196));
 						}
 						break;
 					case TGISField.gfDateTime:
 						// A date-time needs exactly 17 characters, split into 4, 2, 2, 2, 2, 2 and
 						// 3, which is the date layout followed by the time layout.
 						if ((Value != null ? TRWBufferedStream.MeasureLength<string>(Value, 594, 540) : 0) == 17) {
-							SourceHandle.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(11, 2, null, 944530217), FieldName, StringTable.DecodeString(null, 5, 1670735214), __Global.Copy(Value, 0, 4), StringTable.DecodeString(null, 3, 1670735204), __Global.Copy(Value, 4, 2), StringTable.DecodeString(null, 3, 1670735204), __Global.Copy(Value, 6, 2), StringTable.DecodeString(null, 7, 1670735208), __Global.Copy(Value, 8, 2), TGISWriteMITAB.DecodeString(null, 5L, 7, 664097456), __Global.Copy(Value, 10, 2), TGISWriteMITAB.DecodeString(null, 7L, 5, 664097458), __Global.Copy(Value, 12, 2), TGISWriteMITAB.DecodeString(null, 10L, 6, 664096976), __Global.Copy(Value, 14, 3), TRWBufferedStream.DecodeString(null, 3, 2024578161, 15L), FieldName, StringTable.DecodeString(null, 0, 1670735211) }, 227, 240));
+							DataWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(11, 2, null, 944530217), FieldName, StringTable.DecodeString(null, 5, 1670735214), __Global.Copy(Value, 0, 4), StringTable.DecodeString(null, 3, 1670735204), __Global.Copy(Value, 4, 2), StringTable.DecodeString(null, 3, 1670735204), __Global.Copy(Value, 6, 2), StringTable.DecodeString(null, 7, 1670735208), __Global.Copy(Value, 8, 2), TGISWriteMITAB.DecodeString(null, 5L, 7, 664097456), __Global.Copy(Value, 10, 2), TGISWriteMITAB.DecodeString(null, 7L, 5, 664097458), __Global.Copy(Value, 12, 2), TGISWriteMITAB.DecodeString(null, 10L, 6, 664096976), __Global.Copy(Value, 14, 3), TRWBufferedStream.DecodeString(null, 3, 2024578161, 15L), FieldName, StringTable.DecodeString(null, 0, 1670735211) }, 227, 240));
 						} else {
-							SourceHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TGISWriteSHP.DecodeString(2, 6, null, 944530221), FieldName, TRWBufferedStream.DecodeString(null, 4, 2024578154, 5L), 'ò', 216));
+							DataWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TGISWriteSHP.DecodeString(2, 6, null, 944530221), FieldName, TRWBufferedStream.DecodeString(null, 4, 2024578154, 5L), 'ò', 216));
 						}
 						break;
 					default:
@@ -91,9 +91,9 @@ namespace TeldeRix.Network
 						if (FieldType == TGISField.gfChar) {
 							// Character and all other non-date types pass the value through
 							// XMLEncode so markup characters in attributes cannot break the file.
-							SourceHandle.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(6, 5, null, 944530222), FieldName, StringTable.DecodeString(null, 6, 1670735213), __Global.XMLEncode(Value), TRWBufferedStream.DecodeString(null, 8, 2024578170, 10L), FieldName, StringTable.DecodeString(null, 0, 1670735211) }, 365, 382));
+							DataWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(6, 5, null, 944530222), FieldName, StringTable.DecodeString(null, 6, 1670735213), __Global.XMLEncode(Value), TRWBufferedStream.DecodeString(null, 8, 2024578170, 10L), FieldName, StringTable.DecodeString(null, 0, 1670735211) }, 365, 382));
 						} else {
-							SourceHandle.WriteRecord(TGISWriteSHP.DecodeString(2, 1, null, 944530218) + FieldName + StringTable.DecodeString(null, 8, 1670735203) + __Global.XMLEncode(Value) + TRWBufferedStream.DecodeString(null, 8, 2024578170, 10L) + FieldName + StringTable.DecodeString(null, 3, 1670735208));
+							DataWriter.WriteRecord(TGISWriteSHP.DecodeString(2, 1, null, 944530218) + FieldName + StringTable.DecodeString(null, 8, 1670735203) + __Global.XMLEncode(Value) + TRWBufferedStream.DecodeString(null, 8, 2024578170, 10L) + FieldName + StringTable.DecodeString(null, 3, 1670735208));
 						}
 						break;
 				}
@@ -126,48 +126,48 @@ namespace TeldeRix.Network
 			// A polyline writes each section as its own self-contained element. Any other type
 			// treats section 0 as the outer boundary and sections after it as inner ones.
 			if (FObjectTypes == TObjectTypes.otPolyLine) {
-				SourceHandle.WriteRecord(TGISWriteSHP.DecodeString(0, 2, null, 944530235));
-				SourceHandle.WriteRecord(Buffers.TextLogWriter.DecodeString(3, null, 1841692746, 0L));
+				DataWriter.WriteRecord(TGISWriteSHP.DecodeString(0, 2, null, 944530235));
+				DataWriter.WriteRecord(Buffers.TextLogWriter.DecodeString(3, null, 1841692746, 0L));
 				WriteCoordinates(Segments);
-				SourceHandle.WriteRecord(TGISWriteSHP.DecodeString(Index, 1, null, 944530369));
-				SourceHandle.WriteRecord(Buffers.TextLogWriter.DecodeString(7, null, 1841692707, 1L));
+				DataWriter.WriteRecord(TGISWriteSHP.DecodeString(Index, 1, null, 944530369));
+				DataWriter.WriteRecord(Buffers.TextLogWriter.DecodeString(7, null, 1841692707, 1L));
 			} else {
 				if (Index > 0) {
-					SourceHandle.WriteRecord(TRWBufferedStream.DecodeString(null, 2, 2024578085, 15L));
+					DataWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 2, 2024578085, 15L));
 				} else {
 					// FPoints is false only before the first non-polyline section ever written, so
 					// this extra opening is emitted once per export and never again.
 					if (!FPoints) {
-						SourceHandle.WriteRecord(DecryptString(Index, 7, 9L, 1603585577));
-						SourceHandle.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(2, 510638597, typeof(telderix.mitab.mitab_c_get_text_bgcolor_delegate)));
+						DataWriter.WriteRecord(DecryptString(Index, 7, 9L, 1603585577));
+						DataWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(2, 510638597, typeof(telderix.mitab.mitab_c_get_text_bgcolor_delegate)));
 					}
-					SourceHandle.WriteRecord(StringTable.DecodeString(null, 1, 1670735137));
-					SourceHandle.WriteRecord(TGISWriteMITAB.DecodeString(null, 3L, 3, 664097229));
+					DataWriter.WriteRecord(StringTable.DecodeString(null, 1, 1670735137));
+					DataWriter.WriteRecord(TGISWriteMITAB.DecodeString(null, 3L, 3, 664097229));
 					FPoints = true;
-					SourceHandle.WriteRecord(TGISWriteSHP.DecodeString(14, 3, null, 944530405));
+					DataWriter.WriteRecord(TGISWriteSHP.DecodeString(14, 3, null, 944530405));
 				}
-				SourceHandle.WriteRecord(DecryptString(Index, 7, 2L, 1603585594));
+				DataWriter.WriteRecord(DecryptString(Index, 7, 2L, 1603585594));
 				WriteCoordinates(Segments);
-				SourceHandle.WriteRecord(TRWBufferedStream.DecodeString(null, 7, 2024578056, 10L));
+				DataWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 7, 2024578056, 10L));
 				if (Index <= 0) {
-					SourceHandle.WriteRecord(DecryptString(8, 8, 6L, 1603585559));
+					DataWriter.WriteRecord(DecryptString(8, 8, 6L, 1603585559));
 				} else {
-					SourceHandle.WriteRecord(StringTable.DecodeString(null, 2, 1670735357));
+					DataWriter.WriteRecord(StringTable.DecodeString(null, 2, 1670735357));
 				}
 			}
 			// After the last part the feature is closed, with a different closing for polylines,
 			// and the feature name is repeated.
 			if (FWrittenParts == FNumParts) {
 				if (FObjectTypes == TObjectTypes.otPolyLine) {
-					SourceHandle.WriteRecord(StringTable.DecodeString(null, 4, 1670735330));
+					DataWriter.WriteRecord(StringTable.DecodeString(null, 4, 1670735330));
 				} else {
-					SourceHandle.WriteRecord(DecryptString(Index, 0, 5L, 1603585582));
-					SourceHandle.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(8, 510638607, typeof(TGISWriteKML2)));
-					SourceHandle.WriteRecord(TRWBufferedStream.DecodeString(null, 6, 2024578551, 14L));
+					DataWriter.WriteRecord(DecryptString(Index, 0, 5L, 1603585582));
+					DataWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(8, 510638607, typeof(TGISWriteKML2)));
+					DataWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 6, 2024578551, 14L));
 				}
-				SourceHandle.WriteRecord(DecryptString(Index, 2, 6L, 1603585486));
-				SourceHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TRWBufferedStream.DecodeString(null, 0, 2024578162, 11L), FName1, StringTable.DecodeString(null, 8, 1670735203), 'Χ', 909));
-				SourceHandle.WriteRecord(TGISWriteMITAB.DecodeString(null, 1L, 8, 664097279));
+				DataWriter.WriteRecord(DecryptString(Index, 2, 6L, 1603585486));
+				DataWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TRWBufferedStream.DecodeString(null, 0, 2024578162, 11L), FLayerName, StringTable.DecodeString(null, 8, 1670735203), 'Χ', 909));
+				DataWriter.WriteRecord(TGISWriteMITAB.DecodeString(null, 1L, 8, 664097279));
 			}
 		}
 
@@ -180,31 +180,31 @@ namespace TeldeRix.Network
 			TGISField usingExpressionValue = Field;
 			switch (usingExpressionValue) {
 				case TGISField.gfChar:
-				    TargetHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(3, null, 1841692692, 6L), FieldName, DecryptString(10, 6, 9L, 1603585648), 'ɺ', 592));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(3, null, 1841692692, 6L), FieldName, DecryptString(10, 6, 9L, 1603585648), 'ɺ', 592));
 					break;
 				case TGISField.gfInteger:
-				    TargetHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(8, null, 1841692703, 3L), FieldName, BitSetHelpers.StringLookup.ResolveCachedString(1, 510638637, typeof(telderix.mitab.mitab_c_get_text_width_delegate)), '·', 941));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(8, null, 1841692703, 3L), FieldName, BitSetHelpers.StringLookup.ResolveCachedString(1, 510638637, typeof(telderix.mitab.mitab_c_get_text_width_delegate)), '·', 941));
 					break;
 				case TGISField.gfDouble:
-				    TargetHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(1, null, 1841692694, 3L), FieldName, BitSetHelpers.StringLookup.ResolveCachedString(4, 510638632, typeof(telderix.mitab.mitab_c_get_projinfo_delegate)), 'ǀ', 490));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(1, null, 1841692694, 3L), FieldName, BitSetHelpers.StringLookup.ResolveCachedString(4, 510638632, typeof(telderix.mitab.mitab_c_get_projinfo_delegate)), 'ǀ', 490));
 					break;
 				case TGISField.gfCurrency:
-				    TargetHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(7, null, 1841692688, 0L), FieldName, TGISWriteSHP.DecodeString(3, 1, null, 944530360), 'ƀ', 426));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(7, null, 1841692688, 0L), FieldName, TGISWriteSHP.DecodeString(3, 1, null, 944530360), 'ƀ', 426));
 					break;
 				case TGISField.gfMemo:
-				    TargetHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(0, null, 1841692695, 15L), FieldName, TGISWriteSHP.DecodeString(13, 2, FieldName, 944530363), 'Γ', 953));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(0, null, 1841692695, 15L), FieldName, TGISWriteSHP.DecodeString(13, 2, FieldName, 944530363), 'Γ', 953));
 					break;
 				case TGISField.gfDate:
-				    TargetHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(6, null, 1841692689, 8L), FieldName, StringTable.DecodeString(null, 6, 1670735292), 'ʌ', 678));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(6, null, 1841692689, 8L), FieldName, StringTable.DecodeString(null, 6, 1670735292), 'ʌ', 678));
 					break;
 				case TGISField.gfBoolean:
-				    TargetHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(2, null, 1841692693, 14L), FieldName, TRWBufferedStream.DecodeString(null, 2, 2024578501, 14L), 'Ń', 361));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(2, null, 1841692693, 14L), FieldName, TRWBufferedStream.DecodeString(null, 2, 2024578501, 14L), 'Ń', 361));
 					break;
 				case TGISField.gfTime:
-				    TargetHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(5, null, 1841692690, 5L), FieldName, TRWBufferedStream.DecodeString(null, 5, 2024578479, 13L), '̿', 789));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(5, null, 1841692690, 5L), FieldName, TRWBufferedStream.DecodeString(null, 5, 2024578479, 13L), '̿', 789));
 					break;
 				case TGISField.gfDateTime:
-				    TargetHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(3, null, 1841692692, 4L), FieldName, TGISWriteSHP.DecodeString(9, 8, null, 944529989), '\u009C', 182));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(3, null, 1841692692, 4L), FieldName, TGISWriteSHP.DecodeString(9, 8, null, 944529989), '\u009C', 182));
 					break;
 			}
 
@@ -214,22 +214,22 @@ namespace TeldeRix.Network
 				// shape property. Types not listed here write nothing at this point.
 				switch (FObjectTypes) {
 					case TObjectTypes.otPolyLine:
-					    TargetHandle.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(8, 510638667, typeof(telderix.mitab.mitab_c_get_text_angle_delegate)));
+					    SchemaWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(8, 510638667, typeof(telderix.mitab.mitab_c_get_text_angle_delegate)));
 						break;
 					case TObjectTypes.otPolygon:
-					    TargetHandle.WriteRecord(TGISWriteMITAB.DecodeString(null, 9L, 0, 664097170));
+					    SchemaWriter.WriteRecord(TGISWriteMITAB.DecodeString(null, 9L, 0, 664097170));
 						break;
 					case TObjectTypes.otPoint:
-					    TargetHandle.WriteRecord(TRWBufferedStream.DecodeString(null, 2, 2024578446, 2L));
+					    SchemaWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 2, 2024578446, 2L));
 						break;
 				}
-			    TargetHandle.WriteRecord(Buffers.TextLogWriter.DecodeString(4, null, 1841693180, 6L));
-			    TargetHandle.WriteRecord(TRWBufferedStream.DecodeString(null, 1, 2024578422, 4L));
-			    TargetHandle.WriteRecord(DecryptString(10, 7, 14L, 1603585665));
-			    TargetHandle.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(7, 510638723, typeof(TRWMemoryStream)));
-			    TargetHandle.WriteRecord(StringTable.DecodeString(null, 7, 1670734931));
-				if (TargetHandle != null)
-					TargetHandle.Dispose();
+			    SchemaWriter.WriteRecord(Buffers.TextLogWriter.DecodeString(4, null, 1841693180, 6L));
+			    SchemaWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 1, 2024578422, 4L));
+			    SchemaWriter.WriteRecord(DecryptString(10, 7, 14L, 1603585665));
+			    SchemaWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(7, 510638723, typeof(TRWMemoryStream)));
+			    SchemaWriter.WriteRecord(StringTable.DecodeString(null, 7, 1670734931));
+				if (SchemaWriter != null)
+					SchemaWriter.Dispose();
 			}
 		}
 
@@ -239,18 +239,18 @@ namespace TeldeRix.Network
 			// Points are written only when the export was started for points; calls for any other
 			// type are ignored.
 			if (FObjectTypes == TObjectTypes.otPoint) {
-			    SourceHandle.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(2, 510638569, typeof(telderix.mitab.mitab_c_set_field_delegate)));
-			    SourceHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TGISWriteSHP.DecodeString(1, 7, null, 944530220), FName1, StringTable.DecodeString(null, 5, 1670735214), 'ȹ', 531));
+			    DataWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(2, 510638569, typeof(telderix.mitab.mitab_c_set_field_delegate)));
+			    DataWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TGISWriteSHP.DecodeString(1, 7, null, 944530220), FLayerName, StringTable.DecodeString(null, 5, 1670735214), 'ȹ', 531));
 				// Attributes are written before the geometry, and the geometry is tagged with the
 				// EPSG code in epsg.
 				WriteFields(ref Attrib);
-			    SourceHandle.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(1, 510638608, typeof(TMISymbol)));
-			    SourceHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(StringTable.DecodeString(null, 1, 1670734921), __Global.IntToStr(epsg), TRWBufferedStream.DecodeString(null, 4, 2024578130, 14L), 'Ć', 300));
-			    SourceHandle.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(14, 1, Attrib, 944530033), __Global.Floattostr2(X), TRWBufferedStream.DecodeString(null, 5, 2024578230, 3L), __Global.Floattostr2(Y), TGISWriteSHP.DecodeString(15, 7, null, 944529923) }, 4, 23));
-			    SourceHandle.WriteRecord(StringTable.DecodeString(null, 0, 1670734958));
-			    SourceHandle.WriteRecord(DecryptString(5, 2, 5L, 1603585486));
-			    SourceHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TRWBufferedStream.DecodeString(null, 6, 2024578164, 3L), FName1, StringTable.DecodeString(null, 1, 1670735210), 'ȁ', 555));
-			    SourceHandle.WriteRecord(TGISWriteMITAB.DecodeString(null, 7L, 3, 664097268));
+			    DataWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(1, 510638608, typeof(TMISymbol)));
+			    DataWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(StringTable.DecodeString(null, 1, 1670734921), __Global.IntToStr(epsg), TRWBufferedStream.DecodeString(null, 4, 2024578130, 14L), 'Ć', 300));
+			    DataWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TGISWriteSHP.DecodeString(14, 1, Attrib, 944530033), __Global.Floattostr2(X), TRWBufferedStream.DecodeString(null, 5, 2024578230, 3L), __Global.Floattostr2(Y), TGISWriteSHP.DecodeString(15, 7, null, 944529923) }, 4, 23));
+			    DataWriter.WriteRecord(StringTable.DecodeString(null, 0, 1670734958));
+			    DataWriter.WriteRecord(DecryptString(5, 2, 5L, 1603585486));
+			    DataWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TRWBufferedStream.DecodeString(null, 6, 2024578164, 3L), FLayerName, StringTable.DecodeString(null, 1, 1670735210), 'ȁ', 555));
+			    DataWriter.WriteRecord(TGISWriteMITAB.DecodeString(null, 7L, 3, 664097268));
 				//
 				UpdateBounds(X, Y);
 			}
@@ -261,7 +261,7 @@ namespace TeldeRix.Network
 		{
 			//
 			const int Numbytes = 16;
-			Byte[] TimeByte = new Byte[Numbytes];
+			Byte[] BoundBytes = new Byte[Numbytes];
 			string Line = null;
 
 			// The base class is closed before the data footer is written.
@@ -269,27 +269,27 @@ namespace TeldeRix.Network
 			//
 			if (Fopen) {
 				// close files
-			        SourceHandle.WriteRecord(TGISWriteSHP.DecodeString(1, 6, null, 944529961));
+			        DataWriter.WriteRecord(TGISWriteSHP.DecodeString(1, 6, null, 944529961));
 				// The writer is disposed before the same file is reopened below, so all its
 				// buffered output is on disk first.
-				if (SourceHandle != null)
-					SourceHandle.Dispose();
+				if (DataWriter != null)
+					DataWriter.Dispose();
 				//
 				// update data bounds
 				if (FBounds.MinX != 1e38f) {
 					// The data file is reopened after its writer is disposed so the bounds can be
 					// overwritten in place; this only works because the placeholders were written
 					// with the same fixed width that FormatBound produces.
-					TRWFileStream FileStreamInfo = new TRWFileStream(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteMITAB.DecodeString(null, 6L, 4, 664097110), 696, 726), 2);
+					TRWFileStream DataFile = new TRWFileStream(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteMITAB.DecodeString(null, 6L, 4, 664097110), 696, 726), 2);
 					int cnt = 0;
 					bool Found = false;
-					int LastPosition = (int)(FileStreamInfo.Size - 1L);
+					int LastPosition = (int)(DataFile.Size - 1L);
 					// This scans every byte position and reads a 7-character tag at each, so the
 					// cost grows with file size; the first four matching tags take the bounds in
 					// the order MinX, MinY, MaxX, MaxY.
 					for (int Position = 0; Position <= LastPosition; Position++) {
-						FileStreamInfo.Seek((long)Position, SeekOrigin.Begin);
-						string Tag = FileStreamInfo.ReadString(7);
+						DataFile.Seek(Position, SeekOrigin.Begin);
+						string Tag = DataFile.ReadString(7);
 						// The two tags alternate, so cnt 0 and 2 take X values and cnt 1 and 3
 						// take Y values; a tag that turns up out of turn is passed over.
 						if ((cnt == 0 || cnt == 2) && TGISWriteKML2.IsEqualStrings<string, string>(Tag, BitSetHelpers.StringLookup.ResolveCachedString(2, 510638773, typeof(TINIFile)), 480, 462)) {
@@ -311,11 +311,11 @@ namespace TeldeRix.Network
 							// Exactly 16 characters are copied over the placeholder. FormatBound
 							// pads shorter text to 16, so anything longer is cut at 16 here.
 							for (int i = 0; i < Numbytes; i++) {
-								TimeByte[i] = (byte)TGISWriteSHP.CharAt<string>(Line, i, 566, 'ɉ');
+								BoundBytes[i] = (byte)TGISWriteSHP.CharAt<string>(Line, i, 566, 'ɉ');
 							}
 							// The write goes to the position just after the 7-character tag read
 							// above, so the value lands directly behind its tag.
-							FileStreamInfo.Write(TimeByte, Numbytes);
+							DataFile.Write(BoundBytes, Numbytes);
 							cnt += 1;
 							// Four values are patched in all, and the scan stops here rather than
 							// reading the rest of the file.
@@ -324,8 +324,8 @@ namespace TeldeRix.Network
 							Found = false;
 						}
 					}
-					if (FileStreamInfo != null) {
-						FileStreamInfo.Dispose();
+					if (DataFile != null) {
+						DataFile.Dispose();
 					}
 					Fopen = false;
 				}
@@ -345,40 +345,40 @@ namespace TeldeRix.Network
 
 		/// <summary>
 		/// This has to run before any field or geometry call, because it creates both writers,
-		/// derives FName1 and resets the bounds.
+		/// derives FLayerName and resets the bounds.
 		/// </summary>
 		public override void StartHeader(int NumFields,TObjectTypes ObjectTypes)
 		{
 			//
 			base.StartHeader(NumFields, ObjectTypes);
 			// create a new output file
-		        SourceHandle = new Buffers.TextLogWriter(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteMITAB.DecodeString(null, 3L, 0, 664097106), 619, 517));
+		        DataWriter = new Buffers.TextLogWriter(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteMITAB.DecodeString(null, 3L, 0, 664097106), 619, 517));
 			// create the structure file
-		        TargetHandle = new Buffers.TextLogWriter(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteSHP.DecodeString(11, 2, null, 944529979), 192, 174));
+		        SchemaWriter = new Buffers.TextLogWriter(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteSHP.DecodeString(11, 2, null, 944529979), 192, 174));
 			//
-			FName1 = BitSetHelpers.TextHelpers.GetFileNameOf<string>(FileName, 'ǋ', 'ƞ');
+			FLayerName = BitSetHelpers.TextHelpers.GetFileNameOf<string>(FileName, 'ǋ', 'ƞ');
 			//
-		        SourceHandle.WriteRecord(TRWBufferedStream.DecodeString(null, 2, 2024578388, 8L));
-		        SourceHandle.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TRWBufferedStream.DecodeString(null, 7, 2024578311, 10L), FName1, TRWBufferedStream.DecodeString(null, 5, 2024577785, 13L), FName1, TGISWriteMITAB.DecodeString(null, 2L, 8, 664096851), FName1, TRWBufferedStream.DecodeString(null, 5, 2024577615, 10L) }, 914, 897));
-		        SourceHandle.WriteRecord(TGISWriteSHP.DecodeString(NumFields, 8, null, 944530127));
-		        SourceHandle.WriteRecord(Buffers.TextLogWriter.DecodeString(0, null, 1841693114, 14L));
-		        SourceHandle.WriteRecord(Buffers.TextLogWriter.DecodeString(5, null, 1841693119, 3L));
-		        SourceHandle.WriteRecord(DecryptString(NumFields, 6, 1L, 1603585735));
+		        DataWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 2, 2024578388, 8L));
+		        DataWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TRWBufferedStream.DecodeString(null, 7, 2024578311, 10L), FLayerName, TRWBufferedStream.DecodeString(null, 5, 2024577785, 13L), FLayerName, TGISWriteMITAB.DecodeString(null, 2L, 8, 664096851), FLayerName, TRWBufferedStream.DecodeString(null, 5, 2024577615, 10L) }, 914, 897));
+		        DataWriter.WriteRecord(TGISWriteSHP.DecodeString(NumFields, 8, null, 944530127));
+		        DataWriter.WriteRecord(Buffers.TextLogWriter.DecodeString(0, null, 1841693114, 14L));
+		        DataWriter.WriteRecord(Buffers.TextLogWriter.DecodeString(5, null, 1841693119, 3L));
+		        DataWriter.WriteRecord(DecryptString(NumFields, 6, 1L, 1603585735));
 
-		        TargetHandle.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(0, 510638788, typeof(telderix.mitab.mitab_c_open_delegate)));
-		        TargetHandle.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { BitSetHelpers.StringLookup.ResolveCachedString(7, 510638892, typeof(telderix.mitab.LineSpacing)), FName1, BitSetHelpers.StringLookup.ResolveCachedString(7, 510638968, typeof(telderix.mitab.mitab_c_get_vertex_y_delegate)), FName1, BitSetHelpers.StringLookup.ResolveCachedString(6, 510638993, typeof(telderix.mitab.mitab_c_get_parts_delegate)) }, 961, 978));
-		        TargetHandle.WriteRecord(TRWBufferedStream.DecodeString(null, 0, 2024577622, 1L));
-		        TargetHandle.WriteRecord(DecryptString(NumFields, 8, 1L, 1603585836));
-		        TargetHandle.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(7, 510639132, typeof(TCDS)));
-		        TargetHandle.WriteRecord(StringTable.DecodeString(null, 8, 1670734851));
-		        TargetHandle.WriteRecord(TGISWriteMITAB.DecodeString(null, 10L, 6, 664098534));
-		        TargetHandle.WriteRecord(DecryptString(NumFields, 7, 4L, 1603585665));
-		        TargetHandle.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(4, 510638720, typeof(telderix.mitab.mitab_c_create_feature_delegate)));
-		        TargetHandle.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { Buffers.TextLogWriter.DecodeString(5, null, 1841692690, 1L), FName1, Buffers.TextLogWriter.DecodeString(5, null, 1841692960, 14L), FName1, Buffers.TextLogWriter.DecodeString(3, null, 1841692983, 8L) }, 235, 248));
-		        TargetHandle.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TGISWriteMITAB.DecodeString(null, 6L, 2, 664098522), FName1, TGISWriteMITAB.DecodeString(null, 2L, 3, 664098484), '·', 157));
-		        TargetHandle.WriteRecord(StringTable.DecodeString(null, 1, 1670734858));
-		        TargetHandle.WriteRecord(TRWBufferedStream.DecodeString(null, 4, 2024577955, 2L));
-		        TargetHandle.WriteRecord(DecryptString(NumFields, 4, 0L, 1603585978));
+		        SchemaWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(0, 510638788, typeof(telderix.mitab.mitab_c_open_delegate)));
+		        SchemaWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { BitSetHelpers.StringLookup.ResolveCachedString(7, 510638892, typeof(telderix.mitab.LineSpacing)), FLayerName, BitSetHelpers.StringLookup.ResolveCachedString(7, 510638968, typeof(telderix.mitab.mitab_c_get_vertex_y_delegate)), FLayerName, BitSetHelpers.StringLookup.ResolveCachedString(6, 510638993, typeof(telderix.mitab.mitab_c_get_parts_delegate)) }, 961, 978));
+		        SchemaWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 0, 2024577622, 1L));
+		        SchemaWriter.WriteRecord(DecryptString(NumFields, 8, 1L, 1603585836));
+		        SchemaWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(7, 510639132, typeof(TCDS)));
+		        SchemaWriter.WriteRecord(StringTable.DecodeString(null, 8, 1670734851));
+		        SchemaWriter.WriteRecord(TGISWriteMITAB.DecodeString(null, 10L, 6, 664098534));
+		        SchemaWriter.WriteRecord(DecryptString(NumFields, 7, 4L, 1603585665));
+		        SchemaWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(4, 510638720, typeof(telderix.mitab.mitab_c_create_feature_delegate)));
+		        SchemaWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { Buffers.TextLogWriter.DecodeString(5, null, 1841692690, 1L), FLayerName, Buffers.TextLogWriter.DecodeString(5, null, 1841692960, 14L), FLayerName, Buffers.TextLogWriter.DecodeString(3, null, 1841692983, 8L) }, 235, 248));
+		        SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TGISWriteMITAB.DecodeString(null, 6L, 2, 664098522), FLayerName, TGISWriteMITAB.DecodeString(null, 2L, 3, 664098484), '·', 157));
+		        SchemaWriter.WriteRecord(StringTable.DecodeString(null, 1, 1670734858));
+		        SchemaWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 4, 2024577955, 2L));
+		        SchemaWriter.WriteRecord(DecryptString(NumFields, 4, 0L, 1603585978));
 			// reset data bounds
 			FBounds.MinX = 1e38f;
 			FBounds.MinY = 1e38f;
@@ -407,14 +407,14 @@ namespace TeldeRix.Network
 
 		private void WriteCoordinates(TFloatPointArrayEx Segments)
 		{
-			SourceHandle.WriteRecord(TGISWriteSHP.DecodeString(0, 8, null, 944530040));
+			DataWriter.WriteRecord(TGISWriteSHP.DecodeString(0, 8, null, 944530040));
 			// Every vertex written also extends the bounds, so the bounding box follows exactly
 			// the coordinates that reach the file.
 			for (int f = 0; f <= Segments.Count - 1; f++) {
-				SourceHandle.WriteRecord(TRWStreamDecorator.ConcatFourStrings<string, string, string, string>(__Global.Floattostr2(Segments.Pnt[f].x), TRWBufferedStream.DecodeString(null, 5, 2024578230, 9L), __Global.Floattostr2(Segments.Pnt[f].y), TGISWriteMITAB.DecodeString(null, 6L, 7, 664096860), 672, 'ʑ'));
+				DataWriter.WriteRecord(TRWStreamDecorator.ConcatFourStrings<string, string, string, string>(__Global.Floattostr2(Segments.Pnt[f].x), TRWBufferedStream.DecodeString(null, 5, 2024578230, 9L), __Global.Floattostr2(Segments.Pnt[f].y), TGISWriteMITAB.DecodeString(null, 6L, 7, 664096860), 672, 'ʑ'));
 				UpdateBounds(Segments.Pnt[f].x, Segments.Pnt[f].y);
 			}
-			SourceHandle.WriteRecord(TGISWriteSHP.DecodeString(0, 0, null, 944529924));
+			DataWriter.WriteRecord(TGISWriteSHP.DecodeString(0, 0, null, 944529924));
 		}
 
 		static TGISWriteGML2()

@@ -30,7 +30,7 @@ namespace TeldeRix.Network
 		/// <param name="Attrib"></param>
 		private void WriteHeaderAttrib( ref string Attrib)
 		{
-			IEnumerable AttribList;
+			List<string> AttribList;
 			string Attrib_value;
 			string FieldName;
 			int i;
@@ -45,16 +45,16 @@ namespace TeldeRix.Network
 			// With no fields, no attribute block is written at all, only the counter moves on.
 			if (FNumFields > 0)
 			{
-				FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 7L, 0, 664097248));
-				FOutput.Owner.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(4, 510638542, typeof(TTimeStampFormat)));
+				FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 7L, 0, 664097248));
+				FOutput.Writer.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(4, 510638542, typeof(TTimeStampFormat)));
 
 				// Field info is indexed from 1 while the split values are indexed from 0, hence i
 				// - 1 below.
 				for (i = 1; i <= FNumFields; i++)
 				{
 					// save the Name
-					if (i <= ((List<string>)AttribList).Count)
-						Attrib_value = ((List<string>)AttribList)[i - 1];
+					if (i <= AttribList.Count)
+						Attrib_value = AttribList[i - 1];
 					else
 						Attrib_value = "";
 
@@ -69,40 +69,40 @@ namespace TeldeRix.Network
 							// month, day); any other length, null or empty writes the field with
 							// no value instead of failing.
 							if (Attrib_value != null && Attrib_value.Length == 8)
-								FOutput.Owner.WriteRecord(FieldName + TGISWriteSHP.DecodeString(12, 2, null, 944530212)
+								FOutput.Writer.WriteRecord(FieldName + TGISWriteSHP.DecodeString(12, 2, null, 944530212)
 									+ __Global.Copy(Attrib_value, 0, 4) + StringTable.DecodeString(null, 8, 1670735215)
 									+ __Global.Copy(Attrib_value, 4, 2) + StringTable.DecodeString(null, 4, 1670735203)
 									+ __Global.Copy(Attrib_value, 6, 2) + TGISWriteMITAB.DecodeString(null, 0L, 3, 664097267));
 							else
-								FOutput.Owner.WriteRecord(FieldName + TGISWriteGML2.DecryptString(11, 5, 0L, 1603585472));
+								FOutput.Writer.WriteRecord(FieldName + TGISWriteGML2.DecryptString(11, 5, 0L, 1603585472));
 							break;
 						case TGISField.gfBoolean:
 							// Booleans are written as one of two fixed forms; any text that
 							// StrToBool does not read as true gives the false form.
 							if (__Global.StrToBool(Attrib_value))
-								FOutput.Owner.WriteRecord(FieldName + BitSetHelpers.StringLookup.ResolveCachedString(6, 510638528, typeof(TDistanceUnit)));
+								FOutput.Writer.WriteRecord(FieldName + BitSetHelpers.StringLookup.ResolveCachedString(6, 510638528, typeof(TDistanceUnit)));
 							else
-								FOutput.Owner.WriteRecord(FieldName + TRWBufferedStream.DecodeString(null, 7, 2024578126, 6L));
+								FOutput.Writer.WriteRecord(FieldName + TRWBufferedStream.DecodeString(null, 7, 2024578126, 6L));
 							break;
 						case TGISField.gfTime:
 							// Times are taken only as 9 packed characters, split 2+2+2+3; the last
 							// three characters follow the seconds. Other lengths write the field
 							// with no value.
 							if (Attrib_value != null && Attrib_value.Length == 9)
-								FOutput.Owner.WriteRecord(FieldName + TGISWriteSHP.DecodeString(4, 7, null, 944530209)
+								FOutput.Writer.WriteRecord(FieldName + TGISWriteSHP.DecodeString(4, 7, null, 944530209)
 									+ __Global.Copy(Attrib_value, 0, 2) + TGISWriteMITAB.DecodeString(null, 13L, 8, 664097471)
 									+ __Global.Copy(Attrib_value, 2, 2) + TGISWriteMITAB.DecodeString(null, 8L, 3, 664097460)
 									+ __Global.Copy(Attrib_value, 4, 2) + TGISWriteMITAB.DecodeString(null, 6L, 4, 664096978)
 									+ __Global.Copy(Attrib_value, 6, 3) + TGISWriteMITAB.DecodeString(null, 0L, 4, 664097268));
 							else
-								FOutput.Owner.WriteRecord(FieldName + TGISWriteGML2.DecryptString(1, 3, 12L, 1603585478));
+								FOutput.Writer.WriteRecord(FieldName + TGISWriteGML2.DecryptString(1, 3, 12L, 1603585478));
 							break;
 						case TGISField.gfDateTime:
 							// Date-times must be exactly 17 characters, split 4+2+2+2+2+2+3 (date,
 							// then time with three trailing characters); other lengths write the
 							// field with no value.
 							if (Attrib_value != null && Attrib_value.Length == 17)
-								FOutput.Owner.WriteRecord(FieldName + TGISWriteSHP.DecodeString(7, 4, null, 944530210)
+								FOutput.Writer.WriteRecord(FieldName + TGISWriteSHP.DecodeString(7, 4, null, 944530210)
 									+ __Global.Copy(Attrib_value, 0, 4) + StringTable.DecodeString(null, 1, 1670735206)
 									+ __Global.Copy(Attrib_value, 4, 2) + StringTable.DecodeString(null, 8, 1670735215)
 									+ __Global.Copy(Attrib_value, 6, 2) + StringTable.DecodeString(null, 1, 1670735214)
@@ -111,24 +111,24 @@ namespace TeldeRix.Network
 									+ __Global.Copy(Attrib_value, 12, 2) + TGISWriteMITAB.DecodeString(null, 14L, 8, 664096990)
 									+ __Global.Copy(Attrib_value, 14, 3) + TGISWriteMITAB.DecodeString(null, 10L, 6, 664097270));
 							else
-								FOutput.Owner.WriteRecord(FieldName + TGISWriteGML2.DecryptString(12, 3, 11L, 1603585478));
+								FOutput.Writer.WriteRecord(FieldName + TGISWriteGML2.DecryptString(12, 3, 11L, 1603585478));
 							break;
 						default:
 							// Character fields and all other non-date, non-boolean types share one
 							// path; the value is XML-encoded so that characters like angle
 							// brackets or ampersands cannot break the document.
 							if (fieldtype == TGISField.gfChar)
-								FOutput.Owner.WriteRecord(FieldName + TGISWriteSHP.DecodeString(12, 2, null, 944530212)
+								FOutput.Writer.WriteRecord(FieldName + TGISWriteSHP.DecodeString(12, 2, null, 944530212)
 									+ __Global.XMLEncode(Attrib_value) + TGISWriteMITAB.DecodeString(null, 13L, 0, 664097264));
 							else
-								FOutput.Owner.WriteRecord(FieldName + TGISWriteSHP.DecodeString(13, 2, null, 944530212)
+								FOutput.Writer.WriteRecord(FieldName + TGISWriteSHP.DecodeString(13, 2, null, 944530212)
 									+ __Global.XMLEncode(Attrib_value) + TGISWriteMITAB.DecodeString(null, 4L, 6, 664097270));
 							break;
 					}
 				}	// for Fields
 
-				FOutput.Owner.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(5, 510638576, typeof(telderix.mitab._mitab_c_get_field_name_delegate)));
-				FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 1, 2024578118, 0L));
+				FOutput.Writer.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(5, 510638576, typeof(telderix.mitab._mitab_c_get_field_name_delegate)));
+				FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 1, 2024578118, 0L));
 			}	// Fields > 0
 		}
 
@@ -142,10 +142,10 @@ namespace TeldeRix.Network
         {
 			base.WriteObject(NumParts, Attrib);
 			// The placemark name is the number of this row, which WriteHeaderAttrib counts below.
-			FOutput.Owner.WriteEncoded("<Placemark>");
+			FOutput.Writer.WriteEncoded("<Placemark>");
 
 			// text header
-			FOutput.Owner.WriteEncoded("<name>" + __Global.IntToStr(FWrittenRecords + 1) + "</name>");
+			FOutput.Writer.WriteEncoded("<name>" + __Global.IntToStr(FWrittenRecords + 1) + "</name>");
 
 			// set line properties
 			if (FObjectTypes == TObjectTypes.otPline)
@@ -154,38 +154,38 @@ namespace TeldeRix.Network
 				// a shared style is referenced, keeping the file small.
 				if (this.Pen.Color != __Global.PenDefault.Color)
 				{
-					FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 2, 2024578095, 9L));
-					FOutput.Owner.WriteEncoded(TGISWriteSHP.DecodeString(NumParts, 2, Attrib, 944530390));
+					FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 2, 2024578095, 9L));
+					FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(NumParts, 2, Attrib, 944530390));
 					// The colour is written as 6 hex digits, so only the lower 24 bits of the
 					// colour value are used.
-					FOutput.Owner.WriteEncoded(StringTable.DecodeString(null, 4, 1670735144) + __Global.IntToHex(Pen.Color, 6)
+					FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 4, 1670735144) + __Global.IntToHex(Pen.Color, 6)
 						+ Buffers.TextLogWriter.DecodeString(7, null, 1841692729, 2L));
-					FOutput.Owner.WriteEncoded(TGISWriteSHP.DecodeString(14, 5, Attrib, 944530315));
-					FOutput.Owner.WriteEncoded(StringTable.DecodeString(null, 0, 1670735310));
-					FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(3, 0, 11L, 1603585546));
+					FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(14, 5, Attrib, 944530315));
+					FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 0, 1670735310));
+					FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(3, 0, 11L, 1603585546));
 				}
 				else
-					FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 2, 2024578065, 10L));
+					FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 2, 2024578065, 10L));
 			}
 			// polygon properties
 			else if (FObjectTypes == TObjectTypes.otRegion)
 			{
 				if (this.Brush.fg_color != __Global.BrushDefault.fg_color)
 				{
-					FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 6, 2024578091, 8L));
-					FOutput.Owner.WriteEncoded(TGISWriteSHP.DecodeString(NumParts, 0, null, 944530388));
-					FOutput.Owner.WriteEncoded(TGISWriteSHP.DecodeString(NumParts, 2, null, 944530321));
-					FOutput.Owner.WriteEncoded(StringTable.DecodeString(null, 7, 1670735246));
-					FOutput.Owner.WriteEncoded(StringTable.DecodeString(null, 8, 1670735302));
-					FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841692681, 9L));
-					FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 4L, 0, 664097246) + __Global.IntToHex(Brush.fg_color, 6)
+					FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 6, 2024578091, 8L));
+					FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(NumParts, 0, null, 944530388));
+					FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(NumParts, 2, null, 944530321));
+					FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 7, 1670735246));
+					FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 8, 1670735302));
+					FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841692681, 9L));
+					FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 4L, 0, 664097246) + __Global.IntToHex(Brush.fg_color, 6)
 						+ Buffers.TextLogWriter.DecodeString(4, null, 1841692730, 7L));
-					FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(0, null, 1841693153, 0L));
-					FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 12L, 3, 664097193));
-					FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(NumParts, 3, 11L, 1603585545));
+					FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(0, null, 1841693153, 0L));
+					FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 12L, 3, 664097193));
+					FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(NumParts, 3, 11L, 1603585545));
 				}
 				else
-					FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(11, 0, 13L, 1603585701));
+					FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(11, 0, 13L, 1603585701));
 			}
 
 			// Attributes must come after the style and before the geometry, because the element
@@ -197,18 +197,18 @@ namespace TeldeRix.Network
 			if (NumParts > 0)
 			{
 				if (FObjectTypes == TObjectTypes.otPline)
-					FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 0, 2024578372, 15L));
+					FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 0, 2024578372, 15L));
 				else if (FObjectTypes == TObjectTypes.otRegion)
-					FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 5, 2024578369, 0L));
+					FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 5, 2024578369, 0L));
 				else
-					FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693126, 2L));
+					FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693126, 2L));
 			}
 			else
-				FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693126, 2L));
+				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693126, 2L));
 
 			// Cleared per object so the first polygon part of this object does not close an
 			// earlier geometry.
-			IsBusy = false;
+			IsPolygonOpen = false;
         }
 
 
@@ -223,35 +223,35 @@ namespace TeldeRix.Network
 
 			if (this.FObjectTypes == TObjectTypes.otPline)
 			{
-				FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(2, null, 1841693151, 13L));
+				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(2, null, 1841693151, 13L));
 				WriteSegments(Segments);
-				FOutput.Owner.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(7, 510638758, typeof(telderix.mitab._mitab_c_get_mif_coordsys_delegate)));
+				FOutput.Writer.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(7, 510638758, typeof(telderix.mitab._mitab_c_get_mif_coordsys_delegate)));
 			}
 			else
 			{
 				// Parts after the first are written as inner rings; the first part opens the
 				// polygon and, if one is still open, closes it first.
 				if (Index > 0)
-					FOutput.Owner.WriteEncoded(StringTable.DecodeString(null, 6, 1670734873));
+					FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 6, 1670734873));
 				else
 				{
-					if (IsBusy)
-						FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(Index, 1, 2L, 1603585683));
-					FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(2, null, 1841693108, 9L));
+					if (IsPolygonOpen)
+						FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(Index, 1, 2L, 1603585683));
+					FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(2, null, 1841693108, 9L));
 					// Set only once the polygon is open, so the check above closes an open polygon
 					// exactly once before the next one starts.
-					IsBusy = true;
-					FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 2L, 0, 664097113));
+					IsPolygonOpen = true;
+					FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 2L, 0, 664097113));
 				}
 
-				FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(1, 0, 8L, 1603585765));
+				FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(1, 0, 8L, 1603585765));
 				WriteSegments(Segments);
-				FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 11L, 5, 664097064));
+				FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 11L, 5, 664097064));
 
 				if (Index <= 0)
-					FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(Index, 4, 5L, 1603585778));
+					FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(Index, 4, 5L, 1603585778));
 				else
-					FOutput.Owner.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(1, 510638800, typeof(telderix.mitab.mitab_c_get_field_as_double_delegate)));
+					FOutput.Writer.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(1, 510638800, typeof(telderix.mitab.mitab_c_get_field_as_double_delegate)));
 			}
 
 			// After the last part the geometry and the placemark are closed; this relies on the
@@ -259,13 +259,13 @@ namespace TeldeRix.Network
 			if (FWrittenParts == FNumParts)
 			{
 				if (this.FObjectTypes == TObjectTypes.otPline)
-					FOutput.Owner.WriteEncoded(TGISWriteSHP.DecodeString(13, 7, null, 944529973));
+					FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(13, 7, null, 944529973));
 				else
 				{
-					FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(Index, 1, 15L, 1603585683));
-					FOutput.Owner.WriteEncoded(TGISWriteSHP.DecodeString(Index, 8, null, 944529978));
+					FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(Index, 1, 15L, 1603585683));
+					FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(Index, 8, null, 944529978));
 				}
-				FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693126, 0L));
+				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693126, 0L));
 			}
         }
 
@@ -282,18 +282,18 @@ namespace TeldeRix.Network
 			// the call does nothing.
 			if (this.FObjectTypes == TObjectTypes.otPoint)
 			{
-				FOutput.Owner.WriteEncoded("<Placemark>");
+				FOutput.Writer.WriteEncoded("<Placemark>");
 				// As in WriteObject, the name is this row's number, counted by WriteHeaderAttrib.
-				FOutput.Owner.WriteEncoded("<name>" + __Global.IntToStr(FWrittenRecords + 1) + "</name>");
+				FOutput.Writer.WriteEncoded("<name>" + __Global.IntToStr(FWrittenRecords + 1) + "</name>");
 
 				this.WriteHeaderAttrib(ref Attrib);
-				FOutput.Owner.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(5, 510638874, typeof(telderix.mitab.Justification)));
+				FOutput.Writer.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(5, 510638874, typeof(telderix.mitab.Justification)));
 
-				FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 5, 2024577600, 12L));
-				FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 9L, 3, 664097086) + __Global.Floattostr2(X) + ","
+				FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 5, 2024577600, 12L));
+				FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 9L, 3, 664097086) + __Global.Floattostr2(X) + ","
 					+ __Global.Floattostr2(Y) + TGISWriteMITAB.DecodeString(null, 12L, 7, 664097034));
-				FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(5, null, 1841693015, 5L));
-				FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(7, null, 1841693129, 13L));
+				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(5, null, 1841693015, 5L));
+				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(7, null, 1841693129, 13L));
 			}
 		}
 
@@ -308,12 +308,11 @@ namespace TeldeRix.Network
 			base.Close();
 			if (this.Fopen)
 			{
-				FOutput.Owner.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(5, 510638904, typeof(EWriteError)));
-				FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 0, 2024577631, 8L));
+				FOutput.Writer.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(5, 510638904, typeof(EWriteError)));
+				FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 0, 2024577631, 8L));
 
-				Buffers.TextLogWriter Writer = FOutput.Owner;
-				if (Writer != null)
-					Writer.Dispose();
+				if (FOutput.Writer != null)
+					FOutput.Writer.Dispose();
 
 				// Cleared after disposing so Close may be called again without writing to a
 				// disposed writer.
@@ -346,50 +345,50 @@ namespace TeldeRix.Network
 			base.StartHeader(NumFields, ObjectTypes);
 			// The file is created here and owned by FOutput until Close disposes it; writes before
 			// StartHeader have no stream.
-			FOutput.Owner = new Buffers.TextLogWriter(this.FileName + ".kml");
+			FOutput.Writer = new Buffers.TextLogWriter(this.FileName + ".kml");
 
 			DocName = BitSetHelpers.TextHelpers.GetFileNameOf(FileName, '\u02FD', '\u02A8');
-			FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 7, 2024578385, 2L));
-			FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(0, 6, 10L, 1603585867));
-			FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(7, null, 1841692952, 6L));
-			FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 9L, 7, 664098473) + DocName
+			FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 7, 2024578385, 2L));
+			FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(0, 6, 10L, 1603585867));
+			FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(7, null, 1841692952, 6L));
+			FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 9L, 7, 664098473) + DocName
 				+ BitSetHelpers.StringLookup.ResolveCachedString(1, 510638604, typeof(StringTable.ByteBlock60)));
 
 			// Only the style block for the layer's object type is written; each type gets its own
 			// default style that later placemarks refer to.
 			if (FObjectTypes == TObjectTypes.otRegion)
 			{
-				FOutput.Owner.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(4, 510639163, typeof(Tables.LookupTable)));
-				FOutput.Owner.WriteEncoded(TGISWriteSHP.DecodeString(4, 2, null, 944530390));
-				FOutput.Owner.WriteEncoded(TGISWriteSHP.DecodeString(6, 3, null, 944530320));
-				FOutput.Owner.WriteEncoded(StringTable.DecodeString(null, 5, 1670735244));
-				FOutput.Owner.WriteEncoded(StringTable.DecodeString(null, 3, 1670735309));
-				FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(1, null, 1841692672, 7L));
-				FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 12L, 7, 664098439));
-				FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693161, 10L));
-				FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 8L, 7, 664097197));
-				FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(NumFields, 3, 4L, 1603585545));
+				FOutput.Writer.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(4, 510639163, typeof(Tables.LookupTable)));
+				FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(4, 2, null, 944530390));
+				FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(6, 3, null, 944530320));
+				FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 5, 1670735244));
+				FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 3, 1670735309));
+				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(1, null, 1841692672, 7L));
+				FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 12L, 7, 664098439));
+				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693161, 10L));
+				FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 8L, 7, 664097197));
+				FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(NumFields, 3, 4L, 1603585545));
 			}
 			else if (FObjectTypes == TObjectTypes.otPline)
 			{
-				FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 9L, 0, 664098458));
-				FOutput.Owner.WriteEncoded(TGISWriteSHP.DecodeString(14, 3, null, 944530391));
-				FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 7, 2024578010, 1L));
-				FOutput.Owner.WriteEncoded(TGISWriteSHP.DecodeString(0, 6, null, 944530312));
-				FOutput.Owner.WriteEncoded(StringTable.DecodeString(null, 1, 1670735311));
-				FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(8, 3, 9L, 1603585545));
+				FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 9L, 0, 664098458));
+				FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(14, 3, null, 944530391));
+				FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 7, 2024578010, 1L));
+				FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(0, 6, null, 944530312));
+				FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 1, 1670735311));
+				FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(8, 3, 9L, 1603585545));
 			}
 			else if (FObjectTypes == TObjectTypes.otPoint)
 			{
-				FOutput.Owner.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(1, 510639140, typeof(telderix.mitab.mitab_c_open_delegate)));
-				FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 3, 2024577914, 4L));
-				FOutput.Owner.WriteEncoded(TRWBufferedStream.DecodeString(null, 7, 2024577941, 13L));
-				FOutput.Owner.WriteEncoded(TGISWriteSHP.DecodeString(2, 0, null, 944530156));
-				FOutput.Owner.WriteEncoded(StringTable.DecodeString(null, 7, 1670734899));
-				FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(NumFields, 1, 15L, 1603585920));
-				FOutput.Owner.WriteEncoded(Buffers.TextLogWriter.DecodeString(2, null, 1841694446, 13L));
-				FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 12L, 2, 664098413));
-				FOutput.Owner.WriteEncoded(TGISWriteGML2.DecryptString(6, 6, 6L, 1603585548));
+				FOutput.Writer.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(1, 510639140, typeof(telderix.mitab.mitab_c_open_delegate)));
+				FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 3, 2024577914, 4L));
+				FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 7, 2024577941, 13L));
+				FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(2, 0, null, 944530156));
+				FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 7, 1670734899));
+				FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(NumFields, 1, 15L, 1603585920));
+				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(2, null, 1841694446, 13L));
+				FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 12L, 2, 664098413));
+				FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(6, 6, 6L, 1603585548));
 			}
 		}
 
@@ -402,15 +401,15 @@ namespace TeldeRix.Network
 		{
 			int i;
 
-			FOutput.Owner.WriteRecord(TGISWriteMITAB.DecodeString(null, 13L, 7, 664097082));
+			FOutput.Writer.WriteRecord(TGISWriteMITAB.DecodeString(null, 13L, 7, 664097082));
 			// Each point is written as x,y in that order, on its own record; an empty array writes
 			// an empty coordinate list.
 			for (i = 0; i <= Points.Count - 1; i++)
 			{
-				FOutput.Owner.WriteRecord(__Global.Floattostr2(Points.Pnt[i].x) + "," + __Global.Floattostr2(Points.Pnt[i].y)
+				FOutput.Writer.WriteRecord(__Global.Floattostr2(Points.Pnt[i].x) + "," + __Global.Floattostr2(Points.Pnt[i].y)
 					+ TGISWriteGML2.DecryptString(10, 4, 10L, 1603585944));
 			}
-			FOutput.Owner.WriteEncoded(TGISWriteMITAB.DecodeString(null, 15L, 3, 664098365));
+			FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 15L, 3, 664098365));
 		}
     }
 }
