@@ -52,7 +52,7 @@ namespace FeXml2Gis
         {
             string pathName = Path.Combine(path, outputFileName);
             // The Direction and AvoidUTurn columns exist only when at least one pickup or delivery
-            // specifies either value. WritePoint2 checks the same flag, so the header and the rows
+            // specifies either value. WriteDestPoint checks the same flag, so the header and the rows
             // stay aligned.
             writeCurbApproachFields = (from job in input.Jobs.Items.OfType<FleetEngineInputJobsJob>()
                                        where (job.Pickup != null && (job.Pickup.DirectionSpecified || job.Pickup.AvoidUTurnSpecified)) ||
@@ -139,42 +139,42 @@ namespace FeXml2Gis
                                             join jobid in jobIds on job.Id equals jobid
                                             select new RPDestPoint() { ResourcePeriodId = "", PointType = "Standby", Job = job, DestPoint = job, RouteNode = null };
                 // These queries are deferred, so they run again for every Max below and for the
-                // final loop. FindDestPoint assigns StandbyNode while one pass runs, which means
+                // final loop. FindRouteNode assigns StandbyNode while one pass runs, which means
                 // the StandbyNode filter here and at the break query sees whatever earlier passes
                 // have set.
                 var dynamicNodeInRPDestPoint = from dynamicNode in dynamicNodes
                                                where dynamicNode.StandbyNode != null
-                                                 select new RPDestPoint() { ResourcePeriodId = dynamicNode.ResourcePeriodId, PointType = dynamicNode.JobTypeStr, Job = dynamicNode, DestPoint = dynamicNode, RouteNode = FindDestPoint(dynamicNode.Id, dynamicNode) };
+                                                 select new RPDestPoint() { ResourcePeriodId = dynamicNode.ResourcePeriodId, PointType = dynamicNode.JobTypeStr, Job = dynamicNode, DestPoint = dynamicNode, RouteNode = FindRouteNode(dynamicNode.Id, dynamicNode) };
                 var breakNodeInRPDestPoint = from dynamicNode in dynamicNodes
                                              where dynamicNode.StandbyNode == null
-                                                    select new RPDestPoint() { ResourcePeriodId = dynamicNode.ResourcePeriodId, PointType = dynamicNode.JobTypeStr, Job = dynamicNode, DestPoint = dynamicNode, RouteNode = FindDestPoint(dynamicNode.Id, dynamicNode) };
+                                                    select new RPDestPoint() { ResourcePeriodId = dynamicNode.ResourcePeriodId, PointType = dynamicNode.JobTypeStr, Job = dynamicNode, DestPoint = dynamicNode, RouteNode = FindRouteNode(dynamicNode.Id, dynamicNode) };
 
 
                 var rpDestPoints = jobInRPDestPoint.Concat(jobToPickupInUnassignedDestPoint).Concat(jobToDeliveryInUnassignedDestPoint).Concat(standbyInRPDestPoint).Concat(dynamicNodeInRPDestPoint);
                 
-                var rpDestPoints1 = depotPoints.Concat(rpDestPoints).Concat(breakNodeInRPDestPoint);
+                var allDestPoints = depotPoints.Concat(rpDestPoints).Concat(breakNodeInRPDestPoint);
                 // Unrouted points have no route node, so they sort by this latest start time and
                 // come after the routed points of the same route. With no routed point at all it
                 // is the default date, which every point then shares.
-                var maxStartTime = rpDestPoints1.Where(i => i.RouteNode != null).Select(i => i.RouteNode.StartTime).DefaultIfEmpty().Max();
+                var maxStartTime = allDestPoints.Where(i => i.RouteNode != null).Select(i => i.RouteNode.StartTime).DefaultIfEmpty().Max();
                 // Unassigned jobs and unused depots carry an empty ResourcePeriodId, so they sort
                 // ahead of every named route.
-                var depotPointsInRouteStartNodeOrder = rpDestPoints1.OrderBy(i => i.ResourcePeriodId).ThenBy(i => i.RouteNode != null ? i.RouteNode.StartTime : maxStartTime);
+                var destPointsInRouteOrder = allDestPoints.OrderBy(i => i.ResourcePeriodId).ThenBy(i => i.RouteNode != null ? i.RouteNode.StartTime : maxStartTime);
 
                 // Field widths come from the longest value in the data. The cast to byte wraps any
                 // length over 255, so a 300-character ID gives a width of 44. Max also throws on
                 // an empty sequence.
-                idFieldSize = (byte)rpDestPoints1.Max(i => i.Job.Id.Length);
-                rp_idFieldSize = (byte)rpDestPoints1.Max(i => i.ResourcePeriodId.Length);
-                jobTypeFieldSize = (byte)rpDestPoints1.Max(i => i.PointType.Length);
+                idFieldSize = (byte)allDestPoints.Max(i => i.Job.Id.Length);
+                rp_idFieldSize = (byte)allDestPoints.Max(i => i.ResourcePeriodId.Length);
+                jobTypeFieldSize = (byte)allDestPoints.Max(i => i.PointType.Length);
                 // This gives the largest number of windows on any point, so every row gets the
                 // same number of TimeWindow columns.
-                numberOfTimeWindows = rpDestPoints1.Max(i => GetNumberOfTimeWindows(i.DestPoint));
+                numberOfTimeWindows = allDestPoints.Max(i => GetNumberOfTimeWindows(i.DestPoint));
 
                 CreateJobsHeader();
-                foreach (var depotPoint in depotPointsInRouteStartNodeOrder)
+                foreach (var destPoint in destPointsInRouteOrder)
                 {
-                    WritePoint2(depotPoint);
+                    WriteDestPoint(destPoint);
                 }
             }
         }
@@ -273,7 +273,7 @@ namespace FeXml2Gis
             
         }
 
-        private void WritePoint2(RPDestPoint aRPDestPoint)
+        private void WriteDestPoint(RPDestPoint aRPDestPoint)
         {
             string startTime = "";
             double waitTime = 0;
@@ -366,9 +366,9 @@ namespace FeXml2Gis
             return timeWindows;
         }
 
-        private void WritePoint(IJob item, IDestPoint item2)
+        private void WritePoint(IJob job, IDestPoint destPoint)
         {
-            IRouteNode resourcePeriodJobsJob = FindDestPoint(item.Id, item2);
+            IRouteNode resourcePeriodJobsJob = FindRouteNode(job.Id, destPoint);
             string startTime = "";
             double waitTime = 0;
             if (resourcePeriodJobsJob != null)
@@ -378,46 +378,46 @@ namespace FeXml2Gis
             }
 
             var valuesList = new List<object>();
-            valuesList.Add(item.Id);
-            valuesList.Add(item2.JobTypeStr);
+            valuesList.Add(job.Id);
+            valuesList.Add(destPoint.JobTypeStr);
             if (writeCurbApproachFields)
             {
-                valuesList.Add(item2.Direction);
-                valuesList.Add(item2.AvoidUTurn);
+                valuesList.Add(destPoint.Direction);
+                valuesList.Add(destPoint.AvoidUTurn);
             }
             if (numCapacities > 0)
             {
-                if (item.Demands == null)
+                if (job.Demands == null)
                 {
                     valuesList.Add((from i in Enumerable.Range(0, numCapacities)
                                     select 0.0).ToArray());
                 }
                 else
                 {
-                    valuesList.Add(item.Demands);
+                    valuesList.Add(job.Demands);
                 }
             }
             if (writeCompetences)
             {
-                valuesList.Add(item.Competences);
+                valuesList.Add(job.Competences);
             }
-            if (item2.TimeWindows == null)
+            if (destPoint.TimeWindows == null)
             {
                 valuesList.Add(new JobTimeWindow[0]);
             }
             else
             {
-                valuesList.Add(item2.TimeWindows);
+                valuesList.Add(destPoint.TimeWindows);
             }
             valuesList.Add(startTime);
             valuesList.Add(waitTime);
 
             string attributes = MakeAttributes(valuesList);
 
-            gisWriter.AddPoint(item2.X, item2.Y, attributes);
+            gisWriter.AddPoint(destPoint.X, destPoint.Y, attributes);
         }
 
-        private IRouteNode FindDestPoint(string aId, IDestPoint aDestPoint)
+        private IRouteNode FindRouteNode(string aId, IDestPoint aDestPoint)
         {
             // Only these three types have an entry in DestPointTypeToJobType. Any other type would
             // make the dictionary lookup throw.

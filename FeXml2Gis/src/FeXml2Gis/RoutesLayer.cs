@@ -156,20 +156,20 @@ namespace FeXml2Gis
 		internal void Write()
 		{
 			var fileName = System.IO.Path.Combine(path, outputFileName);
-			gisWriter = this.gisWriter = new GISWriterWrapper(this.gisFormat, this.output.Result.CoordinateInformation, fileName);
+			this.gisWriter = new GISWriterWrapper(this.gisFormat, this.output.Result.CoordinateInformation, fileName);
 			try
 			{
 				// Every job's Loads array is assumed to have the same length as the first non-null
 				// one. That length is used for the Load1..LoadN fields and for the zero-filled
 				// default.
-				var jj = (from rp in this.output.ResourcePeriods
+				var jobsWithLoads = (from rp in this.output.ResourcePeriods
 						  from job in rp.Jobs.Items.OfType<FleetEngineOutputResourcePeriodJobsJob>()
 						  where job.Loads != null
 						  select job).ToList();
 
 				this.numCapacities = 0;
-				if (jj.Count() > 0)
-					this.numCapacities = jj.First().Loads.Length;
+				if (jobsWithLoads.Count() > 0)
+					this.numCapacities = jobsWithLoads.First().Loads.Length;
 
 				this.writeDirections = (from rp in this.output.ResourcePeriods
 										from job in rp.Jobs.Items.OfType<FleetEngineOutputResourcePeriodJobsJob>()
@@ -202,11 +202,11 @@ namespace FeXml2Gis
 				this.roadNameMaxLength = 0;
 				if (writeDrivingDirections)
 				{
-					var drivingDirectionsMaxLength_ = gisRecordsJob.Max(i => i.Directions.Text.Length);
-					var roadNameMaxLength_ = gisRecordsJob.Max(i => i.Directions.RoadName.Length);
+					var longestDirections = gisRecordsJob.Max(i => i.Directions.Text.Length);
+					var longestRoadName = gisRecordsJob.Max(i => i.Directions.RoadName.Length);
 					// Capped at cMaxWidth so the width fits a byte field size.
-					this.drivingDirectionsMaxLength = (byte)Math.Min(drivingDirectionsMaxLength_, __Global.cMaxWidth);
-					this.roadNameMaxLength = (byte)Math.Min(roadNameMaxLength_, __Global.cMaxWidth);
+					this.drivingDirectionsMaxLength = (byte)Math.Min(longestDirections, __Global.cMaxWidth);
+					this.roadNameMaxLength = (byte)Math.Min(longestRoadName, __Global.cMaxWidth);
 				}
 
 				var resourceLayerItems = new List<ResourceLayerItem>();
@@ -483,9 +483,9 @@ namespace FeXml2Gis
 			var itemsDriveTime = Enumerable.Range(currIndex, nextIndex - currIndex).Sum(i => nodes[i].DriveTime);
 
 			var totalNodeDriveTime = 0d;
-			var prevOrig = -1d;
-			var prevVal = 0d;
-			var prevValY = 0d;
+			var prevSegmentFraction = -1d;
+			var prevSplitX = 0d;
+			var prevSplitY = 0d;
 			var prevYIndex = -1;
 			var prevXIndex = -1;
 			for (int index = currIndex; index < nextIndex; index++)
@@ -512,8 +512,8 @@ namespace FeXml2Gis
 				if (y > 0)
 				{
 					// x1 is the normalized distance at the segment start and x2 is the segment's
-					// normalized length. ii is therefore the position along that segment, in the
-					// range 0..1.
+					// normalized length. segmentFraction is therefore the position along that
+					// segment, in the range 0..1.
 					x1 = cumDistsN[x][y - 1];
 					x2 = cumDistsN[x][y] - cumDistsN[x][y - 1];
 				}
@@ -526,10 +526,10 @@ namespace FeXml2Gis
 
 				var xx = x21 - x11;
 				var yy = y21 - y11;
-				var i1 = nodeTimeFraction - x1;
-				var ii = i1 / x2;
-				var val = ii * xx + x11;
-				var valy = ii * yy + y11;
+				var offsetInSegment = nodeTimeFraction - x1;
+				var segmentFraction = offsetInSegment / x2;
+				var splitX = segmentFraction * xx + x11;
+				var splitY = segmentFraction * yy + y11;
 
 				var coords = new List<GISRecordsGISRecord>();
 
@@ -538,9 +538,9 @@ namespace FeXml2Gis
 				if (prevYIndex != -1)
 				{
 					var coordsRecord = prevItem.GISRecords.ElementAt(prevXIndex);
-					// The remainder keeps the fraction 1 - prevOrig of that record's distance and
-					// time.
-					var record = CreatePartialRecord(coordsRecord, prevYIndex + 1, coordsRecord.Coordinates.Length - 1, 1 - prevOrig);
+					// The remainder keeps the fraction 1 - prevSegmentFraction of that record's
+					// distance and time.
+					var record = CreatePartialRecord(coordsRecord, prevYIndex + 1, coordsRecord.Coordinates.Length - 1, 1 - prevSegmentFraction);
 					coords.Add(record);
 				}
 
@@ -548,7 +548,7 @@ namespace FeXml2Gis
 				// between the previous cut and this one.
 				var records = Enumerable.ToArray(coords
 				                                 .Concat(prevItem.GISRecords.Take(x + 1 - 1).Skip(prevXIndex + 1).ToList())
-				                                 .Concat(prevXIndex != x ? new List<GISRecordsGISRecord> { CreatePartialRecord(prevItem.GISRecords.ElementAt(x), 0, y, ii) } : new List<GISRecordsGISRecord>()));
+				                                 .Concat(prevXIndex != x ? new List<GISRecordsGISRecord> { CreatePartialRecord(prevItem.GISRecords.ElementAt(x), 0, y, segmentFraction) } : new List<GISRecordsGISRecord>()));
 
 				// add last point to the first item
 				if (prevYIndex != -1)
@@ -556,16 +556,16 @@ namespace FeXml2Gis
 					// The previous interpolated split point is prepended so that consecutive legs
 					// meet exactly.
 					var coordsList = records[0].Coordinates.ToList();
-					coordsList.Insert(0, new GISRecordsGISRecordNode() { X = prevVal, Y = prevValY });
+					coordsList.Insert(0, new GISRecordsGISRecordNode() { X = prevSplitX, Y = prevSplitY });
 					records[0].Coordinates = coordsList.ToArray();
 				}
 
 				//add first point to the last item
-				var crr = records[records.Length - 1].Coordinates.ToList();
+				var lastCoords = records[records.Length - 1].Coordinates.ToList();
 				// The interpolated split point closes this leg. Because records is never empty at
 				// this point, records.Length - 1 is a valid index.
-				crr.Add(new GISRecordsGISRecordNode() { X = val, Y = valy });
-				records[records.Length - 1].Coordinates = crr.ToArray();
+				lastCoords.Add(new GISRecordsGISRecordNode() { X = splitX, Y = splitY });
+				records[records.Length - 1].Coordinates = lastCoords.ToArray();
 
 				// Running totals carry across the split legs, so timestamps and cumulative
 				// distance stay continuous.
@@ -581,11 +581,11 @@ namespace FeXml2Gis
 				};
 				aAction.Invoke(item);
 
-				prevVal = val;
-				prevValY = valy;
+				prevSplitX = splitX;
+				prevSplitY = splitY;
 				prevYIndex = y;
 				prevXIndex = x;
-				prevOrig = ii;
+				prevSegmentFraction = segmentFraction;
 			}
 		}
 
@@ -653,8 +653,7 @@ namespace FeXml2Gis
 		{
 			var x = a.X - b.X;
 			var y = a.Y - b.Y;
-			var d = Math.Sqrt(x * x + y * y);
-			return d;
+			return Math.Sqrt(x * x + y * y);
 		}
 
 		int FindNextItemWithLocation(List<IRouteNode> nodes, int p)
@@ -671,9 +670,7 @@ namespace FeXml2Gis
 		{
 			if (item == null || item.GISRecords == null)
 				return;
-			var obj = item as IRouteNode;
-			var gisRecords = obj.GISRecords;
-			aAction.Invoke(item, ResourceId, gisRecords);
+			aAction.Invoke(item, ResourceId, item.GISRecords);
 		}
 
 		string DrivingDirectionsToAttributeString(GISRecordsGISRecordDirections aDirections, DrivingDirectionsCalculatedFields aCalculatedFields)
@@ -723,8 +720,8 @@ namespace FeXml2Gis
 			}
 
 			var baseAttributes = MakeAttributes(parts);
-			var rrr = gisRecords.Zip(aItem.CalculatedFields);
-			var tuples = rrr.Select(r => new
+			var recordsWithFields = gisRecords.Zip(aItem.CalculatedFields);
+			var tuples = recordsWithFields.Select(r => new
 			{
 				Directions = r.First.Directions,
 				CalculatedFields = r.Second,
@@ -734,24 +731,24 @@ namespace FeXml2Gis
 			// object per record, with one section per segment numbered from 1.
 			if (tuples.Count() == 1 && tuples.First().Lines.Count() == 1)
 			{
-				var xx = tuples[0];
+				var leg = tuples[0];
 				var attributeString = baseAttributes;
 				if (writeDrivingDirections == true)
-					attributeString += ("," + DrivingDirectionsToAttributeString(xx.Directions, xx.CalculatedFields));
-				this.gisWriter.AddLine(xx.Lines[0].First.X, xx.Lines[0].First.Y, xx.Lines[0].Second.X, xx.Lines[0].Second.Y, attributeString);
+					attributeString += ("," + DrivingDirectionsToAttributeString(leg.Directions, leg.CalculatedFields));
+				this.gisWriter.AddLine(leg.Lines[0].First.X, leg.Lines[0].First.Y, leg.Lines[0].Second.X, leg.Lines[0].Second.Y, attributeString);
 				return;
 			}
 
-			foreach (var x in tuples)
+			foreach (var record in tuples)
 			{
 				var attributeString = baseAttributes;
 				if (writeDrivingDirections == true)
-					attributeString += ("," + DrivingDirectionsToAttributeString(x.Directions, x.CalculatedFields));
-				this.gisWriter.AddObject(x.Lines.Length, attributeString);
+					attributeString += ("," + DrivingDirectionsToAttributeString(record.Directions, record.CalculatedFields));
+				this.gisWriter.AddObject(record.Lines.Length, attributeString);
 
-				for (var i = 0; i < x.Lines.Length; i++)
+				for (var i = 0; i < record.Lines.Length; i++)
 				{
-					var coord = x.Lines[i];
+					var coord = record.Lines[i];
 					this.gisWriter.AddSection2(i + 1, coord.First.X, coord.First.Y, coord.Second.X, coord.Second.Y);
 				}
 			}
@@ -768,7 +765,7 @@ namespace FeXml2Gis
 		private void CreateRoutesHeader()
 		{
 			// In DXF, attribute names are shortened to at most 8 characters.
-			bool explorer = (gisFormat == TGISFormat.dxf);
+			bool shortNames = (gisFormat == TGISFormat.dxf);
 
 			this.gisWriter.AddField("ResourceID", TGISField.gisfString, this.resourceIdMaxLength);
 			if (gisFormat == TGISFormat.dxf)
@@ -785,7 +782,7 @@ namespace FeXml2Gis
 
 			if (this.writeDirections)
 			{
-				if (explorer)
+				if (shortNames)
 				{
 					this.gisWriter.AddField("Dir_Out", TGISField.gisfNumber);
 					this.gisWriter.AddField("Dir_In", TGISField.gisfNumber);
@@ -808,10 +805,10 @@ namespace FeXml2Gis
 				this.gisWriter.AddField("TimeStamp", TGISField.gisfDate);
 				this.gisWriter.AddField("RoadName", TGISField.gisfString, this.roadNameMaxLength);
 				this.gisWriter.AddField("DD_Dist", TGISField.gisfLogical);
-				this.gisWriter.AddField(explorer ? "DD_TDist" : "DD_TotalDist", TGISField.gisfLogical);
+				this.gisWriter.AddField(shortNames ? "DD_TDist" : "DD_TotalDist", TGISField.gisfLogical);
 				this.gisWriter.AddField("DD_Time", TGISField.gisfLogical);
-				this.gisWriter.AddField(explorer ? "DD_TTime" : "DD_TotalTime", TGISField.gisfLogical);
-				this.gisWriter.AddField(explorer ? "Directns" : "Directions", TGISField.gisfString, this.drivingDirectionsMaxLength);
+				this.gisWriter.AddField(shortNames ? "DD_TTime" : "DD_TotalTime", TGISField.gisfLogical);
+				this.gisWriter.AddField(shortNames ? "Directns" : "Directions", TGISField.gisfString, this.drivingDirectionsMaxLength);
 			}
 
 			// Fields must be added before StartHeader, in the same order as the values built in
