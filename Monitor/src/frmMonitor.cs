@@ -207,8 +207,7 @@ namespace Monitor
             string RWWEBSERVICE_URL = "http://" + tbServerIP.Text + "/IRWFleetEngine";
 
 			EndpointAddress myEndpointAddress = new EndpointAddress(RWWEBSERVICE_URL);
-			FEService.RWFleetEngineClient myClient = new FEService.RWFleetEngineClient(myBinding, myEndpointAddress);
-            return myClient;
+			return new FEService.RWFleetEngineClient(myBinding, myEndpointAddress);
         }
 
         private void UpdateTaskGrid(List<string> serverDeletedTaskIdList, List<ModifiedTaskItem> serverModifiedTasksList, List<FEService.StatusInfo> serverInsertedTaskList)
@@ -275,7 +274,7 @@ namespace Monitor
 		            // is paired and reapplied, whether it changed or not. _ServerTasksList is read
 		            // here on the monitor thread; it only changes inside UpdateTaskGrid, which
 		            // runs through the blocking Invoke below.
-		            var modificatedTasks = _ServerTasksList.Join(serverTaskList,
+		            var modifiedTasks = _ServerTasksList.Join(serverTaskList,
 		                                            oldTask => oldTask.TaskId,
 		                                            newTask => newTask.Id,
 		                                            (oldTask, newTask) => new ModifiedTaskItem { Old = oldTask, New = newTask }).ToList();
@@ -304,7 +303,7 @@ namespace Monitor
 		                }
 		            }));
                     Invoke(new Action<List<string>, List<ModifiedTaskItem>, List<FEService.StatusInfo>>(UpdateTaskGrid),
-                           serverDeletedTaskIdList, modificatedTasks, insertedTasks);
+                           serverDeletedTaskIdList, modifiedTasks, insertedTasks);
 		        } while (!StopMonitoringTrigger.WaitOne(3000));
 
 		    }

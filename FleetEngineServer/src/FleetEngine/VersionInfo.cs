@@ -12,7 +12,7 @@ namespace FleetEngine
 
         public const string sWindowsServiceApplicationName = "FleetEngine";
         /// <summary>
-        /// Program queries the service under this same literal name.
+        /// Program queries the service under this name.
         /// </summary>
         public const string sWindowsServiceName = "FleetEngineSvc";
         public const string sWindowsServiceDescription = "Provides fleet optimization capabilities";
@@ -30,7 +30,7 @@ namespace FleetEngine
         /// <summary>
         /// Returns the downloaded text, or an empty string when the download fails for any reason.
         /// </summary>
-        public static string VersionCheck1(string product)
+        public static string DownloadVersion(string product)
         {
             string appVersion = "";
             try
@@ -49,9 +49,9 @@ namespace FleetEngine
         /// Returns 3 when there is no answer, 1 when the text equals version exactly, and 2
         /// otherwise. The comparison is exact, so a trailing newline or space in the file gives 2.
         /// </summary>
-        public static int VersionCheck2(string product, string version)
+        public static int CompareVersion(string product, string version)
         {
-            string appVersion = VersionCheck1(product);
+            string appVersion = DownloadVersion(product);
 
             if (appVersion == "")
                 return 3;
@@ -62,7 +62,7 @@ namespace FleetEngine
 
         public static void UIVersionCheck()
         {
-            switch (VersionCheck2(sProductName, sProductVersion))
+            switch (CompareVersion(sProductName, sProductVersion))
             {
                 case 1:
                     MessageBox.Show("No updates available", "Update", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -13,7 +13,7 @@ namespace FleetEngineServer
         {
             try
             {
-                var sc = new ServiceController("FleetEngineSvc");
+                var sc = new ServiceController(FleetEngine.VersionInfo.sWindowsServiceName);
                 return sc.Status == ServiceControllerStatus.StartPending;
             }
             catch (Exception)
