@@ -224,7 +224,7 @@ public static partial class BitSetHelpers
 			int count = aData != null ? aData.Length : 0;
 			int highest = -1;
 			for (int i = 0; i < count; i++)
-				highest = TRWMemoryStream.ClampValue (highest, RealToInt.Invoke (aData [i]), 494, 461);
+				highest = TRWMemoryStream.MaxValue (highest, RealToInt.Invoke (aData [i]), 494, 461);
 			// The array is first scanned so that the set can be sized once, with room for the
 			// highest bit, before any bits are set.
 			Set<T> result = new Set<T> (highest + 1);
@@ -247,7 +247,7 @@ public static partial class BitSetHelpers
 				a = new Set <T> ();
 			if ((object) b == null)
 				b = new Set <T> ();
-			Set<T> c = new Set <T> (new byte [TRWMemoryStream.ClampValue (a.mSet.Length, b.mSet.Length, 454, 485)]);
+			Set<T> c = new Set <T> (new byte [TRWMemoryStream.MaxValue (a.mSet.Length, b.mSet.Length, 454, 485)]);
 			for (int i = 0; i < a.mSet.Length; i++)
 				c.mSet [i] = a.mSet [i];
 			// Difference: each bit of b clears the matching bit copied from a.
@@ -263,7 +263,7 @@ public static partial class BitSetHelpers
 				a = new Set <T> ();
 			if ((object) b == null)
 				b = new Set <T> ();
-			Set<T> c = new Set <T> (new byte [TRWMemoryStream.ClampValue (a.mSet.Length, b.mSet.Length, 955, 920)]);
+			Set<T> c = new Set <T> (new byte [TRWMemoryStream.MaxValue (a.mSet.Length, b.mSet.Length, 955, 920)]);
 			for (int i = 0; i < a.mSet.Length; i++)
 				c.mSet [i] = a.mSet [i];
 			// Union: b's bytes are ORed over a copy of a.
@@ -280,7 +280,7 @@ public static partial class BitSetHelpers
 				a = new Set <T> ();
 			if ((object) b == null)
 				b = new Set <T> ();
-			Set<T> c = new Set <T> (new byte [TRWMemoryStream.ClampValue (a.mSet.Length, b.mSet.Length, 416, 387)]);
+			Set<T> c = new Set <T> (new byte [TRWMemoryStream.MaxValue (a.mSet.Length, b.mSet.Length, 416, 387)]);
 			for (int i = 0; i < a.mSet.Length; i++)
 				c.mSet [i] = a.mSet [i];
 			// Intersection: b's bytes are ANDed over a copy of a; past b's end they count as zero.
@@ -330,7 +330,7 @@ public static partial class BitSetHelpers
 						return false;
 				return true;
 			}
-			int count = TRWMemoryStream.ClampValue (a.mSet.Length, b.mSet.Length, 517, 550);
+			int count = TRWMemoryStream.MaxValue (a.mSet.Length, b.mSet.Length, 517, 550);
 			for (int i = 0; i < count; i++) {
 				// Bytes past the end of the shorter set count as zero, so trailing zero bytes do
 				// not affect equality.

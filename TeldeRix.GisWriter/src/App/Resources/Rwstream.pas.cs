@@ -59,7 +59,7 @@ namespace App.Resources
         /// Returns the string's length; the two key arguments are ignored. A value that is not a
         /// string throws InvalidCastException, and null throws NullReferenceException.
         /// </summary>
-        internal static int Hash<T0>(T0 value, int key1, int key2)
+        internal static int GetLength<T0>(T0 value, int key1, int key2)
         {
             return ((string)(object)value).Length;
         }
@@ -195,9 +195,9 @@ namespace TeldeRix.Network
         }
 
         /// <summary>
-        /// Returns true when the handles differ, the opposite of what an equality test returns.
+        /// Returns true when the handles differ.
         /// </summary>
-        internal static bool CompareHandles(global::System.IntPtr first, nint second, int key1, short key2)
+        internal static bool HandlesDiffer(global::System.IntPtr first, nint second, int key1, short key2)
         {
             return first != second;
         }
@@ -238,7 +238,7 @@ namespace TeldeRix.Network
         /// <summary>
         /// Both arguments are ignored; the result is the local date with the time at midnight.
         /// </summary>
-        internal static global::System.DateTime ReadDate(char key1, char key2)
+        internal static global::System.DateTime GetToday(char key1, char key2)
         {
             return global::System.DateTime.Today;
         }

@@ -39,7 +39,7 @@ public class EWriteError : EFilerError
 	/// <summary>
 	/// Disposes the reader; the caller must not use it afterwards.
 	/// </summary>
-	internal static void ConsumeReader<TReader>(TReader reader, short keyA, int keyB) where TReader : TextReader
+	internal static void DisposeReader<TReader>(TReader reader, short keyA, int keyB) where TReader : TextReader
 	{
 		reader.Dispose();
 	}

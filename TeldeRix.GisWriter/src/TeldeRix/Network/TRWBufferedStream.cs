@@ -30,7 +30,7 @@ namespace TeldeRix.Network
         /// <summary>
         /// Escapes the five XML special characters; the key arguments are ignored.
         /// </summary>
-        internal static string NormalizeText<T0>(T0 Text, char Key1, int Key2) where T0 : class
+        internal static string EscapeXml<T0>(T0 Text, char Key1, int Key2) where T0 : class
         {
             return System.Security.SecurityElement.Escape((string)(object)Text);
         }

@@ -108,7 +108,7 @@ namespace TeldeRix.Network {
 				global::App.Resources.ResourceStrings.CloseStream<System.IO.Stream>(FStream, 'Ė', 297);
 				StreamReader Reader = FReader;
 				if (Reader != null) {
-					EWriteError.ConsumeReader<System.IO.TextReader>(Reader, 355, 382);
+					EWriteError.DisposeReader<System.IO.TextReader>(Reader, 355, 382);
 				}
 				SafeFileHandle Handle = FHandle;
 				if (Handle != null) {

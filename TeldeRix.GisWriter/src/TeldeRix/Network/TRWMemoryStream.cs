@@ -84,7 +84,7 @@ namespace TeldeRix.Network
 		{
 		}
 
-		internal static int ClampValue(int first, int second, int check1, int check2)
+		internal static int MaxValue(int first, int second, int check1, int check2)
 		{
 			return Math.Max(first, second);
 		}

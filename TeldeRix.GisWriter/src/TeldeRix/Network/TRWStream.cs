@@ -10,7 +10,7 @@ namespace TeldeRix.Network;
 /// </summary>
 public abstract class TRWStream : IDisposable
 {
-	/// <summary>Holds the text writer that owns an open output file.</summary>
+	/// <summary>Holds the text writer of an open output file.</summary>
 	internal sealed class StreamState
 	{
 		internal Buffers.TextLogWriter Writer;

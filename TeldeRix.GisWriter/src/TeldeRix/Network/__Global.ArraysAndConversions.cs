@@ -162,7 +162,7 @@ namespace TeldeRix.Network
 
     public static string XMLEncode(string AString)
     {
-      return TRWBufferedStream.NormalizeText(AString, '}', 78);
+      return TRWBufferedStream.EscapeXml(AString, '}', 78);
     }
 
     public static int TDHash(string aKey, int N)
