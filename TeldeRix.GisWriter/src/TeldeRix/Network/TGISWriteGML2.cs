@@ -276,7 +276,7 @@ namespace TeldeRix.Network
 					DataWriter.Dispose();
 				//
 				// update data bounds
-				if (FBounds.MinX != 1e38f) {
+				if (FBounds.MinX != __Global.cBigFloat) {
 					// The data file is reopened after its writer is disposed so the bounds can be
 					// overwritten in place; this only works because the placeholders were written
 					// with the same fixed width that FormatBound produces.
@@ -380,10 +380,10 @@ namespace TeldeRix.Network
 		        SchemaWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 4, 2024577955, 2L));
 		        SchemaWriter.WriteRecord(DecryptString(NumFields, 4, 0L, 1603585978));
 			// reset data bounds
-			FBounds.MinX = 1e38f;
-			FBounds.MinY = 1e38f;
-			FBounds.MaxX = -1e38f;
-			FBounds.MaxY = -1e38f;
+			FBounds.MinX = __Global.cBigFloat;
+			FBounds.MinY = __Global.cBigFloat;
+			FBounds.MaxX = -__Global.cBigFloat;
+			FBounds.MaxY = -__Global.cBigFloat;
 		}
 
 		private string FormatBound(double Value)
