@@ -227,7 +227,7 @@ namespace TeldeRix.Network
 		public override void StartHeader(int NumFields, TObjectTypes ObjectTypes)
 		{
 			base.StartHeader(NumFields, ObjectTypes);
-			FOutDBF = new TRWFileStream(FileName + ".DBF", 65535);
+			FOutDBF = new TRWFileStream(FileName + ".DBF", __Global.fmCreate);
 			uint LanguageDriver = 3u;
 			FOutDBF.WriteByte((byte)LanguageDriver);
 			DateTime ToDay = DateTime.Now;

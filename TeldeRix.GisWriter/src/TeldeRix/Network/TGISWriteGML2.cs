@@ -280,7 +280,7 @@ namespace TeldeRix.Network
 					// The data file is reopened after its writer is disposed so the bounds can be
 					// overwritten in place; this only works because the placeholders were written
 					// with the same fixed width that FormatBound produces.
-					TRWFileStream DataFile = new TRWFileStream(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteMITAB.DecodeString(null, 6L, 4, 664097110), 696, 726), 2);
+					TRWFileStream DataFile = new TRWFileStream(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteMITAB.DecodeString(null, 6L, 4, 664097110), 696, 726), __Global.fmOpenReadWrite);
 					int cnt = 0;
 					bool Found = false;
 					int LastPosition = (int)(DataFile.Size - 1L);

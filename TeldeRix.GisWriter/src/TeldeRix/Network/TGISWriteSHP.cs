@@ -179,8 +179,8 @@ namespace TeldeRix.Network
 			base.StartHeader(NumFields, ObjectTypes);
 			FShapeType = ObjectTypes == TObjectTypes.otPoint ? 1 : ObjectTypes == TObjectTypes.Polygons ? 5 : 3;
 			FBox = new Bounds { MinX = 1e38, MinY = 1e38, MaxX = -1e38, MaxY = -1e38 };
-			FShp = new TRWFileStream(FileName + ".shp", 65535);
-			FShx = new TRWFileStream(FileName + ".shx", 65535);
+			FShp = new TRWFileStream(FileName + ".shp", __Global.fmCreate);
+			FShx = new TRWFileStream(FileName + ".shx", __Global.fmCreate);
 			WriteMainHeader(FShp);
 			WriteMainHeader(FShx);
 			File.WriteAllText(FileName + ".prj", PRJ);

@@ -55,9 +55,9 @@ namespace TeldeRix.Network {
 		}
 
 		public void SaveToFile(string FileName) {
-			// 65535 makes the file stream create or truncate the target and open it for read and
+			// fmCreate makes the file stream create or truncate the target and open it for read and
 			// write.
-			TRWFileStream fileStream = new TRWFileStream(FileName, 65535);
+			TRWFileStream fileStream = new TRWFileStream(FileName, __Global.fmCreate);
 			try {
 				SaveToStream(fileStream);
 			} finally {

@@ -18,19 +18,19 @@ namespace TeldeRix.Network {
 		public TRWFileStream(string FileName, ushort Mode, uint Rights) : base(null) {
 			FileMode FileOpenMode = default(FileMode);
 			FileAccess FileAccess = default(FileAccess);
-			// 65535 has every bit set, including bits 1 and 2, so it must be tested first. It
-			// creates or truncates the file for read and write.
-			if ((Mode & 65535) == 65535)
+			// fmCreate has every bit set, including those of fmOpenWrite and fmOpenReadWrite, so it
+			// must be tested first. It creates or truncates the file for read and write.
+			if ((Mode & __Global.fmCreate) == __Global.fmCreate)
 			{
 				FileOpenMode = FileMode.Create;
 				FileAccess = FileAccess.ReadWrite;
 			}
-			else if ((Mode & 1) == 1)
+			else if ((Mode & __Global.fmOpenWrite) == __Global.fmOpenWrite)
 			{
 				FileOpenMode = FileMode.Open;
 				FileAccess = FileAccess.Write;
 			}
-			else if ((Mode & 2) == 2)
+			else if ((Mode & __Global.fmOpenReadWrite) == __Global.fmOpenReadWrite)
 			{
 				FileOpenMode = FileMode.Open;
 				FileAccess = FileAccess.ReadWrite;
@@ -48,15 +48,15 @@ namespace TeldeRix.Network {
 			{
 				Share = FileShare.ReadWrite;
 			}
-			else if ((Mode & 32) == 32)
+			else if ((Mode & __Global.fmShareDenyWrite) == __Global.fmShareDenyWrite)
 			{
 				Share = FileShare.Read;
 			}
-			else if ((Mode & 48) == 48)
+			else if ((Mode & __Global.fmShareDenyRead) == __Global.fmShareDenyRead)
 			{
 				Share = FileShare.Write;
 			}
-			else if ((Mode & 64) == 64)
+			else if ((Mode & __Global.fmShareDenyNone) == __Global.fmShareDenyNone)
 			{
 				Share = FileShare.ReadWrite;
 			}

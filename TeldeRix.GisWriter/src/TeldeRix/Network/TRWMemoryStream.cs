@@ -59,7 +59,7 @@ namespace TeldeRix.Network
 		{
 			// The file stream is disposed only after a successful load; an exception while copying
 			// leaves it open.
-			TRWHandleStream Source = new TRWFileStream(FileName, 32);
+			TRWHandleStream Source = new TRWFileStream(FileName, __Global.fmOpenRead | __Global.fmShareDenyWrite);
 			LoadFromStream(Source);
 			Source.Dispose();
 		}
