@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Reflection.Emit;
-using System.Resources;
 using System.Text;
 
 namespace TeldeRix.Network

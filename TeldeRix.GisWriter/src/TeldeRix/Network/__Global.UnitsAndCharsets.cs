@@ -1,5 +1,3 @@
-using System.IO.Compression;
-
 namespace TeldeRix.Network
 {
   public static partial class __Global
