@@ -1,1 +1,1 @@
-global using Buffers = App.Resources;
+global using Resources = App.Resources;

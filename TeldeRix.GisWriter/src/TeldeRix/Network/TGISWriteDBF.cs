@@ -12,8 +12,8 @@ namespace TeldeRix.Network
 		/// <summary>The .mid and .mif writers of a MIF file set.</summary>
 		internal struct FieldPair
 		{
-			internal Buffers.EncodedFileWriter Mid;
-			internal Buffers.EncodedFileWriter Mif;
+			internal Resources.EncodedFileWriter Mid;
+			internal Resources.EncodedFileWriter Mif;
 		}
 
 		protected uint FNumRec;

@@ -20,8 +20,8 @@ namespace TeldeRix.Network
 
         private TGISWriteSHP.Bounds FBounds = new TGISWriteSHP.Bounds();
 	private string FLayerName;
-	private Buffers.TextLogWriter DataWriter;
-	private Buffers.TextLogWriter SchemaWriter;
+	private Resources.TextLogWriter DataWriter;
+	private Resources.TextLogWriter SchemaWriter;
 	//
 	public TGISWriteGML2()
 	{
@@ -125,10 +125,10 @@ namespace TeldeRix.Network
 			// treats section 0 as the outer boundary and sections after it as inner ones.
 			if (FObjectTypes == TObjectTypes.otPolyLine) {
 				DataWriter.WriteRecord(TGISWriteSHP.DecodeString(0, 2, null, 944530235));
-				DataWriter.WriteRecord(Buffers.TextLogWriter.DecodeString(3, null, 1841692746, 0L));
+				DataWriter.WriteRecord(Resources.TextLogWriter.DecodeString(3, null, 1841692746, 0L));
 				WriteCoordinates(Segments);
 				DataWriter.WriteRecord(TGISWriteSHP.DecodeString(Index, 1, null, 944530369));
-				DataWriter.WriteRecord(Buffers.TextLogWriter.DecodeString(7, null, 1841692707, 1L));
+				DataWriter.WriteRecord(Resources.TextLogWriter.DecodeString(7, null, 1841692707, 1L));
 			} else {
 				if (Index > 0) {
 					DataWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 2, 2024578085, 15L));
@@ -178,31 +178,31 @@ namespace TeldeRix.Network
 			TGISField usingExpressionValue = Field;
 			switch (usingExpressionValue) {
 				case TGISField.gfChar:
-				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(3, null, 1841692692, 6L), FieldName, DecryptString(10, 6, 9L, 1603585648), 'ɺ', 592));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Resources.TextLogWriter.DecodeString(3, null, 1841692692, 6L), FieldName, DecryptString(10, 6, 9L, 1603585648), 'ɺ', 592));
 					break;
 				case TGISField.gfInteger:
-				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(8, null, 1841692703, 3L), FieldName, BitSetHelpers.StringLookup.ResolveCachedString(1, 510638637, typeof(telderix.mitab.mitab_c_get_text_width_delegate)), '·', 941));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Resources.TextLogWriter.DecodeString(8, null, 1841692703, 3L), FieldName, BitSetHelpers.StringLookup.ResolveCachedString(1, 510638637, typeof(telderix.mitab.mitab_c_get_text_width_delegate)), '·', 941));
 					break;
 				case TGISField.gfDouble:
-				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(1, null, 1841692694, 3L), FieldName, BitSetHelpers.StringLookup.ResolveCachedString(4, 510638632, typeof(telderix.mitab.mitab_c_get_projinfo_delegate)), 'ǀ', 490));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Resources.TextLogWriter.DecodeString(1, null, 1841692694, 3L), FieldName, BitSetHelpers.StringLookup.ResolveCachedString(4, 510638632, typeof(telderix.mitab.mitab_c_get_projinfo_delegate)), 'ǀ', 490));
 					break;
 				case TGISField.gfCurrency:
-				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(7, null, 1841692688, 0L), FieldName, TGISWriteSHP.DecodeString(3, 1, null, 944530360), 'ƀ', 426));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Resources.TextLogWriter.DecodeString(7, null, 1841692688, 0L), FieldName, TGISWriteSHP.DecodeString(3, 1, null, 944530360), 'ƀ', 426));
 					break;
 				case TGISField.gfMemo:
-				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(0, null, 1841692695, 15L), FieldName, TGISWriteSHP.DecodeString(13, 2, FieldName, 944530363), 'Γ', 953));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Resources.TextLogWriter.DecodeString(0, null, 1841692695, 15L), FieldName, TGISWriteSHP.DecodeString(13, 2, FieldName, 944530363), 'Γ', 953));
 					break;
 				case TGISField.gfDate:
-				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(6, null, 1841692689, 8L), FieldName, StringTable.DecodeString(null, 6, 1670735292), 'ʌ', 678));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Resources.TextLogWriter.DecodeString(6, null, 1841692689, 8L), FieldName, StringTable.DecodeString(null, 6, 1670735292), 'ʌ', 678));
 					break;
 				case TGISField.gfBoolean:
-				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(2, null, 1841692693, 14L), FieldName, TRWBufferedStream.DecodeString(null, 2, 2024578501, 14L), 'Ń', 361));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Resources.TextLogWriter.DecodeString(2, null, 1841692693, 14L), FieldName, TRWBufferedStream.DecodeString(null, 2, 2024578501, 14L), 'Ń', 361));
 					break;
 				case TGISField.gfTime:
-				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(5, null, 1841692690, 5L), FieldName, TRWBufferedStream.DecodeString(null, 5, 2024578479, 13L), '̿', 789));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Resources.TextLogWriter.DecodeString(5, null, 1841692690, 5L), FieldName, TRWBufferedStream.DecodeString(null, 5, 2024578479, 13L), '̿', 789));
 					break;
 				case TGISField.gfDateTime:
-				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Buffers.TextLogWriter.DecodeString(3, null, 1841692692, 4L), FieldName, TGISWriteSHP.DecodeString(9, 8, null, 944529989), '\u009C', 182));
+				    SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(Resources.TextLogWriter.DecodeString(3, null, 1841692692, 4L), FieldName, TGISWriteSHP.DecodeString(9, 8, null, 944529989), '\u009C', 182));
 					break;
 			}
 
@@ -221,7 +221,7 @@ namespace TeldeRix.Network
 					    SchemaWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 2, 2024578446, 2L));
 						break;
 				}
-			    SchemaWriter.WriteRecord(Buffers.TextLogWriter.DecodeString(4, null, 1841693180, 6L));
+			    SchemaWriter.WriteRecord(Resources.TextLogWriter.DecodeString(4, null, 1841693180, 6L));
 			    SchemaWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 1, 2024578422, 4L));
 			    SchemaWriter.WriteRecord(DecryptString(10, 7, 14L, 1603585665));
 			    SchemaWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(7, 510638723, typeof(TRWMemoryStream)));
@@ -297,7 +297,7 @@ namespace TeldeRix.Network
 								Line = FormatBound(FBounds.MaxX);
 							}
 							Found = true;
-						} else if ((cnt == 1 || cnt == 3) && TGISWriteKML2.IsEqualStrings<string, string>(Tag, Buffers.TextLogWriter.DecodeString(4, null, 1841693096, 1L), 349, 371)) {
+						} else if ((cnt == 1 || cnt == 3) && TGISWriteKML2.IsEqualStrings<string, string>(Tag, Resources.TextLogWriter.DecodeString(4, null, 1841693096, 1L), 349, 371)) {
 							if (cnt == 1) {
 								Line = FormatBound(FBounds.MinY);
 							} else {
@@ -350,17 +350,17 @@ namespace TeldeRix.Network
 			//
 			base.StartHeader(NumFields, ObjectTypes);
 			// create a new output file
-		        DataWriter = new Buffers.TextLogWriter(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteMITAB.DecodeString(null, 3L, 0, 664097106), 619, 517));
+		        DataWriter = new Resources.TextLogWriter(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteMITAB.DecodeString(null, 3L, 0, 664097106), 619, 517));
 			// create the structure file
-		        SchemaWriter = new Buffers.TextLogWriter(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteSHP.DecodeString(11, 2, null, 944529979), 192, 174));
+		        SchemaWriter = new Resources.TextLogWriter(TRWCustomMemoryStream.ConcatStrings<string, string>(FileName, TGISWriteSHP.DecodeString(11, 2, null, 944529979), 192, 174));
 			//
 			FLayerName = BitSetHelpers.TextHelpers.GetFileNameOf<string>(FileName, 'ǋ', 'ƞ');
 			//
 		        DataWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 2, 2024578388, 8L));
 		        DataWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { TRWBufferedStream.DecodeString(null, 7, 2024578311, 10L), FLayerName, TRWBufferedStream.DecodeString(null, 5, 2024577785, 13L), FLayerName, TGISWriteMITAB.DecodeString(null, 2L, 8, 664096851), FLayerName, TRWBufferedStream.DecodeString(null, 5, 2024577615, 10L) }, 914, 897));
 		        DataWriter.WriteRecord(TGISWriteSHP.DecodeString(NumFields, 8, null, 944530127));
-		        DataWriter.WriteRecord(Buffers.TextLogWriter.DecodeString(0, null, 1841693114, 14L));
-		        DataWriter.WriteRecord(Buffers.TextLogWriter.DecodeString(5, null, 1841693119, 3L));
+		        DataWriter.WriteRecord(Resources.TextLogWriter.DecodeString(0, null, 1841693114, 14L));
+		        DataWriter.WriteRecord(Resources.TextLogWriter.DecodeString(5, null, 1841693119, 3L));
 		        DataWriter.WriteRecord(DecryptString(NumFields, 6, 1L, 1603585735));
 
 		        SchemaWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(0, 510638788, typeof(telderix.mitab.mitab_c_open_delegate)));
@@ -372,7 +372,7 @@ namespace TeldeRix.Network
 		        SchemaWriter.WriteRecord(TGISWriteMITAB.DecodeString(null, 10L, 6, 664098534));
 		        SchemaWriter.WriteRecord(DecryptString(NumFields, 7, 4L, 1603585665));
 		        SchemaWriter.WriteRecord(BitSetHelpers.StringLookup.ResolveCachedString(4, 510638720, typeof(telderix.mitab.mitab_c_create_feature_delegate)));
-		        SchemaWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { Buffers.TextLogWriter.DecodeString(5, null, 1841692690, 1L), FLayerName, Buffers.TextLogWriter.DecodeString(5, null, 1841692960, 14L), FLayerName, Buffers.TextLogWriter.DecodeString(3, null, 1841692983, 8L) }, 235, 248));
+		        SchemaWriter.WriteRecord(TGISWriteMIF.JoinStrings(new string[] { Resources.TextLogWriter.DecodeString(5, null, 1841692690, 1L), FLayerName, Resources.TextLogWriter.DecodeString(5, null, 1841692960, 14L), FLayerName, Resources.TextLogWriter.DecodeString(3, null, 1841692983, 8L) }, 235, 248));
 		        SchemaWriter.WriteRecord(TRWMemoryStream.ConcatStrings<string, string, string>(TGISWriteMITAB.DecodeString(null, 6L, 2, 664098522), FLayerName, TGISWriteMITAB.DecodeString(null, 2L, 3, 664098484), '·', 157));
 		        SchemaWriter.WriteRecord(StringTable.DecodeString(null, 1, 1670734858));
 		        SchemaWriter.WriteRecord(TRWBufferedStream.DecodeString(null, 4, 2024577955, 2L));

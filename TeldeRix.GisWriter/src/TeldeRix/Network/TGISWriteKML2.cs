@@ -159,7 +159,7 @@ namespace TeldeRix.Network
 					// The colour is written as 6 hex digits, so only the lower 24 bits of the
 					// colour value are used.
 					FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 4, 1670735144) + __Global.IntToHex(Pen.Color, 6)
-						+ Buffers.TextLogWriter.DecodeString(7, null, 1841692729, 2L));
+						+ Resources.TextLogWriter.DecodeString(7, null, 1841692729, 2L));
 					FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(14, 5, Attrib, 944530315));
 					FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 0, 1670735310));
 					FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(3, 0, 11L, 1603585546));
@@ -177,10 +177,10 @@ namespace TeldeRix.Network
 					FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(NumParts, 2, null, 944530321));
 					FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 7, 1670735246));
 					FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 8, 1670735302));
-					FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841692681, 9L));
+					FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(8, null, 1841692681, 9L));
 					FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 4L, 0, 664097246) + __Global.IntToHex(Brush.fg_color, 6)
-						+ Buffers.TextLogWriter.DecodeString(4, null, 1841692730, 7L));
-					FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(0, null, 1841693153, 0L));
+						+ Resources.TextLogWriter.DecodeString(4, null, 1841692730, 7L));
+					FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(0, null, 1841693153, 0L));
 					FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 12L, 3, 664097193));
 					FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(NumParts, 3, 11L, 1603585545));
 				}
@@ -201,10 +201,10 @@ namespace TeldeRix.Network
 				else if (FObjectTypes == TObjectTypes.otRegion)
 					FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 5, 2024578369, 0L));
 				else
-					FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693126, 2L));
+					FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(8, null, 1841693126, 2L));
 			}
 			else
-				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693126, 2L));
+				FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(8, null, 1841693126, 2L));
 
 			// Cleared per object so the first polygon part of this object does not close an
 			// earlier geometry.
@@ -223,7 +223,7 @@ namespace TeldeRix.Network
 
 			if (this.FObjectTypes == TObjectTypes.otPline)
 			{
-				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(2, null, 1841693151, 13L));
+				FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(2, null, 1841693151, 13L));
 				WriteSegments(Segments);
 				FOutput.Writer.WriteEncoded(BitSetHelpers.StringLookup.ResolveCachedString(7, 510638758, typeof(telderix.mitab._mitab_c_get_mif_coordsys_delegate)));
 			}
@@ -237,7 +237,7 @@ namespace TeldeRix.Network
 				{
 					if (IsPolygonOpen)
 						FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(Index, 1, 2L, 1603585683));
-					FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(2, null, 1841693108, 9L));
+					FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(2, null, 1841693108, 9L));
 					// Set only once the polygon is open, so the check above closes an open polygon
 					// exactly once before the next one starts.
 					IsPolygonOpen = true;
@@ -265,7 +265,7 @@ namespace TeldeRix.Network
 					FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(Index, 1, 15L, 1603585683));
 					FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(Index, 8, null, 944529978));
 				}
-				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693126, 0L));
+				FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(8, null, 1841693126, 0L));
 			}
         }
 
@@ -292,8 +292,8 @@ namespace TeldeRix.Network
 				FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 5, 2024577600, 12L));
 				FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 9L, 3, 664097086) + __Global.Floattostr2(X) + ","
 					+ __Global.Floattostr2(Y) + TGISWriteMITAB.DecodeString(null, 12L, 7, 664097034));
-				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(5, null, 1841693015, 5L));
-				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(7, null, 1841693129, 13L));
+				FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(5, null, 1841693015, 5L));
+				FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(7, null, 1841693129, 13L));
 			}
 		}
 
@@ -345,12 +345,12 @@ namespace TeldeRix.Network
 			base.StartHeader(NumFields, ObjectTypes);
 			// The file is created here and owned by FOutput until Close disposes it; writes before
 			// StartHeader have no stream.
-			FOutput.Writer = new Buffers.TextLogWriter(this.FileName + ".kml");
+			FOutput.Writer = new Resources.TextLogWriter(this.FileName + ".kml");
 
 			DocName = BitSetHelpers.TextHelpers.GetFileNameOf(FileName, '\u02FD', '\u02A8');
 			FOutput.Writer.WriteEncoded(TRWBufferedStream.DecodeString(null, 7, 2024578385, 2L));
 			FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(0, 6, 10L, 1603585867));
-			FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(7, null, 1841692952, 6L));
+			FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(7, null, 1841692952, 6L));
 			FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 9L, 7, 664098473) + DocName
 				+ BitSetHelpers.StringLookup.ResolveCachedString(1, 510638604, typeof(StringTable.ByteBlock60)));
 
@@ -363,9 +363,9 @@ namespace TeldeRix.Network
 				FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(6, 3, null, 944530320));
 				FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 5, 1670735244));
 				FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 3, 1670735309));
-				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(1, null, 1841692672, 7L));
+				FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(1, null, 1841692672, 7L));
 				FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 12L, 7, 664098439));
-				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(8, null, 1841693161, 10L));
+				FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(8, null, 1841693161, 10L));
 				FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 8L, 7, 664097197));
 				FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(NumFields, 3, 4L, 1603585545));
 			}
@@ -386,7 +386,7 @@ namespace TeldeRix.Network
 				FOutput.Writer.WriteEncoded(TGISWriteSHP.DecodeString(2, 0, null, 944530156));
 				FOutput.Writer.WriteEncoded(StringTable.DecodeString(null, 7, 1670734899));
 				FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(NumFields, 1, 15L, 1603585920));
-				FOutput.Writer.WriteEncoded(Buffers.TextLogWriter.DecodeString(2, null, 1841694446, 13L));
+				FOutput.Writer.WriteEncoded(Resources.TextLogWriter.DecodeString(2, null, 1841694446, 13L));
 				FOutput.Writer.WriteEncoded(TGISWriteMITAB.DecodeString(null, 12L, 2, 664098413));
 				FOutput.Writer.WriteEncoded(TGISWriteGML2.DecryptString(6, 6, 6L, 1603585548));
 			}

@@ -87,7 +87,7 @@ namespace TeldeRix.Network
                     }
                     else if (FObjectTypes == TObjectTypes.ObPolygon)
                     {
-                        files.Mif.WriteEncoded(Buffers.TextLogWriter.DecodeString(6, null, 1841692851, 7L) + __Global.IntToStr(FNumParts));
+                        files.Mif.WriteEncoded(Resources.TextLogWriter.DecodeString(6, null, 1841692851, 7L) + __Global.IntToStr(FNumParts));
                     }
                 }
                 // Each part is a point count followed by one "x y" pair per write call, so a part
@@ -121,7 +121,7 @@ namespace TeldeRix.Network
             switch (Field)
             {
                 case TGISField.TGFString:
-                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(5, 4, FieldName, 944530288) + FieldName + Buffers.TextLogWriter.DecodeString(2, null, 1841692801, 14L) + __Global.IntToStr(Width) + BitSetHelpers.StringLookup.ResolveCachedString(3, 510638086, typeof(TRWCustomMemoryStream)));
+                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(5, 4, FieldName, 944530288) + FieldName + Resources.TextLogWriter.DecodeString(2, null, 1841692801, 14L) + __Global.IntToStr(Width) + BitSetHelpers.StringLookup.ResolveCachedString(3, 510638086, typeof(TRWCustomMemoryStream)));
                     break;
                 case TGISField.TGFInteger:
                     files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(13, 7, FieldName, 944530291) + FieldName + TGISWriteMITAB.DecodeString(null, 8L, 3, 664096860));
@@ -130,7 +130,7 @@ namespace TeldeRix.Network
                     files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(7, 2, null, 944530294) + FieldName + TGISWriteGML2.DecryptString(10, 3, 15L, 1603585430));
                     break;
                 case TGISField.TGFFloat:
-                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(6, 3, null, 944530295) + FieldName + Buffers.TextLogWriter.DecodeString(3, null, 1841692860, 3L) + __Global.IntToStr(Width) + TRWBufferedStream.DecodeString(null, 4, 2024578231, 2L) + __Global.IntToStr(decimals) + BitSetHelpers.StringLookup.ResolveCachedString(0, 510638085, typeof(telderix.mitab.mitab_c_get_text_bgcolor_delegate)));
+                    files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(6, 3, null, 944530295) + FieldName + Resources.TextLogWriter.DecodeString(3, null, 1841692860, 3L) + __Global.IntToStr(Width) + TRWBufferedStream.DecodeString(null, 4, 2024578231, 2L) + __Global.IntToStr(decimals) + BitSetHelpers.StringLookup.ResolveCachedString(0, 510638085, typeof(telderix.mitab.mitab_c_get_text_bgcolor_delegate)));
                     break;
                 case TGISField.TGFBoolean:
                     files.Mif.WriteViaEncoder(TGISWriteSHP.DecodeString(11, 4, FieldName, 944530288) + FieldName + StringTable.DecodeString(null, 2, 1670735180));
@@ -250,8 +250,8 @@ namespace TeldeRix.Network
             base.StartHeader(NumFields, ObjectTypes);
             // Both files are opened with the same codepage, so the header and the attribute rows
             // use one encoding.
-            files.Mif = new Buffers.EncodedFileWriter(FileName + ".mif", Codepage);
-            files.Mid = new Buffers.EncodedFileWriter(FileName + ".mid", Codepage);
+            files.Mif = new Resources.EncodedFileWriter(FileName + ".mif", Codepage);
+            files.Mid = new Resources.EncodedFileWriter(FileName + ".mid", Codepage);
             files.Mif.WriteEncoded("Version 300 ");
             // A Charset line is written only when the codepage maps to a charset name. Otherwise
             // it is left out.

@@ -13,7 +13,7 @@ public abstract class TRWStream : IDisposable
 	/// <summary>Holds the text writer of an open output file.</summary>
 	internal sealed class StreamState
 	{
-		internal Buffers.TextLogWriter Writer;
+		internal Resources.TextLogWriter Writer;
 	}
 
 	internal StreamReader reader;

@@ -150,7 +150,7 @@ namespace TeldeRix.Network
 					// follows it, so "a," gives two entries.
 					if (Pos == Value.Length - 1)
 					{
-						result.Add(Buffers.TextLogWriter.DecodeString(4, null, 1841693408, 0L));
+						result.Add(Resources.TextLogWriter.DecodeString(4, null, 1841693408, 0L));
 					}
 					do
 					{
@@ -169,7 +169,7 @@ namespace TeldeRix.Network
 		{
 			if (string.IsNullOrEmpty(S))
 			{
-				return Buffers.TextLogWriter.DecodeString(2, null, 1841693414, 7L);
+				return Resources.TextLogWriter.DecodeString(2, null, 1841693414, 7L);
 			}
 			else if (S.EndsWith(new string(Path.DirectorySeparatorChar, 1)))
 			{
