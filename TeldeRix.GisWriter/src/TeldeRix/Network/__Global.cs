@@ -271,23 +271,23 @@ namespace TeldeRix.Network
     /// </summary>
     public static double hypot(double x, double y)
     {
-        double a, b;
+        double swap, result;
         x = Abs(x);
         y = Abs(y);
         // Swaps so that x is the smaller magnitude and x / y stays in [0, 1].
         if (x > y)
         {
-            a = x;
+            swap = x;
             x = y;
-            y = a;
+            y = swap;
         }
         // The zero test also covers x = y = 0, where x / y would be 0/0 and give NaN. For x = 3, y
         // = 4 this gives 4 * sqrt(1 + 0.5625) = 5.
         if (x != 0)
-            b = y * Sqrt(1 + Sqr(x / y));
+            result = y * Sqrt(1 + Sqr(x / y));
         else
-            b = y;
-        return b;
+            result = y;
+        return result;
     }
 
     public static double arctan2(double y, double x)
@@ -308,34 +308,34 @@ namespace TeldeRix.Network
 
     public static int Min(int a, int b)
     {
-        int d;
-        if (a < b) d = a;
-        else d = b;
-        return d;
+        int result;
+        if (a < b) result = a;
+        else result = b;
+        return result;
     }
 
     public static double Min(double a, double b)
     {
-        double c;
-        if (a < b) c = a;
-        else c = b;
-        return c;
+        double result;
+        if (a < b) result = a;
+        else result = b;
+        return result;
     }
 
     public static int Max(int a, int b)
     {
-        int c;
-        if (a > b) c = a;
-        else c = b;
-        return c;
+        int result;
+        if (a > b) result = a;
+        else result = b;
+        return result;
     }
 
     public static double Max(double a, double b)
     {
-        double c;
-        if (a > b) c = a;
-        else c = b;
-        return c;
+        double result;
+        if (a > b) result = a;
+        else result = b;
+        return result;
     }
 
     public static double Int(double X)
@@ -471,20 +471,20 @@ namespace TeldeRix.Network
 
     public static string LowerCase(string S)
     {
-        string a;
+        string result;
         // A null string gives an empty string. ToLower uses the current culture.
-        if (S == null) a = string.Empty;
-        else a = S.ToLower();
-        return a;
+        if (S == null) result = string.Empty;
+        else result = S.ToLower();
+        return result;
     }
 
     public static string UpperCase(string S)
     {
-        string a;
+        string result;
         // A null string gives an empty string. ToUpper uses the current culture.
-        if (S == null) a = string.Empty;
-        else a = S.ToUpper();
-        return a;
+        if (S == null) result = string.Empty;
+        else result = S.ToUpper();
+        return result;
     }
 
     public static  int Pos( string SubStr,  string aStr)
@@ -495,16 +495,16 @@ namespace TeldeRix.Network
 
     public static string Copy(string Source, int StartIndex, int length)
     {
-        string a;
+        string result;
         // Returns empty for a null source, a start at or past the end, or a length below 1. A
         // negative StartIndex still reaches Substring and throws.
         if (Source == null || StartIndex >= Source.Length || length < 1)
-            a = string.Empty;
+            result = string.Empty;
         else if (StartIndex + length < Source.Length)
-            a = Source.Substring(StartIndex, length);
+            result = Source.Substring(StartIndex, length);
         else
-            a = Source.Substring(StartIndex);
-        return a;
+            result = Source.Substring(StartIndex);
+        return result;
     }
 
     static __Global()
